@@ -1,0 +1,10 @@
+namespace BrideRia
+{
+    /// <summary>
+    /// CSV data manager.
+    /// </summary>
+    public class CSVDataManager<T, K> where T : ICSVDataObject<K>, new()
+    {
+
+    }
+}

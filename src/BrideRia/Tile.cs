@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace BrideRia {
+	public class Tile : MonoBehaviour {
+		public int ID;
+	}
+}

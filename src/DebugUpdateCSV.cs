@@ -1,0 +1,43 @@
+using System;
+using BrideRia;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DebugUpdateCSV : Dialog
+{
+	public CSVDownloader	downloader;
+	public Text textProgress;
+
+
+	public override void OnStart()
+	{
+		base.OnStart();
+		// The download starts one second later, after the dialog has begun to open.
+		Invoke("StartDownload", 1);
+		textProgress.text = "--/--";
+	}
+
+	void StartDownload()
+	{
+		downloader.actionDownloadProgress += OnDownloadProgress;
+		downloader.downLoadAll();
+	}
+
+	/// <summary>
+	/// c is the number of downloaded files; progress is done when it equals the file count.
+	/// </summary>
+	void OnDownloadProgress(int c)
+	{
+		Debug.LogFormat(">>> count:{0}  fileCount:{1}", c, downloader.files.Count);
+		if(c == downloader.files.Count)
+		{
+			textProgress.text = "更新CSV成功，请重新启动游戏。";
+			// Unsubscribes once finished, so a reopened dialog does not handle events twice.
+			downloader.actionDownloadProgress -= OnDownloadProgress;
+		}
+		else
+		{
+			textProgress.text = String.Format("Downloading csv {0}/{1}", c, downloader.files.Count);
+		}
+	}
+}

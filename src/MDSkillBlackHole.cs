@@ -1,0 +1,15 @@
+public class MDSkillBlackHole:MDSkillBase
+{
+	public MDSkillBlackHole ()
+	{
+        // This skill starts at level 1, and ResetData puts it back to 1.
+        level = 1;
+	}
+	
+	 
+	public override void ResetData ()
+	{
+		base.ResetData ();
+        level = 1;
+	}	
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using BrideRia;
+using UnityEngine;
+
+/// <summary>
+/// Global static event bus; listeners stay registered until removed explicitly.
+/// </summary>
+public class NotificationCenter
+{
+    public static List<Notification> Notifications = new List<Notification>();
+
+    public static void PostEvent(string name, object obj)
+    {
+        // Matches are copied first so handlers may add or remove listeners while the event is
+        // dispatched.
+        List<Notification> _eventMethd = Notifications.FindAll(delegate (Notification notify)
+        {
+            return notify.name == name;
+        });
+        foreach (Notification notifyinfo in _eventMethd)
+        {
+            notifyinfo.Notify(obj);
+        }
+    }
+
+    public static void AddEventListener(string name, object listener, Action<object> action)
+    {
+        Notification _notify = new Notification(name, listener, action);
+        // Notification has no equality override, so this check never finds a new instance and
+        // duplicates can be added.
+        if (!Notifications.Contains(_notify))
+        {
+            Notifications.Add(_notify);
+        }
+    }
+
+    public static void RemoveEventListener(string name, object listener)
+    {
+        // Removes only the first match for this name and listener.
+        Notification _notify = Notifications.Find((Notification notification) =>
+        {
+            return notification.name.Equals(name) && notification.listener.Equals(listener);
+        });
+        Notifications.Remove(_notify);
+    }
+
+}
+
+public class Notification
+{
+    public string name;
+    public object listener;
+    public Action<object> action;
+
+    public Notification(string name, object listener, Action<object> action)
+    {
+        this.name = name;
+        this.listener = listener;
+        this.action = action;
+    }
+
+    public void Notify(object obj)
+    {
+        if (action != null)
+            action.Invoke(obj);
+    }
+}

@@ -1,0 +1,2 @@
+public class SDAlienDataManager : CSVDataManager<SDAlien> {
+}

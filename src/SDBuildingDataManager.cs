@@ -1,0 +1,2 @@
+public class SDBuildingDataManager : CSVDataManager<SDBuilding> {
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Lookups come entirely from the CSVDataManager base.
+/// </summary>
+public class SDEngineDataManager : CSVDataManager<SDEngine>
+{
+}

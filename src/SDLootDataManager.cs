@@ -1,0 +1,7 @@
+/// <summary>
+/// Lookups come entirely from the CSVDataManager base.
+/// </summary>
+public class SDLootDataManager : CSVDataManager<SDLoot>
+{
+
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Lookups come entirely from the CSVDataManager base.
+/// </summary>
+public class SDSkillDataManager : CSVDataManager<SDSkillData> { }

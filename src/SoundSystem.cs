@@ -1,0 +1,63 @@
+using BrideRia;
+using UnityEngine;
+
+public class SoundSystem : BrideRia.MonoBehaviour
+{
+    public EfxController efxSkillSpeedBoost;
+    public EfxController efxSkillTap;
+    public EfxController efxSkillTimeShift;
+    public EfxController efxEngineUpgradeBoost ;
+
+    public override void OnAwake()
+    {
+        base.OnAwake();
+
+        NotificationCenter.AddEventListener("Notify_BeginSpeedBoost", this, OnNotifySkillSpeedBoostBegin);
+        NotificationCenter.AddEventListener("Notify_FinishSpeedBoost", this, OnNotifySkillSpeedBoostFinish);
+
+        NotificationCenter.AddEventListener("Notify_SkillTap", this, OnNotifySkillTapBegin);
+        NotificationCenter.AddEventListener("Notify_SkillTimeShiftBegin", this, OnNotifySkillTimeShiftBegin);
+
+        NotificationCenter.AddEventListener("Notify_EngineUpgradeBoost", this, OnNotifyEngineUpgradeBoost);
+    }
+
+    void OnDestroy()
+    {
+        NotificationCenter.RemoveEventListener("Notify_BeginSpeedBoost", this);
+        NotificationCenter.RemoveEventListener("Notify_FinishSpeedBoost", this);
+
+        NotificationCenter.RemoveEventListener("Notify_SkillTap", this);
+        NotificationCenter.RemoveEventListener("Notify_SkillTimeShiftBegin", this);
+
+        NotificationCenter.RemoveEventListener("Notify_EngineUpgradeBoost", this);
+    }
+
+    public void OnNotifySkillSpeedBoostBegin(object obj)
+    {
+        GOSkillSpeedBoost skill = obj as GOSkillSpeedBoost;
+        if((skill.sdSkill.skillGroup & 1) != 0)
+            efxSkillSpeedBoost.Play();
+    }
+
+    public void OnNotifySkillSpeedBoostFinish(object obj)
+    {
+        GOSkillSpeedBoost skill = obj as GOSkillSpeedBoost;
+        if((skill.sdSkill.skillGroup & 1) != 0)
+            efxSkillSpeedBoost.Stop();
+    }
+
+    public void OnNotifySkillTapBegin(object obj)
+    {
+        efxSkillTap.Play();
+    }
+
+    public void OnNotifySkillTimeShiftBegin(object obj)
+    {
+        efxSkillTimeShift.Play();
+    }
+
+    public void OnNotifyEngineUpgradeBoost(object obj)
+    {
+        efxEngineUpgradeBoost.Play();
+    }
+}
