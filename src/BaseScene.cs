@@ -2,7 +2,7 @@ using UnityEngine;
 using BrideRia;
 using UnityEngine.SceneManagement;
 
-public class BaseScene : Scene {
+public class BaseScene : BrideRia.Scene {
 
 	/// <summary>
 	/// If the persistent "Game" object is missing, the scene was opened directly, so the loading

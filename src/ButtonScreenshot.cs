@@ -4,7 +4,7 @@ using BrideRia;
 using UnityEngine;
 
 
-public class ButtonScreenshot : MonoBehaviour {
+public class ButtonScreenshot : UnityEngine.MonoBehaviour {
     public enum ScreenshotType {
         PlanetInfo,
         Leaderboard,

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
 
-public class CanvasScreenshot : MonoBehaviour {
+public class CanvasScreenshot : UnityEngine.MonoBehaviour {
     [System.Serializable]
     public class Parameter {
         public string shareText;

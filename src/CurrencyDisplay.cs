@@ -1,5 +1,5 @@
 using BrideRia;
-using Player;
+using Currency = Player.Currency;
 using UnityEngine;
 
 public class CurrencyDisplay : MonoSingleton<CurrencyDisplay> {

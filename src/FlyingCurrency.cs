@@ -1,4 +1,4 @@
-using Player;
+using Currency = Player.Currency;
 using System;
 using DG.Tweening;
 using UnityEngine;

@@ -261,7 +261,7 @@ public class GOShip : MonoSingleton<GOShip> {
     public void OnGOSkillTapBegin(object o)
     {
         GOSkillTap goTap = o as GOSkillTap;
-        double f = goTap.mdSkill.SpeedPerTap;
+        double f = goTap.SpeedPerTap;
         AniTap(string.Format("+{0}", Util.FormatDistance(f)));
     }
 

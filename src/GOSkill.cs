@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using BrideRia;
+using SkillGroup = MDSkill.SkillGroup;
 
 /// <summary>
 /// Base for timed skills: Ready, then Casting for Duration, then Cooling for CD, with Pausing in
@@ -14,6 +15,20 @@ public class GOSkill : BrideRia.MonoBehaviour, IJsonPersistable
         Casting,
         Cooling,
         Pausing
+    }
+
+    /// <summary>
+    /// Group masks for GOSkillRunner.GetSkillsByGroup: the skill bar's skills and the skill tab's.
+    /// </summary>
+    public static class Group
+    {
+        public const int Active = (int)SkillGroup.Reusable;
+        public const int UnActive = (int)SkillGroup.Consumable;
+    }
+
+    public static class GOSkillGroup
+    {
+        public const int ATVIVE_GROUP = Group.Active;
     }
 
     public State state;

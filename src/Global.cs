@@ -5,6 +5,12 @@ using System.Collections.Specialized;
 /// globals.csv数据表
 /// </summary>
 public class Global {
+	// The notifications that AchievementSystem, AlienSystem and GOPlanet post.
+	public const string Notify_CollectAward = AchievementSystem.Notify_CollectAward;
+	public const string Notify_FindNewAlien = AlienSystem.Notify_FindNewAlien;
+	public const string Notify_PlanetAniLeaveFinish = GOPlanet.Notify_PlanetAniLeaveFinish;
+	public const string Notify_PlanetAniAutoPassFinish = GOPlanet.Notify_PlanetAniAutoPassFinish;
+
 	// skills
 	public static int SkillID_Tap = 1; public static double ShipInitSpeed = 100.0;
     public static double ShipSCRate = 0.001;

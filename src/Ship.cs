@@ -13,6 +13,7 @@ public class Ship : IJsonPersistable
 	public enum State
 	{
 		Stopped,        // 停止,等待发射
+		Setup = Stopped, // on the launch pad
 		Launching,		// 正在发射,正在减速
 		Straight,		// 直线前进,SC产生中
 		Looping,		// 正在在星球内运行,应该在此时进行探索,SC产生间隔时间为0

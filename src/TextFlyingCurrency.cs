@@ -1,6 +1,6 @@
 using BrideRia;
 
-using Player;
+using Currency = Player.Currency;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,6 @@
 using BrideRia;
 using Escape;
+using Game = Escape.Game;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

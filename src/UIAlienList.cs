@@ -1,4 +1,5 @@
 using Escape;
+using Game = Escape.Game;
 using BrideRia;
 using System.Collections.Generic;
 using UnityEngine;

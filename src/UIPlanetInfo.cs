@@ -1,5 +1,6 @@
 using BrideRia;
 using Escape;
+using Game = Escape.Game;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using BrideRia;
 using Escape;
+using Game = Escape.Game;
 
 public class UIReturnEarthCell : BrideRia.MonoBehaviour {
 

@@ -1,6 +1,7 @@
 using BrideRia;
 using DG.Tweening;
 using Escape;
+using Game = Escape.Game;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

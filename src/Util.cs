@@ -1,6 +1,7 @@
 using System;
 using BrideRia;
 using Escape;
+using Game = Escape.Game;
 using UnityEngine;
 
 public class Util

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using SmartLocalization;
-using UADALib;
 using UnityEngine;
 using UnityEngine.UI;
 
