@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -53,5 +54,45 @@ public abstract class GameTest : IDisposable
     protected static void Frames(int count, float deltaTime = 1f / 45)
     {
         for (int i = 0; i < count; i++) Engine.Frame(deltaTime);
+    }
+
+    /// <summary>
+    /// Builds a component as a scene would hold it: on a new object (under the parent, if any),
+    /// with each serialized component or GameObject field that is still null set to a blank child
+    /// object holding that type, filled the same way down to the given depth. Awake runs once all
+    /// is in place. Each object made here also holds an Animator, as the scene's animated objects do.
+    /// </summary>
+    protected static T Build<T>(GameObject parent = null, int depth = 2) where T : Component
+    {
+        return (T)Build(typeof(T), parent, depth);
+    }
+
+    static Component Build(Type type, GameObject parent, int depth)
+    {
+        var go = new GameObject(type.Name);
+        go.SetActive(false);
+        if (parent != null) go.transform.SetParent(parent.transform);
+        var component = go.AddComponent(type);
+        if (go.GetComponent<Animator>() == null) go.AddComponent<Animator>();
+        for (var t = type; t != null && t.Assembly != typeof(Component).Assembly; t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(component) != null) continue;
+                if (f.FieldType == typeof(GameObject))
+                    f.SetValue(component, Child(go, f.Name));
+                else if (typeof(Transform).IsAssignableFrom(f.FieldType))
+                    f.SetValue(component, Child(go, f.Name).transform);
+                else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                    f.SetValue(component, depth > 0 ? Build(f.FieldType, go, depth - 1) : Child(go, f.Name).AddComponent(f.FieldType));
+            }
+        go.SetActive(true);
+        return component;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name, typeof(Animator));
+        child.transform.SetParent(parent.transform);
+        return child;
     }
 }
