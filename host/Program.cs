@@ -29,6 +29,11 @@ public static class Program
             typeof(ADManager), typeof(Usage), typeof(UIPromptManager), typeof(UINotificationCenter),
             typeof(TutorialCreater), typeof(ShopSystem) })
             game.AddComponent(type);
+        var audio = game.GetComponent<AudioManager>();
+        audio.musicSource = new GameObject("Music").AddComponent<AudioSource>();
+        audio.efxSource = new GameObject("Efx").AddComponent<AudioSource>();
+        audio.musicSource.transform.SetParent(game.transform);
+        audio.efxSource.transform.SetParent(game.transform);
         game.SetActive(true);
 
         var screen = new GameObject("LoadingScene");

@@ -123,15 +123,15 @@ public class AlienSystem : IJsonPersistable
                     }
                     break;
                 }
-				// Unlike the keyed modifiers, this multiplies a global value in place, so every
-				// call compounds onto whatever was applied before.
 				case SDAlienFunction.Class.SHIP_SC_RATE:
 				{
-					Global.SHIP_SC_RATE = Global.SHIP_SC_RATE * mValue;
+					Escape.Game.ship.modifySCMultiplier.SetModifier("alien" + alien.model.id, mValue);
 				}
 					break;
+				// Offline modifiers are bonuses (1 + b), so a multiplier of mValue is set as mValue - 1.
 				case SDAlienFunction.Class.SHIP_SPEED_OFFLINE:
 				{
+					Escape.Game.ship.modifyOfflineSpeed.SetModifier("alien" + alien.model.id, mValue - 1);
 				}
 					break;
 

@@ -36,5 +36,6 @@ public class AutoFlyLabel : BrideRia.MonoBehaviour
 	{
 		base.OnStart ();
 		_target	= transform.position + maxDistance;
+		transform.DOMove (_target, duration);
 	}
 }

@@ -82,6 +82,9 @@ public class BuildingSystem : IJsonPersistable
 
 	public void ReturnEarth()
     {
+		foreach (MDBuilding building in buildings) {
+			building.ReturnEarth ();
+		}
 	}
 
 	public void SetupRelationship()

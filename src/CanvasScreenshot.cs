@@ -52,6 +52,7 @@ public class CanvasScreenshot : UnityEngine.MonoBehaviour {
 
         Debug.LogFormat(">>> Save Image To:{0}", path);
         
+#if UNITY_ANDROID
         string dir = "/mnt/sdcard/DCIM/SpaceColonizers";
         if (!Directory.Exists(dir))
         {
@@ -62,6 +63,7 @@ public class CanvasScreenshot : UnityEngine.MonoBehaviour {
         // saves within the same second overwrite each other.
         string saveToLocalPath = string.Format("{0}/{1:yyyyMMddHHmmss}.png", dir, System.DateTime.Now);
         File.WriteAllBytes(saveToLocalPath, bytes);
+#endif
         
         var dlg = BrideRia.UI.ShowTips(L10N.T("TEXT_PHOTO_SAVED"));
         dlg.transform.SetParent(this.transform);

@@ -69,9 +69,7 @@ public class DlgPowerupPack : Dialog
                         {
                             Escape.Game.player.AddCurrency(Player.Currency.HC, item.count, LogSource.IAP, item.id);
                             Escape.Game.goSkillRunner.ActiveSkillGoldFinger();
-                            // The fly animation uses the fixed Global.BEGINNER_PACK_HC value, not
-                            // item.count.
-                            CurrencyDisplay.ShowFlyingCurrency(Player.Currency.HC, Global.BEGINNER_PACK_HC, textPrice.transform.parent.position, 20, -1);
+                            CurrencyDisplay.ShowFlyingCurrency(Player.Currency.HC, item.count, textPrice.transform.parent.position, 20, -1);
                             NotificationCenter.PostEvent(Notify_BuyPowerupPackSuccess, this.shopItem);
                             UI.ShowDialog(prefabTips);
                             Close();

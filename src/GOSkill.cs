@@ -212,6 +212,7 @@ public class GOSkill : BrideRia.MonoBehaviour, IJsonPersistable
                 BeginSkill();
                 // With 50 s left and a CD of 30 s, 20 s of casting remain.
                 finishUnityTime = Time.time + (remaindTime - CD);
+                beginUnityTime = finishUnityTime - Duration;
                 readyUnityTime = finishUnityTime + CD;
             }
             else

@@ -65,8 +65,7 @@ public class GOSkillAutoTap : GOSkill
 
     public override void ResumeSkill()
     {
-        // Resuming uses the model's repeat time, without the modifiers used in BeginSkill.
-        float repeateTime = (float)((MDSkillAutoTap)mdSkill).RepeateTime;
+        float repeateTime = (float)RepeateTime;
         InvokeRepeating("doTap", 0.01f, repeateTime);
         base.ResumeSkill();
     }

@@ -17,12 +17,16 @@ public class GOSkillEffect : BrideRia.MonoBehaviour
         NotificationCenter.AddEventListener ("Notify_SkillGoldStormBegin", this, OnNotifySkillGoldStormBegin);
         NotificationCenter.AddEventListener ("Notify_SkillGoldStormFinish", this, OnNotifySkillGoldStormFinish);
         NotificationCenter.AddEventListener ("Notify_GOSkillHC2SCBegin", this, OnNotifySkillHC2SCBegin);
+        NotificationCenter.AddEventListener ("Notify_SkillTimeShiftBegin", this, OnNotifySkillTimeShiftBegin);
+        NotificationCenter.AddEventListener ("Notify_SkillTimeShiftFinish", this, OnNotifySkillTimeShiftFinish);
     }
 
     void OnDestroy () {
         NotificationCenter.RemoveEventListener ("Notify_SkillGoldStormBegin", this);
         NotificationCenter.RemoveEventListener ("Notify_SkillGoldStormFinish", this);
         NotificationCenter.RemoveEventListener ("Notify_GOSkillHC2SCBegin", this);
+        NotificationCenter.RemoveEventListener ("Notify_SkillTimeShiftBegin", this);
+        NotificationCenter.RemoveEventListener ("Notify_SkillTimeShiftFinish", this);
     }
 
     public override void OnStart ()

@@ -64,7 +64,7 @@ public class GOSpaceObjectFlyNumber : GOSpaceObject
             CurrencyDisplay.ShowFlyingCurrency(Player.Currency.HC, value, Camera.main.WorldToScreenPoint(transform.position), 20);
         }
 
-        TextMesh numberFlyText = numberFly.GetComponentInChildren<TextMesh>();
+        TextMesh numberFlyText = numberFly.GetComponentInChildren<TextMesh>(true);
         // Shows whatever value was added; a type that is neither SC nor HC shows +0.
         numberFlyText.text = string.Format("+{0}", Util.FormatMoney(value));
         numberFly.SetActive(true);

@@ -66,10 +66,9 @@ public class OperateLogManager
 	static OperateLogManager  _instance;
 
 	/// <summary>
-	/// Computed when the object is first created, which must happen on the main thread because it
-	/// reads Application.persistentDataPath.
+	/// Read from Application.persistentDataPath on each use, so on the main thread.
 	/// </summary>
-	private string FilePath = Application.persistentDataPath + "/Escape_OperateLogs.json";
+	private string FilePath { get { return Application.persistentDataPath + "/Escape_OperateLogs.json"; } }
 
 	public static OperateLogManager Instance
 	{
@@ -221,11 +220,9 @@ public class OperateLogManager
 		API.UploadLogByAction("Modifier", log, (result) => { });
 	}
 		
-	/// <summary>
-	/// Despite the name, this only uploads; nothing is written to the local file here.
-	/// </summary>
 	public void SaveAndUploadLog(OperateLog log)
 	{
+		SaveToLocal(log);
 		UploadToGS(log);
 	}
 
@@ -276,7 +273,7 @@ public class OperateLogManager
 	/// </summary>
 	public void UploadLog(BrideRia.MonoBehaviour mono)
 	{
-		string url = "config.example/uploadlog.php";
+		string url = "http://config.example/uploadlog.php";
 		HTTPClient client = new HTTPClient(mono, url);
 		var args = new System.Collections.Generic.Dictionary<string, string>();
 		args.Add("username", Escape.Game.player.Name);

@@ -22,5 +22,10 @@ public class UIResearchBuyAllCell : BrideRia.MonoBehaviour {
 
 	public void OnBtnBuy ()
 	{
+		foreach (MDResearch research in Escape.Game.researchSys.researches) {
+			if (research.CanUpgrade ()) {
+				research.Upgrade ();
+			}
+		}
 	}
 }

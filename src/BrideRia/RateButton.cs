@@ -5,11 +5,9 @@ namespace BrideRia
 {
 	public class RateButton : MonoBehaviour
 	{
-		/// <summary>
-		/// The click has no effect. Prompts come from RateManager.TryPromptRate.
-		/// </summary>
 		public void OnClick()
         {
+            Game.rateManager.GoRate();
         }
 	}
 }

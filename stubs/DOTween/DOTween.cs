@@ -175,6 +175,15 @@ namespace DG.Tweening
 
         static Vector3 Lerp(Vector3 a, Vector3 b, float f) { return f >= 1f ? b : a + (b - a) * f; }
 
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                var s = target.position;
+                return f => target.position = Lerp(s, endValue, f);
+            });
+        }
+
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, duration, () =>

@@ -13,13 +13,17 @@ namespace GameSparks.Core
 		internal static string DisplayName;
 		internal static double? Human;
 
+		// For tests: while set, every request is answered with this error, as when the server refuses it.
+		public static string Error;
+
 		public static bool Available { get { return true; } }
 		public static bool Authenticated { get; internal set; }
 		public static readonly GSPlatform GSPlatform = new GSPlatform();
 
-		// For tests: forgets the sign-in, the display name and the humans sent with Prestige.
+		// For tests: forgets the sign-in, the display name, the humans sent with Prestige and the error.
 		public static void Reset()
 		{
+			Error = null;
 			Authenticated = false;
 			DisplayName = null;
 			Human = null;

@@ -1,4 +1,4 @@
-// Plain stand-in for the GameSparks SDK (GameSparks.Api.Requests): each request is answered at once, without errors.
+// Plain stand-in for the GameSparks SDK (GameSparks.Api.Requests): each request is answered at once, without errors unless a test sets GS.Error.
 using System;
 using System.Collections.Generic;
 using GameSparks.Api.Responses;
@@ -6,7 +6,7 @@ using GameSparks.Core;
 
 namespace GameSparks.Api.Requests
 {
-	public abstract class GSTypedRequest<TRequest, TResponse> where TRequest : GSTypedRequest<TRequest, TResponse>
+	public abstract class GSTypedRequest<TRequest, TResponse> where TRequest : GSTypedRequest<TRequest, TResponse> where TResponse : GSTypedResponse, new()
 	{
 		public TRequest SetDurable(bool durable) { return (TRequest)this; }
 		public TRequest SetMaxResponseTimeInSeconds(int seconds) { return (TRequest)this; }
@@ -15,7 +15,7 @@ namespace GameSparks.Api.Requests
 
 		public void Send(Action<TResponse> callback)
 		{
-			TResponse response = Answer();
+			TResponse response = GS.Error == null ? Answer() : new TResponse { Errors = new GSRequestData().Add("error", GS.Error) };
 			if (callback != null)
 				callback(response);
 		}

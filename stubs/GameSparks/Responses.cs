@@ -1,4 +1,4 @@
-// Plain stand-in for the GameSparks SDK (GameSparks.Api.Responses): answers without errors.
+// Plain stand-in for the GameSparks SDK (GameSparks.Api.Responses): answers, with errors only when a test sets GS.Error.
 using System.Collections.Generic;
 using GameSparks.Core;
 
@@ -6,8 +6,8 @@ namespace GameSparks.Api.Responses
 {
 	public class GSTypedResponse
 	{
-		public bool HasErrors { get { return false; } }
-		public GSData Errors { get { return null; } }
+		public bool HasErrors { get { return Errors != null; } }
+		public GSData Errors { get; internal set; }
 		public GSData ScriptData { get; internal set; }
 	}
 

@@ -29,10 +29,15 @@ public abstract class GameTest : IDisposable
         try { Directory.Delete(dataPath, true); } catch (IOException) { }
     }
 
-    /// <summary>Starts the game as the host does and runs frames until it leaves the loading scene.</summary>
+    /// <summary>Starts the game as a new process of the host does and runs frames until it leaves the loading scene.</summary>
     protected static void Boot()
     {
         Engine.Reset();
+        // The game keeps its state in statics, which a new process would start afresh.
+        typeof(Escape.Game).TypeInitializer.Invoke(null, null);
+        typeof(NotificationCenter).TypeInitializer.Invoke(null, null);
+        PlayScene.IsReturnEarth = false;
+        GameSparks.Core.GS.Reset();
         Program.BuildLoadingScene();
         Assert.True(RunUntil(() => SceneManager.GetActiveScene().name != "LoadingScene", 30), "the game did not leave LoadingScene");
     }

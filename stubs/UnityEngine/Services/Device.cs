@@ -1,4 +1,4 @@
-// Plain stand-in for the Unity engine (UnityEngine): the device (SystemInfo, Screen), Physics (no colliders, so nothing is hit) and immediate-mode GUI (nothing drawn or clicked).
+// Plain stand-in for the Unity engine (UnityEngine): the device (SystemInfo, Screen), Physics (no colliders, so nothing is hit) and immediate-mode GUI (nothing drawn; a host or test taps a button by its caption).
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -56,6 +56,13 @@ namespace UnityEngine
     public static class GUI
     {
         public static void Label(Rect position, string text) { }
-        public static bool Button(Rect position, string text) => false;
+        /// <summary>The caption of the button a host or test taps; the next OnGUI that draws it sees the tap.</summary>
+        public static string tapped;
+        public static bool Button(Rect position, string text)
+        {
+            if (text != tapped) return false;
+            tapped = null;
+            return true;
+        }
     }
 }

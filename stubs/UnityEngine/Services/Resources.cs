@@ -33,7 +33,8 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
         // Text files give a TextAsset; an image gives a Texture2D, a Sprite, or (for GameObject, Object or a
-        // component type, the way the game keeps its sprites) a prefab asset (Engine.MakeAsset) holding a SpriteRenderer.
+        // component type, the way the game keeps its sprites) a prefab asset (Engine.MakeAsset) holding a SpriteRenderer;
+        // an image under Textures/ is a texture asset, as the game keeps those, and loads untyped as a Texture2D.
         public static Object Load(string path, Type systemTypeInstance)
         {
             Type type = systemTypeInstance;
@@ -43,7 +44,8 @@ namespace UnityEngine
             bool isText = Array.IndexOf(textExt, Path.GetExtension(file).ToLowerInvariant()) >= 0;
             bool isComponent = typeof(Component).IsAssignableFrom(type);
             string kind = isText ? "text" : type == typeof(Texture2D) || type == typeof(Texture) ? "texture"
-                : type == typeof(Sprite) ? "sprite" : type == typeof(Object) || type == typeof(GameObject) || isComponent ? "prefab" : null;
+                : type == typeof(Sprite) ? "sprite" : type == typeof(Object) && path.StartsWith("Textures/") ? "texture"
+                : type == typeof(Object) || type == typeof(GameObject) || isComponent ? "prefab" : null;
             if (kind == null) return null;
             lock (loaded)
             {

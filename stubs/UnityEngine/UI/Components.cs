@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine (UnityEngine): Animator, ParticleSystem, AudioSource, Camera, renderers and
-// the other scene components, holding what is set on them; nothing is drawn, played or heard.
+// Plain stand-in for the Unity engine (UnityEngine): Animator, ParticleSystem, AudioSource, Camera, renderers…: holders; nothing is drawn, played or heard.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine (UnityEngine.Events, UnityEngine.EventSystems): UnityEvent invokes its listeners
-// (added at run time, so a clone starts without them, as in Unity); EventSystem is a holder.
+// Plain stand-in for the Unity engine (UnityEngine.Events, UnityEngine.EventSystems): UnityEvent invokes its listeners.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +9,7 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase { }
 
+    // Listeners are added at run time, so a clone (Instantiate) starts without them, as in Unity.
     public class UnityEvent : UnityEventBase
     {
         [NonSerialized] readonly List<UnityAction> _calls = new List<UnityAction>();

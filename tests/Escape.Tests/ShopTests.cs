@@ -1,0 +1,372 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BrideRia;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Game = Escape.Game;
+using Object = UnityEngine.Object;
+
+public class ShopTests : GameTest
+{
+    readonly List<string> exceptions = new List<string>();
+    CurrencyDisplay display;
+
+    public override void Dispose()
+    {
+        // The game's static systems outlive a test: take the ad boost off the ship.
+        Game.ship.RemoveSkillModifier(AdBoostController.KeyModiferShopAdBoost);
+        base.Dispose();
+    }
+
+    /// <summary>Boots as the host does and records the exceptions the engine logs from then on.</summary>
+    void Start()
+    {
+        Boot();
+        Application.logMessageReceived += (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stackTrace); };
+    }
+
+    /// <summary>A new game in the play scene, with a Canvas, the dialogs the UI helpers open and the HC counter coins fly to.</summary>
+    void Play()
+    {
+        Start();
+        // The host leaves the Game object's music source unset (a scene field); videos pause it.
+        if (Game.audioManager.musicSource == null) Game.audioManager.musicSource = Game.audioManager.gameObject.AddComponent<AudioSource>();
+        SceneManager.LoadScene("PlayScene");
+        Frames(1);
+        new GameObject("Canvas", typeof(Canvas));
+        Game.UI.prefabIndicator = Prefab<Dialog>().gameObject;
+        Game.UI.prefabTips = Prefab<Dialog>().gameObject;
+        Game.UI.prefabAlert = Prefab<Dialog>().gameObject;
+        display = Build<CurrencyDisplay>();
+        var coin = new GameObject("FlyingHC");
+        coin.SetActive(false);
+        display.prefabFlyingHC = display.prefabFlyingSC = coin.AddComponent<FlyingCurrency>().gameObject;
+        Frames(1);
+    }
+
+    /// <summary>A dialog prefab: the component with its fields, and the Content (TextContent) and Mask children that Dialog needs; inactive, as a prefab asset.</summary>
+    static T Prefab<T>() where T : Dialog
+    {
+        var holder = new GameObject("prefab");
+        holder.SetActive(false);
+        var c = Build<T>(holder);
+        var content = new GameObject("Content");
+        content.transform.SetParent(c.transform);
+        new GameObject("TextContent", typeof(Text)).transform.SetParent(content.transform);
+        new GameObject("Mask").transform.SetParent(c.transform);
+        return c;
+    }
+
+    static T[] Open<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
+
+    static bool Shown(string key) { return Open<Dialog>().Any(d => d.textContent != null && d.textContent.text == L10N.T(key)); }
+
+    string HCCounter { get { return display.textHC.GetComponent<Text>().text; } }
+
+    /// <summary>Collects the reward of the AlertAddCurrency that a video or the offerwall opened; returns what it added.</summary>
+    static double Collect(Player.Currency currency = Player.Currency.HC)
+    {
+        Assert.True(RunUntil(() => Open<AlertAddCurrency>().Length == 1));
+        Func<double> balance = () => currency == Player.Currency.HC ? Game.player.HC : Game.player.SC;
+        double before = balance();
+        Open<AlertAddCurrency>()[0].OnBtnCollect();
+        return balance() - before;
+    }
+
+    /// <summary>Waits until a video can be watched, and one frame more: ADManager takes a load's result on the frame after the SDK reports it.</summary>
+    static void VideoReady(Func<bool> ready)
+    {
+        Assert.True(RunUntil(ready));
+        Frames(1);
+    }
+
+    [Fact]
+    public void BuyingAnHCPackFailsUnpaidThenAddsItsHCAndFliesTheCoins()
+    {
+        Play();
+        var cell = Build<UIShopItemCell>();
+        var item = Game.shopSys.shopListItems[1];
+        cell.BindData(item);
+        double hc = Game.player.HC;
+
+        cell.OnBtnBuy();
+        Frames(1);
+        Assert.True(Shown("TEXT_PURCHASE_FAILED"));
+        Assert.Equal(hc, Game.player.HC);
+        Assert.False(Game.shopSys.HaveBoughtItem(item));
+
+        FakeStore.ApproveNextPurchase = true;
+        cell.OnBtnBuy();
+        Assert.Equal(hc + item.count, Game.player.HC);
+        Assert.True(Game.shopSys.HaveBoughtItem(item));
+        Assert.Equal(Util.FormatMoney(hc), HCCounter);
+        Frames(150);
+        Assert.Equal(Util.FormatMoney(hc + item.count), HCCounter);
+        Assert.Empty(Open<FlyingCurrency>());
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void RestoreButtonGivesTheGoldFingerBackOnlyWhenThePowerupPackWasBought()
+    {
+        Play();
+        var button = Build<IAPRestoreButton>();
+        Frames(1);
+        Assert.False(button.GetComponent<Button>().interactable);
+        button.GetComponent<Button>().onClick.Invoke();
+        Frames(1);
+        Assert.False(Game.goSkillRunner.SkillGoldFinger.CanUsed);
+        Assert.Empty(Open<Dialog>());
+
+        // The purchase is on record but the skill is not (the game's own data was cleared).
+        FakeStore.ApproveNextPurchase = true;
+        Game.shopSys.BuyProduct(Game.shopDataManager.PowerupPack(), null);
+        button = Build<IAPRestoreButton>();
+        Frames(1);
+        Assert.True(button.GetComponent<Button>().interactable);
+        button.GetComponent<Button>().onClick.Invoke();
+        Frames(1);
+        Assert.True(Game.goSkillRunner.SkillGoldFinger.CanUsed);
+        Assert.True(Shown("TEXT_SHOP_IAP_RECOVER"));
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void BeginnerPackStartsPastItsPlanetCountsDownAndGivesHCAndTheAlien()
+    {
+        Play();
+        var pack = Build<BeginnerPackController>();
+        pack.prefabBeginnerPack = Prefab<DlgBeginnerPack>().gameObject;
+        var button = Build<ButtonBeginnerPack>();
+        var planet = Build<GOPlanet>();
+        Frames(100);
+        Assert.False(button.gameObject.activeSelf);
+        while (Game.ship.currentTarget.id < Global.BEGINNER_PACK_PLANET) Game.ship.AheadToNextTarget();
+        planet.OnEventAniLeaveFinish();
+        Assert.False(pack.HaveStartShowPack);
+
+        Game.ship.AheadToNextTarget();
+        planet.OnEventAniLeaveFinish();
+        Frames(1);
+        Assert.True(pack.IsPackShowing);
+        var dlg = Open<DlgBeginnerPack>().Single();
+        Assert.Equal(string.Format(L10N.T("TEXT_IAP_NAME"), Global.BEGINNER_PACK_HC), dlg.textHCAmount.text);
+        Assert.Equal(Util.FormatTime(Global.BEGINNER_PACK_TIME * 3600 - 1).Substring(0, 3), Util.FormatTime(pack.RemainTime).Substring(0, 3));
+        button.gameObject.SetActive(true);
+        Frames(1);
+        Assert.True(button.gameObject.activeSelf);
+        Assert.Equal(Util.FormatTime(pack.RemainTime), button.textRemaindTime.text);
+
+        double hc = Game.player.HC;
+        dlg.OnBtnBuy();
+        Frames(1);
+        Assert.True(Shown("TEXT_PURCHASE_FAILED"));
+        Assert.False(pack.HaveBoughtPack);
+        FakeStore.ApproveNextPurchase = true;
+        dlg.OnBtnBuy();
+        Frames(30);
+        Assert.Equal(hc + Global.BEGINNER_PACK_HC, Game.player.HC);
+        Assert.True(Game.alienSys.dictAliens.ContainsKey(Global.BEGINNER_PACK_ALIEN));
+        Assert.True(pack.HaveBoughtPack);
+        Assert.Empty(Open<DlgBeginnerPack>());
+        Assert.False(button.gameObject.activeSelf);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void PowerupPackIsOfferedAfterTheBeginnerPackAndGivesItsHCAndTheGoldFinger()
+    {
+        Play();
+        var beginner = Build<BeginnerPackController>();
+        beginner.HaveStartShowPack = true;
+        beginner.PackStartTime = DateTime.UtcNow.AddHours(-Global.BEGINNER_PACK_TIME);
+        var pack = Build<PowerupPackController>();
+        pack.prefabPowerupPack = Prefab<DlgPowerupPack>().gameObject;
+        Assert.False(pack.HaveStartShowPack);
+        Frames(100);
+        Assert.True(pack.IsPackShowing);
+
+        var item = Game.shopDataManager.PowerupPack();
+        var row = Build<UIShopItemCell>();
+        row.BindData(item);
+        row.gameObject.SetActive(false);
+        row.gameObject.SetActive(true);
+        row.OnBtnBuy();
+        Frames(1);
+        var dlg = Open<DlgPowerupPack>().Single();
+        Assert.Equal(string.Format(L10N.T("TEXT_IAP_NAME"), item.count), dlg.textHCAmount.text);
+        double hc = Game.player.HC;
+        dlg.OnBtnBuy();
+        Frames(1);
+        Assert.True(Shown("TEXT_PURCHASE_FAILED"));
+        Assert.False(pack.HaveBoughtPack);
+
+        FakeStore.ApproveNextPurchase = true;
+        dlg.OnBtnBuy();
+        Assert.Equal(hc + item.count, Game.player.HC);
+        Assert.True(Game.goSkillRunner.SkillGoldFinger.CanUsed);
+        Assert.True(pack.HaveBoughtPack);
+        Assert.False(pack.IsPackShowing);
+        Assert.Equal(Util.FormatMoney(hc), HCCounter);
+        Frames(150);
+        Assert.Equal(Util.FormatMoney(hc + item.count), HCCounter);
+        Assert.True(row == null);
+        Assert.Empty(Open<DlgPowerupPack>());
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void ShopSkillIsPaidInHCAndCastOrOffersTheNearestPackWhenShort()
+    {
+        Play();
+        var skill = Game.goSkillRunner.GetSkillsByGroup(8).First(s => s.Cost() > 0 && !s.sdSkill.key.Contains("TIMESHIFT"));
+        var cell = Build<UIShopSkillCell>();
+        cell.prefabHCNotEnough = Prefab<DlgNotEnoughDM>().gameObject;
+        cell.BindData(skill);
+        Game.player.Cost(Player.Currency.HC, Game.player.HC);
+        Game.player.AddCurrency(Player.Currency.HC, skill.Cost() - 1);
+
+        cell.OnBtnBuy();
+        Frames(1);
+        var dlg = Open<DlgNotEnoughDM>().Single();
+        Assert.Equal(Game.shopDataManager.GetShopNearlyItemByHC(1).DisplayPrice, dlg.textPrice.text);
+        Assert.Equal(GOSkill.State.Ready, skill.state);
+        Assert.Equal(skill.Cost() - 1, Game.player.HC);
+
+        Game.player.AddCurrency(Player.Currency.HC, 1);
+        cell.OnBtnBuy();
+        Frames(10);
+        Assert.Equal(GOSkill.State.Casting, skill.state);
+        Assert.Equal(0, Game.player.HC);
+        Assert.False(cell.btnBuy.interactable);
+        Assert.True(cell.textCD.gameObject.activeSelf);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void ShopVideoGivesFreeHCOnCollectThenCoolsDown()
+    {
+        Play();
+        var cell = Build<UIShopVideoCell>();
+        cell.prefabAlertAddCurrency = Prefab<AlertAddCurrency>().gameObject;
+        VideoReady(() => cell.btnWatch.interactable);
+        double hc = Game.player.HC;
+        cell.OnBtnWatch();
+        Assert.True(RunUntil(() => Open<AlertAddCurrency>().Length == 1));
+        Assert.Equal(hc, Game.player.HC);
+        Assert.Equal(Global.FREE_DM_COUNT, Collect());
+
+        Frames(30);
+        Assert.False(cell.btnWatch.interactable);
+        cell.OnBtnWatch();
+        Frames(10);
+        Assert.Empty(Open<AlertAddCurrency>());
+
+        ObscuredPrefs.SetLong(UIShopVideoCell.KeyShopLastWatchAD, DateTime.Now.AddSeconds(-Global.FREE_DM_COOLDOWN).ToBinary());
+        cell.gameObject.SetActive(false);
+        cell.gameObject.SetActive(true);
+        Assert.True(RunUntil(() => cell.btnWatch.interactable));
+        Assert.Equal(L10N.T("TEXT_SHOP_VIDEO_DESC"), cell.textDesc.text);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void AdBoostDoublesEarningsFourHoursAVideoAtMostSixAndSurvivesARestart()
+    {
+        Play();
+        var boost = Build<AdBoostController>();
+        var cell = Build<UIShopAdBoostCell>();
+        double money = Game.ship.CalcMoney(1);
+        Assert.True(money > 0);
+        for (int i = 1; i <= AdBoostController.MaxWatchTimes; i++)
+        {
+            VideoReady(() => cell.btnWatch.interactable && Game.adManager.CanShowVideo());
+            cell.OnBtnWatch();
+            Assert.True(RunUntil(() => boost.RemaindTime.TotalHours > i * AdBoostController.AddHoursPerAd - 0.1), i + " " + boost.RemaindTime);
+        }
+        Assert.Equal(AdBoostController.AdBoostValue * money, Game.ship.CalcMoney(1));
+        Frames(30);
+        Assert.False(cell.btnWatch.interactable);
+        cell.OnBtnWatch();
+        Frames(10);
+        Assert.True(boost.RemaindTime.TotalHours < 24);
+
+        Engine.Pause(true);
+        Game.ship.RemoveSkillModifier(AdBoostController.KeyModiferShopAdBoost); // as in a new process
+        Play();
+        Assert.Equal(money, Game.ship.CalcMoney(1));
+        boost = Build<AdBoostController>();
+        Frames(60);
+        Assert.Equal(AdBoostController.AdBoostValue * money, Game.ship.CalcMoney(1));
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void OfferwallOpensAndItsCreditGivesHC()
+    {
+        Play();
+        var controller = Build<IronSourceController>();
+        controller.prefabAlertAddCurrency = Prefab<AlertAddCurrency>().gameObject;
+        var cell = Build<UIShopOfferwallCell>();
+        Assert.True(cell.btnOpen.interactable);
+        cell.OnBtnOpen();
+        Frames(3);
+        IronSourceEvents.RaiseOfferwallAdCredited(new Dictionary<string, object> { { "credits", "30" }, { "totalCredits", "30" } });
+        Assert.Equal(30, Collect());
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void VideoShipRewardsHCOrSCByTheRoll()
+    {
+        Play();
+        VideoReady(() => Game.adManager.CanShowVideo());
+        var prefab = Prefab<DlgSpaceObjVideo>();
+        prefab.prefabAlertAddCurrency = Prefab<AlertAddCurrency>().gameObject;
+        Global.VIDEO_REWARD_HC_PROB = 1;
+        var dlg = (DlgSpaceObjVideo)UI.ShowDialog(prefab.gameObject);
+        Frames(1);
+        Assert.Equal("+" + Util.FormatMoney(Global.VIDEO_REWARD_HC_COUNT), dlg.textAmount.text);
+        dlg.OnBtnWatch();
+        Assert.Equal(Global.VIDEO_REWARD_HC_COUNT, Collect());
+        Assert.Equal(1, Game.statistic.countTapVideoShip);
+
+        VideoReady(() => Game.adManager.CanShowVideo());
+        Global.VIDEO_REWARD_HC_PROB = -1;
+        dlg = (DlgSpaceObjVideo)UI.ShowDialog(prefab.gameObject);
+        Frames(1);
+        double sc = Game.ship.CalcMoneyWithoutSkill(Global.VIDEO_REWARD_SC_TIME);
+        Assert.True(sc > 0);
+        Assert.Equal("+" + Util.FormatMoney(sc), dlg.textAmount.text);
+        dlg.OnBtnWatch();
+        Assert.Equal(sc, Collect(Player.Currency.SC), 6);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void ADManagerLoadsTheConfiguredAdsShowsAndReloadsThem()
+    {
+        Start();
+        var ads = Game.adManager;
+        Assert.Equal("banner-test", ads.bannerUnitId);
+        Assert.Equal("interstitial-test", ads.interstitialUnitId);
+        Assert.Equal("reward-test", ads.videoUnitId);
+        VideoReady(() => ads.CanShowVideo());
+        bool? rewarded = null, second = null;
+        ads.ShowVideo(r => rewarded = r);
+        ads.ShowVideo(r => second = r);
+        Assert.True(RunUntil(() => rewarded != null));
+        Assert.True(rewarded);
+        Assert.Null(second);
+        Assert.True(RunUntil(() => ads.CanShowVideo()));
+
+        Assert.True(RunUntil(() => ads.ShowInterstitial()));
+        Assert.False(ads.ShowInterstitial());
+        Assert.True(RunUntil(() => ads.ShowInterstitial()));
+        Assert.Empty(exceptions);
+    }
+}
