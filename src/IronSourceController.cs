@@ -46,6 +46,16 @@ public class IronSourceController : UnityEngine.MonoBehaviour
 		IronSourceEvents.onOfferwallAvailableEvent += new System.Action<bool>(this.OnEventOfferwallAvailable);
 	}
 
+	private void OnDisable()
+	{
+		IronSourceEvents.onOfferwallClosedEvent -= this.OnEventOfferwallClosed;
+		IronSourceEvents.onOfferwallOpenedEvent -= this.OnEventOfferwallOpend;
+		IronSourceEvents.onOfferwallShowFailedEvent -= this.OnEventOfferwallShowFailedEvent;
+		IronSourceEvents.onOfferwallAdCreditedEvent -= this.OnEventOfferwallAdCredited;
+		IronSourceEvents.onGetOfferwallCreditsFailedEvent -= this.OnEventGetOfferwallCreditsFailed;
+		IronSourceEvents.onOfferwallAvailableEvent -= this.OnEventOfferwallAvailable;
+	}
+
 	private void OnEventOfferwallClosed()
 	{
 		// Closing the offerwall asks for the credit balance, which comes back through the credited

@@ -54,7 +54,7 @@ public class CollectionTests : GameTest
     static GOShip Fit(GOShip ship)
     {
         ship.speedLabel.AddComponent<Text>();
-        foreach (var engine in Game.ship.engines)
+        for (int i = 0; i < Game.ship.engines.Count; i++)
         {
             var slot = new GameObject("Engine", typeof(Animator), typeof(GOEngine));
             slot.transform.SetParent(ship.transform);
@@ -171,20 +171,21 @@ public class CollectionTests : GameTest
     public void AlienFunctionsCountOncePerAlienAcrossFindsReturnsToEarthAndLoads()
     {
         Start();
-        double rate = Global.SHIP_SC_RATE, sc = Game.ship.modifySCMultiplier, offline = Game.ship.modifyOfflineSpeed;
-        // alien 6: coins x1.1 and offline speed x1.2, per copy
+        double rate = Global.SHIP_SC_RATE;
+        // alien 6: every skill's duration x1.1, coins x1.1 and offline speed x1.2, per copy
         Game.alienSys.FindNewAlien(6, LogSource.PL);
         Game.alienSys.FindNewAlien(6, LogSource.PL);
-        Assert.Equal(sc * 1.21, Game.ship.modifySCMultiplier, 5);
-        Assert.Equal(offline * 1.44, Game.ship.modifyOfflineSpeed, 5);
+        Assert.Equal(1.21, Game.goSkillRunner.GetSkillsByGroup(GOSkill.GOSkillGroup.ATVIVE_GROUP)[0].modifierDuration, 5);
+        Assert.Equal(1.21, Game.ship.modifySCMultiplier, 5);
+        Assert.Equal(100 * Game.ship.scRate * 1.21, Game.ship.CalcMoneyByDistance(100), 5);
+        Assert.Equal(1.44, Game.ship.modifyOfflineSpeed, 5);
         Assert.Equal(rate, Global.SHIP_SC_RATE);
-        Assert.Equal(1.1 * 1.1, Game.goSkillRunner.GetSkillsByGroup(GOSkill.GOSkillGroup.ATVIVE_GROUP)[0].modifierDuration, 5);
 
         Game.ReturnEarth(0);
         PlayScene.IsReturnEarth = false;
         Frames(1);
         Assert.Equal(1.21, Game.ship.modifySCMultiplier, 5);
-        Assert.Equal(offline * 1.44, Game.ship.modifyOfflineSpeed, 5);
+        Assert.Equal(1.44, Game.ship.modifyOfflineSpeed, 5);
         Assert.Equal(rate, Global.SHIP_SC_RATE);
 
         Engine.Pause(true);

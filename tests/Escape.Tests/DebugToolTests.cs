@@ -18,8 +18,7 @@ public class DebugToolTests : GameTest
     // The debug switches are statics that outlive a test, as they outlive a scene.
     public override void Dispose()
     {
-        Game.debugSystem = new DebugSystem();
-        Game.player.isTester = DebugAlien.ShowAllAliens = DebugPlanet.PassExploreAni = false;
+        DebugAlien.ShowAllAliens = DebugPlanet.PassExploreAni = false;
         DlgReturnEarth.parameter = null;
         GUI.tapped = null;
         base.Dispose();
@@ -178,9 +177,8 @@ public class DebugToolTests : GameTest
     public void DebugBGMusicShowsThePlayingClipAndCyclesTheListBothWays()
     {
         Play();
-        var music = new GameObject("Music").AddComponent<AudioSource>();
+        var music = Game.audioManager.musicSource;
         music.clip = new AudioClip { name = "Theme" };
-        Game.audioManager.musicSource = music;
         var tool = Build<DebugBGMusic>();
         tool.BGMusics.Add(new AudioClip { name = "A" });
         tool.BGMusics.Add(new AudioClip { name = "B" });

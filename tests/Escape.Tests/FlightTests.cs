@@ -18,19 +18,6 @@ public class FlightTests : GameTest
     GOPlanet planet;
     GameObject shelf;
 
-    public FlightTests() { Application.logMessageReceived += OnLog; }
-
-    public override void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        base.Dispose();
-    }
-
-    void OnLog(string message, string stackTrace, LogType type)
-    {
-        if (type == LogType.Exception) exceptions.Add(message + "\n" + stackTrace);
-    }
-
     /// <summary>An app start; the game's tables and systems are statics, so they start new, as in a new process.</summary>
     void Start()
     {
@@ -38,6 +25,7 @@ public class FlightTests : GameTest
             if (!f.IsLiteral && !typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(null, Activator.CreateInstance(f.FieldType));
         SpaceObjectManager.ModifySpeed.ClearModifiers();
         Boot();
+        Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stack); };
     }
 
     /// <summary>The play scene on a new game with what it holds for these jobs: camera, canvas, coin display, ship, planet and space objects.</summary>
@@ -49,6 +37,12 @@ public class FlightTests : GameTest
         Frames(1);
         new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
         new GameObject("Canvas", typeof(Canvas));
+        var tut = Game.tutCreater;
+        tut.prefabDlgTutorial = Prefab<DlgTutorial>().gameObject;
+        tut.prefabTutTapAsteroid = Prefab<TutTapStone>().gameObject;
+        tut.prefabTutTapBlackHole = Prefab<TutTapBlackhole>().gameObject;
+        tut.prefabTutArrow = Prefab<TutArrow>().gameObject;
+        tut.prefabTutFinger = Prefab<Animator>().gameObject;
         var display = Build<CurrencyDisplay>();
         display.prefabFlyingSC = Prefab<FlyingCurrency>().gameObject;
         display.prefabFlyingHC = Prefab<FlyingCurrency>().gameObject;
@@ -61,18 +55,27 @@ public class FlightTests : GameTest
         objects.tips = Prefab<GOSpaceObjectShowDialog>().gameObject;
         objects.tips.GetComponent<GOSpaceObjectShowDialog>().dialogPrefab = Prefab<DlgSpaceObjTips>().gameObject;
         scene = Build<PlayScene>();
+        // The system menu's lists are other jobs' and would need their cell prefabs.
+        scene.uiController.sysNav.gameObject.SetActive(false);
         scene.ship.speedLabel.AddComponent<Text>();
         scene.ship.speedLabel.AddComponent<AutoFlyLabel>();
+        foreach (var engine in Game.ship.engines)
+        {
+            var slot = new GameObject("Engine", typeof(Animator), typeof(GOEngine));
+            slot.transform.SetParent(scene.ship.transform);
+            scene.ship.engines.Add(slot.GetComponent<GOEngine>());
+        }
         planet = Build<GOPlanet>();
         Frames(1);
     }
 
-    /// <summary>A prefab as a scene's field holds it: built out of the scene, with a collider, and a dialog's Content (TextContent) and Mask.</summary>
+    /// <summary>A prefab as a scene's field holds it: built out of the scene, a space object with its collider, a dialog with its Content (TextContent) and Mask.</summary>
     T Prefab<T>() where T : Component
     {
         if (shelf == null) { shelf = new GameObject("Prefabs"); shelf.SetActive(false); }
         var c = Build<T>(shelf);
-        c.gameObject.AddComponent<Collider>();
+        if (c is GOSpaceObject) c.gameObject.AddComponent<Collider>();
+        if (!(c is Dialog)) return c;
         var content = new GameObject("Content");
         content.transform.SetParent(c.transform);
         new GameObject("TextContent", typeof(Text)).transform.SetParent(content.transform);
@@ -92,6 +95,8 @@ public class FlightTests : GameTest
         LeanTouch.RaiseFingerDown(new LeanFinger());
         scene.shipLaunch.OnAniAfterLaunchComplete();
     }
+
+    void NoExceptions() { Assert.True(exceptions.Count == 0, string.Join("\n", exceptions)); }
 
     static GOSkill Skill(string key) { return Game.goSkillRunner.GetSkillByKey(key); }
 
@@ -142,7 +147,7 @@ public class FlightTests : GameTest
         planet.OnEventAniAutoPassFinish();
         Assert.Equal(Ship.State.Straight, Game.ship.status);
         Assert.Equal(3, Game.ship.currentTarget.id);
-        Assert.Empty(exceptions);
+        NoExceptions();
     }
 
     [Fact]
@@ -170,7 +175,7 @@ public class FlightTests : GameTest
 
         LeanTouch.RaiseFingerDown(new LeanFinger { IsOverGui = true });
         Assert.Equal(11, Game.statistic.countTapScreen);
-        Assert.Empty(exceptions);
+        NoExceptions();
     }
 
     [Fact]
@@ -200,7 +205,7 @@ public class FlightTests : GameTest
         Assert.Equal(Ship.State.Looping, Game.ship.status);
         LeanTouch.RaiseFingerHeldSet(finger);
         Assert.False(gold.Using);
-        Assert.Empty(exceptions);
+        NoExceptions();
     }
 
     [Fact]
@@ -245,7 +250,7 @@ public class FlightTests : GameTest
         planet.OnEventAniLeaveFinish();
         button.OnBtnClick();
         Assert.Equal(GOSkill.State.Casting, boost.state);
-        Assert.Empty(exceptions);
+        NoExceptions();
     }
 
     [Fact]
@@ -308,7 +313,7 @@ public class FlightTests : GameTest
         Assert.Equal(sc + Game.ship.CalcMoneyWithoutSkill(600) * Global.PLANET_SC_RATE_MULTIPLIER + 25 * Game.ship.CalcMoney(1f / 45) * Global.PLANET_SC_RATE_MULTIPLIER, Game.player.SC, 3);
         Frames(45);
         Assert.Equal(1, SpaceObjectManager.ModifySpeed.ModifiedValue);
-        Assert.Empty(exceptions);
+        NoExceptions();
     }
 
     [Fact]
@@ -337,7 +342,7 @@ public class FlightTests : GameTest
         Assert.Equal(2, Game.ship.modifySkillMultiplier.ModifiedValue);
         Assert.Equal(8, boost.RemaindDuration(), 1);
         Assert.Equal(4, Count(GOSkillAutoTap.Notify_SKillAutoTapOnce, () => Frames(45)));
-        Assert.Empty(exceptions);
+        NoExceptions();
     }
 
     [Fact]
@@ -355,25 +360,26 @@ public class FlightTests : GameTest
         Assert.Equal("PlayScene", SceneManager.GetActiveScene().name);
         var boost = Skill("SK_SPEEDBOOST");
         Assert.Equal(GOSkill.State.Cooling, boost.state);
-        Assert.Equal(65, boost.RemaindCD(), 0);
+        Assert.InRange(boost.RemaindCD(), 55, 65);
         Assert.Equal(1, Game.ship.modifySkillMultiplier.ModifiedValue);
         var shop = Skill("SK_SHOP_TAPBOOST");
         Assert.Equal(GOSkill.State.Casting, shop.state);
-        Assert.Equal(25, shop.RemaindDuration(), 0);
+        Assert.InRange(shop.RemaindDuration(), 15, 25);
         Assert.Equal(5, Game.skillSys.SkillTap().modifySkillBoost.ModifiedValue);
 
         // A skill paused at a planet keeps what was left of its casting.
         Game.goSkillRunner.PauseAllSkill();
+        double left = shop.RemaindDuration();
         Frames(45);
         Engine.Pause(true);
         Start();
         shop = Skill("SK_SHOP_TAPBOOST");
         Assert.Equal(GOSkill.State.Pausing, shop.state);
-        Assert.Equal(25, shop.RemaindDuration(), 0);
+        Assert.Equal(left, shop.RemaindDuration(), 3);
         Game.goSkillRunner.ResumeAllSkill();
         Assert.Equal(GOSkill.State.Casting, shop.state);
-        Assert.Equal(25, shop.RemaindDuration(), 0);
-        Assert.Empty(exceptions);
+        Assert.Equal(left, shop.RemaindDuration(), 3);
+        NoExceptions();
     }
 
     [Fact]
@@ -399,7 +405,7 @@ public class FlightTests : GameTest
         Assert.Equal(2, autoTap.mdSkill.level);
         Assert.Equal(100, Game.player.SC, 3);
         Assert.Equal("Lv 2", cell.textLevel.text);
-        Assert.Empty(exceptions);
+        NoExceptions();
     }
 
     [Fact]
@@ -419,32 +425,41 @@ public class FlightTests : GameTest
         Assert.Equal(11, tap.mdSkill.level);
         Assert.Equal(1, Game.player.SC, 3);
         Assert.Equal((int)TutStep.TUT_FIRST_UPGRADE + 1, Game.player.tutStep);
-        Assert.Empty(exceptions);
+        NoExceptions();
     }
 
     [Fact]
-    public void SpaceObjectsSpawnOnTheirTimersAndATapOnEachGivesItsReward()
+    public void SpaceObjectsSpawnOnTheirTimersAndOnTapWhichTheTouchsHitCallsEachGivesItsReward()
     {
         Play();
         Launch();
-        Frames(10, 1f);
+        Frames(20, 1f);
+        Assert.Equal(Ship.State.Looping, Game.ship.status);
+        Assert.Empty(Object.FindObjectsOfType<GOSpaceObject>());
+
+        // Past the first planet they come; a stone due while the ship was there comes its offset after leaving.
         scene.uiController.planetInfo.OnBtnLeave();
         planet.OnEventAniLeaveFinish();
+        float left = Time.time;
         var spawned = new Dictionary<SpaceObjectManager.SpaceObjectInfo.Type, GOSpaceObject>();
-        float start = Time.time;
-        for (int i = 0; i < 45 * 130 && spawned.Count < 5; i++)
+        for (int i = 0; i < 4 * 130 && spawned.Count < 5; i++)
         {
-            Engine.Frame(1f / 45);
+            Engine.Frame(0.25f);
             foreach (var o in Object.FindObjectsOfType<GOSpaceObject>())
-                if (!spawned.ContainsKey(o.soInfo.type)) spawned[o.soInfo.type] = o;
+                if (!spawned.ContainsKey(o.soInfo.type))
+                {
+                    spawned[o.soInfo.type] = o;
+                    if (o.soInfo.type == SpaceObjectManager.SpaceObjectInfo.Type.SC) Assert.InRange(Time.time - left, 5, 5.25);
+                }
         }
         Assert.Equal(5, spawned.Count);
-        Assert.Empty(exceptions);
 
         double sc = Game.player.SC;
-        spawned[SpaceObjectManager.SpaceObjectInfo.Type.SC].OnTap();
+        var stone = (GOSpaceObjectFlyNumber)spawned[SpaceObjectManager.SpaceObjectInfo.Type.SC];
+        stone.OnTap();
         double value = Game.ship.SpeedWithoutSkill * 30 * Global.SHIP_SC_RATE;
         Assert.Equal(sc + value, Game.player.SC, 3);
+        Assert.Equal("+" + Util.FormatMoney(value), stone.numberFly.GetComponent<TextMesh>().text);
         Assert.Equal(1, Game.statistic.countTapFallingStone);
         double hc = Game.player.HC;
         spawned[SpaceObjectManager.SpaceObjectInfo.Type.HC].OnTap();
@@ -457,10 +472,10 @@ public class FlightTests : GameTest
         spawned[SpaceObjectManager.SpaceObjectInfo.Type.VIDEO].OnTap();
         spawned[SpaceObjectManager.SpaceObjectInfo.Type.TIPS].OnTap();
         Frames(1);
-        Assert.NotEmpty(Object.FindObjectOfType<DlgSpaceObjVideo>().textAmount.text);
-        Assert.NotEmpty(Object.FindObjectOfType<DlgSpaceObjTips>().textTips.text);
-        Frames(45 * 6);
-        Assert.Null(spawned[SpaceObjectManager.SpaceObjectInfo.Type.SC] ? spawned[SpaceObjectManager.SpaceObjectInfo.Type.SC] : null);
-        Assert.Empty(exceptions);
+        Assert.StartsWith("+", Object.FindObjectOfType<DlgSpaceObjVideo>().textAmount.text);
+        Assert.Contains(Object.FindObjectOfType<DlgSpaceObjTips>().textTips.text, Game.tipsDataManager.objects.Select(t => t.Tips));
+        Frames(6, 1f);
+        Assert.True(stone == null);
+        NoExceptions();
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using BrideRia;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,14 +13,27 @@ using Object = UnityEngine.Object;
 public class HudTests : GameTest
 {
     PlayScene scene;
-    static readonly List<string> errors = new List<string>();
+    CurrencyDisplay display;
+
+    public HudTests() { Fresh(); }
+
+    public override void Dispose() { base.Dispose(); Fresh(); }
+
+    /// <summary>The game's saved systems and the tutorial's statics as a new process has them, before and after each test.</summary>
+    static void Fresh()
+    {
+        foreach (var f in typeof(Game).GetFields(BindingFlags.Public | BindingFlags.Static))
+            if (typeof(IJsonPersistable).IsAssignableFrom(f.FieldType) && !typeof(Object).IsAssignableFrom(f.FieldType))
+                f.SetValue(null, Activator.CreateInstance(f.FieldType));
+        DlgTutorial.Step = TutStep.TUT_FINISH;
+        GOSpaceObjectFlyNumber.TriggerTut = GOSpaceObjectBlackHole.TriggerTut = false;
+    }
 
     /// <summary>A new game with a name, in the play scene, with the tutorial's dialog, arrow and finger prefabs and the HUD the scene holds.</summary>
-    void Play()
+    void Play(string name = "pilot")
     {
         Boot();
-        Application.logMessageReceived += (c, s, t) => { if (t == LogType.Exception || t == LogType.Error) errors.Add(c + "\n" + s); };
-        Game.player.Name = "pilot";
+        Game.player.Name = name;
         SceneManager.LoadScene("PlayScene");
         Frames(1);
         new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
@@ -32,11 +46,11 @@ public class HudTests : GameTest
         tut.prefabTutTapBlackHole = Prefab<TutTapBlackhole>().gameObject;
         tut.prefabTutArrow = Prefab<TutArrow>().gameObject;
         tut.prefabTutFinger = Prefab<Animator>().gameObject;
-        var display = Build<CurrencyDisplay>();
+        display = Build<CurrencyDisplay>();
         display.prefabFlyingSC = Prefab<FlyingCurrency>().gameObject;
         display.prefabFlyingHC = Prefab<FlyingCurrency>().gameObject;
         Build<SpaceObjectManager>();
-        scene = Build<PlayScene>();
+        scene = Build<PlayScene>(null, 4);
         scene.ship.speedLabel.AddComponent<Text>();
     }
 
@@ -57,6 +71,12 @@ public class HudTests : GameTest
 
     static T Shown<T>() where T : Object { return Object.FindObjectsOfType<T>().SingleOrDefault(); }
 
+    void Launch()
+    {
+        LeanTouch.RaiseFingerDown(new LeanFinger());
+        scene.shipLaunch.OnAniAfterLaunchComplete();
+    }
+
     static void TapMask(Dialog dlg) { dlg.transform.Find("Mask").GetComponent<Button>().onClick.Invoke(); }
 
     [Fact]
@@ -65,8 +85,7 @@ public class HudTests : GameTest
         Play();
         Frames(1);
         var dlg = Shown<DlgTutorial>();
-        Assert.True(dlg != null, string.Join("\n", errors));
-        Assert.True(L10N.T("TUT_LAUNCH") == dlg.textTips.text, string.Join("\n", errors));
+        Assert.Equal(L10N.T("TUT_LAUNCH"), dlg.textTips.text);
         Assert.Equal(TutStep.TUT_LAUNCH, DlgTutorial.Step);
         Assert.Equal(2, Game.player.tutTipsStep);
         Frames(1);
@@ -78,9 +97,7 @@ public class HudTests : GameTest
         Assert.True(dlg.animator.GetBool("exit"));
         dlg.Close();
         Assert.Equal(TutStep.TUT_FINISH, DlgTutorial.Step);
-        var sw = System.Diagnostics.Stopwatch.StartNew();
         Frames(1);
-        Console.Error.WriteLine("frame " + sw.ElapsedMilliseconds);
 
         LeanTouch.RaiseFingerDown(new LeanFinger());
         scene.shipLaunch.OnAniAfterLaunchComplete();
@@ -102,5 +119,189 @@ public class HudTests : GameTest
         Boot();
         Assert.Equal((int)TutStep.TUT_FIRST_UPGRADE, Game.player.tutStep);
         Assert.Equal(3, Game.player.tutTipsStep);
+    }
+
+    [Fact]
+    public void FirstStoneAndBlackHoleShowTheirTapHintsInSlowMotionAndClosingCompletesTheirSteps()
+    {
+        Play();
+        Game.player.tutStep = Game.player.tutTipsStep = (int)TutStep.TUT_FIRST_ASTEROID;
+        Launch();
+        Build<GOSpaceObjectFlyNumber>();
+        Frames(2);
+        var stone = Shown<TutTapStone>();
+        Assert.Equal(6, Game.player.tutTipsStep);
+        stone.OnAniEventOpened();
+        Assert.Equal(0.1f, Time.timeScale);
+        Frames(100);
+        Assert.False(stone.textTapContinue.enabled);
+        Frames(40);
+        Assert.True(stone.textTapContinue.enabled);
+        TapMask(stone);
+        Assert.Equal(1f, Time.timeScale);
+        stone.OnAniEventClosed();
+        Assert.Equal((int)TutStep.TUT_FIRST_BLACKHOLE, Game.player.tutStep);
+
+        Build<GOSpaceObjectBlackHole>();
+        Frames(130);
+        Assert.Null(Shown<TutTapBlackhole>());
+        Frames(10);
+        var hole = Shown<TutTapBlackhole>();
+        hole.OnAniEventOpened();
+        Frames(50);
+        TapMask(hole);
+        hole.OnAniEventClosed();
+        Assert.Equal((int)TutStep.TUT_FIRST_BUILDING, Game.player.tutStep);
+        Assert.Equal(7, Game.player.tutTipsStep);
+    }
+
+    [Fact]
+    public void LaunchHintWaitsForANameOnlyTheCurrentStepCompletesAndAHintClosedOtherwiseStillCompletesItsStep()
+    {
+        Play("");
+        Frames(5);
+        Assert.Null(Shown<DlgTutorial>());
+        LeanTouch.RaiseFingerDown(new LeanFinger());
+        Assert.Equal(Ship.State.Setup, Game.ship.status);
+        Game.tutCreater.CompleteTutStep(TutStep.TUT_TAPTAP);
+        Assert.Equal((int)TutStep.TUT_LAUNCH, Game.player.tutStep);
+
+        Game.player.Name = "pilot";
+        Game.tutCreater.SetupLaunchInterval();
+        Frames(30);
+        Assert.Null(Shown<DlgTutorial>());
+        Frames(3);
+        Assert.NotNull(Shown<DlgTutorial>());
+
+        Game.player.tutStep = Game.player.tutTipsStep = (int)TutStep.TUT_FIRST_ASTEROID;
+        Launch();
+        Build<GOSpaceObjectFlyNumber>();
+        Frames(2);
+        Shown<TutTapStone>().Close();
+        Frames(2);
+        Assert.Equal((int)TutStep.TUT_FIRST_BLACKHOLE, Game.player.tutStep);
+
+        Game.player.tutStep = (int)TutStep.TUT_FIRST_PRESTIGE;
+        Game.tutCreater.CompleteTutStep(TutStep.TUT_FIRST_PRESTIGE);
+        Assert.Equal((int)TutStep.TUT_FIRST_PRESTIGE, Game.player.tutStep);
+    }
+
+    static bool Playing(BrideRia.MonoBehaviour c, string state) { return c.animator.GetCurrentAnimatorStateInfo(0).IsName(state); }
+
+    static FlyingCurrency[] Coins() { return Object.FindObjectsOfType<FlyingCurrency>(); }
+
+    [Fact]
+    public void CollectedHcFliesToTheSlidingHcCounterAndTheCurrencyTextsFollowTheBalances()
+    {
+        Play();
+        var texts = new[] { Player.Currency.SC, Player.Currency.HC, Player.Currency.Science }
+            .Select(c => { var t = Build<TextCurrency>(); t.currency = c; return t.GetComponent<Text>(); }).ToArray();
+        AlertAddCurrency.SetParameter(Player.Currency.HC, 50);
+        var alert = (AlertAddCurrency)UI.ShowDialog(Prefab<AlertAddCurrency>().gameObject);
+        Frames(1);
+        double hc = Game.player.HC;
+        Assert.Equal("+50", alert.textAmount.text);
+        Assert.Equal(Util.FormatMoney(hc), texts[1].text);
+
+        alert.OnBtnCollect();
+        Assert.Equal(hc + 50, Game.player.HC);
+        var counter = display.textHC.GetComponent<Text>();
+        Assert.Equal(Util.FormatMoney(hc), counter.text);
+        Assert.Equal(20, Coins().Length);
+        Assert.True(Playing(display.uiHC, "MoveIn"));
+        display.uiHC.OnAniEventIn();
+        Game.player.AddCurrency(Player.Currency.SC, 1500);
+        Game.player.AddCurrency(Player.Currency.Science, 7);
+        Frames(1);
+        Assert.Equal(new[] { "1.50K", Util.FormatMoney(hc + 50), "7" }, texts.Select(t => t.text));
+
+        Frames(120);
+        Assert.Empty(Coins());
+        Assert.Equal(Util.FormatMoney(hc + 50), counter.text);
+        Frames(20);
+        Assert.True(Playing(display.uiHC, "MoveOut"));
+    }
+
+    [Fact]
+    public void ScCoinsFlyOnlyInFlightAnOddAmountEndsExactAndTheHcCounterStaysWhileAnyCallerWantsIt()
+    {
+        Play();
+        var counter = display.textHC.GetComponent<Text>();
+        CurrencyDisplay.ShowFlyingCurrency(Player.Currency.SC, 10, Vector3.zero);
+        Assert.Empty(Coins());
+        Frames(1);
+        Launch();
+        CurrencyDisplay.ShowFlyingCurrency(Player.Currency.SC, 10, Vector3.zero, 5);
+        Assert.Equal(5, Coins().Length);
+        Assert.False(Playing(display.uiHC, "MoveIn"));
+
+        Game.player.AddCurrency(Player.Currency.HC, 3.5);
+        CurrencyDisplay.ShowFlyingCurrency(Player.Currency.HC, 3.5, Vector3.zero);
+        Assert.Equal(9, Coins().Length);
+        Assert.Equal(Util.FormatMoney(Game.player.HC - 3.5), counter.text);
+        Frames(120);
+        Assert.Equal(Util.FormatMoney(Game.player.HC), counter.text);
+
+        CurrencyDisplay.Show(Player.Currency.HC);
+        CurrencyDisplay.Hide();
+        Assert.True(Playing(display.uiHC, "MoveIn"));
+        CurrencyDisplay.Hide();
+        Assert.True(Playing(display.uiHC, "MoveOut"));
+        display.uiHC.OnAniEventOut();
+        CurrencyDisplay.Show(Player.Currency.HC);
+        CurrencyDisplay.Show(Player.Currency.HC);
+        CurrencyDisplay.Hide(true);
+        Assert.True(Playing(display.uiHC, "MoveOut"));
+    }
+
+    /// <summary>The menu of the scene's HUD, with its toggles and progress bar wired as the scene wires them.</summary>
+    SystemNavigation Menu()
+    {
+        var nav = scene.uiController.sysNav;
+        var bar = nav.menuBar;
+        foreach (var t in new[] { bar.menuTglSkill, bar.menuTglEngine, bar.menuTglResearch, bar.menuTglBuilding, bar.menuTglAlien, bar.menuTglShop })
+            t.toggle.onValueChanged.AddListener(v => { t.OnTglValueChanged(); nav.OnTglValueChanged(); });
+        var progress = scene.uiController.shipProgress;
+        progress.sbProgress.onValueChanged.AddListener(v => progress.OnScrollbarValueChanged());
+        return nav;
+    }
+
+    [Fact]
+    public void TabsOpenAsTheTutorialGoesAndTappingOneShowsItsListAndShortensTheProgressBar()
+    {
+        Play();
+        var nav = Menu();
+        var bar = nav.menuBar;
+        var tabs = new[] { bar.menuTglSkill, bar.menuTglEngine, bar.menuTglResearch, bar.menuTglBuilding, bar.menuTglAlien, bar.menuTglShop };
+        Frames(1);
+        Launch();
+        Frames(1);
+        Assert.All(tabs, t => Assert.False(t.gameObject.activeSelf));
+
+        Game.player.tutTipsStep = 5;
+        Frames(1);
+        Assert.Equal(new[] { true, true, false, false, false, false }, tabs.Select(t => t.gameObject.activeSelf));
+        Assert.Equal(bar.menuTglEngine.matHighLight, bar.menuTglEngine.imgIcon.material);
+        Frames(60);
+        Assert.Null(bar.menuTglEngine.imgIcon.material);
+        Assert.Equal(Color.white, bar.menuTglEngine.imgIcon.color);
+
+        bar.menuTglEngine.isOn = true;
+        Assert.Equal(UIMenuBar.State.Engine, bar.curState);
+        Assert.True(nav.engineList.gameObject.activeSelf && nav.upgradeAdjuster.gameObject.activeSelf);
+        Assert.False(nav.skillList.gameObject.activeSelf);
+        Assert.True(Playing(nav, "MoveIn"));
+        Assert.True(Playing(scene.uiController.shipProgress, "LongToShort"));
+
+        bar.menuTglSkill.isOn = true;
+        bar.menuTglEngine.isOn = false;
+        Assert.Equal(UIMenuBar.State.Skill, bar.curState);
+        Assert.True(nav.skillList.gameObject.activeSelf);
+        Assert.False(nav.engineList.gameObject.activeSelf);
+
+        nav.OnBtnCloseList();
+        Assert.Equal(UIMenuBar.State.None, bar.curState);
+        Assert.True(Playing(nav, "MoveOut"));
+        Assert.True(Playing(scene.uiController.shipProgress, "ShortToLong"));
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using BrideRia;
 using GameSparks.Core;
 using UnityEngine;
@@ -13,11 +14,32 @@ public class ProgressTests : GameTest
 {
     readonly List<string> errors = new List<string>();
 
-    // The stone research's modifier is a static that a boot keeps.
+    public ProgressTests() { FreshStatics(); }
+
     public override void Dispose()
     {
         base.Dispose();
+        FreshStatics();
+    }
+
+    // A new process starts the game's statics afresh; TypeInitializer.Invoke (in Boot) does not re-run an
+    // initializer that has run on .NET 10, so the tables would append at each boot: set new ones here.
+    static void FreshStatics()
+    {
+        foreach (var f in typeof(Game).GetFields(BindingFlags.Public | BindingFlags.Static))
+            if (!f.IsInitOnly && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                f.SetValue(null, Activator.CreateInstance(f.FieldType));
+        NotificationCenter.Notifications.Clear();
         GOSpaceObjectFlyNumber.ModifyResearch.ClearModifiers();
+    }
+
+    // The app started again, as a new process.
+    void Restart()
+    {
+        FreshStatics();
+        Boot();
+        AddCanvas();
+        Watch();
     }
 
     // A new game in the play scene, with the scene's canvas; exceptions that the engine logs are kept.
@@ -26,6 +48,7 @@ public class ProgressTests : GameTest
         Boot();
         SceneManager.LoadScene("PlayScene");
         Frames(1);
+        AddCanvas();
         Watch();
     }
 
@@ -35,9 +58,10 @@ public class ProgressTests : GameTest
         Game.promptManager.prefabNewCell = Engine.MakeAsset(new GameObject("New"));
     }
 
+    static void AddCanvas() { new GameObject("Canvas", typeof(Canvas)); }
+
     void Watch()
     {
-        new GameObject("Canvas", typeof(Canvas));
         Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
     }
 
@@ -100,6 +124,7 @@ public class ProgressTests : GameTest
         cell.OnBtnInfo();
         var info = Object.FindObjectOfType<UIEngineInfo>();
         Assert.Equal("+" + Util.FormatSpeed(500), info.textSpeed.text);
+        Assert.Equal("+" + Util.FormatMoney(Game.ship.CalcMoneyByDistance(500)) + "/s", info.textSC.text);
         Assert.Equal("Lv.25", info.textNextBoostLevel.text);
         Assert.Equal(string.Format(L10N.T("TEXT_ENGINE_BOOST_SINGLE_REWARD"), 2.0), info.textSingleBoostAward.text);
         Assert.Equal("1/3", info.textProgress.text);
@@ -166,8 +191,7 @@ public class ProgressTests : GameTest
 
         Game.ship.Launch();
         Engine.Pause(true);
-        Boot();
-        Watch();
+        Restart();
         Assert.Equal(Upgradable.Level.XNext, Game.player.curUpgradeLevel);
         Assert.All(Game.ship.engines, e => Assert.Equal(4, e.modifyBoost.ModifiedValue));
         Assert.Equal(speed, Game.ship.CurrentSpeed, 6);
@@ -291,12 +315,11 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void OfflineIncomeAtStartPaysScDistanceAndScienceForTheTimeAwayShownByTheDialogItsLoadMakes()
+    public void OfflineIncomeAtStartPaysScDistanceAndScienceForTheTimeAwayShownFromTheShowDialogCallOfItsPrefab()
     {
         FlyingAndSaved();
         SavedAgo(600);
-        Boot();
-        Watch();
+        Restart();
         var income = Game.offlineIncome;
         Assert.InRange(income.time, 600, 620);
         Assert.True(income.showOfflineIncome);
@@ -320,15 +343,13 @@ public class ProgressTests : GameTest
     public void OfflineIncomeOnResumeFromTheCallsThePauseHandlerMakesIsDoubledByTheRewardedVideo()
     {
         FlyingAndSaved();
-        Watch();
         Game.player.dateLastSave = DateTime.UtcNow.AddSeconds(-600).ToBinary();
         Game.offlineIncome.CalcIncome();
         var income = Game.offlineIncome;
         Assert.True(income.showOfflineIncome);
 
-        // What the Game object holds in the scene: its indicator prefab and the music source.
+        // The Game object's serialized indicator prefab.
         Game.UI.prefabIndicator = Held<Indicator>().gameObject;
-        Game.audioManager.musicSource = Game.audioManager.gameObject.AddComponent<AudioSource>();
         var ads = Build<AdVideoController>();
         ads.prefabOfflineReward = Held<DlgOfflineADReward>().gameObject;
         var dlg = (UIOfflineIncome)UI.ShowDialog(Held<UIOfflineIncome>().gameObject);
@@ -350,7 +371,6 @@ public class ProgressTests : GameTest
     public void OfflineTimeIsCappedShownOnlyPastTheMinimumAndNothingIsPaidToAShipOnThePad()
     {
         FlyingAndSaved();
-        Watch();
         var income = Game.offlineIncome;
         Game.player.dateLastSave = DateTime.UtcNow.AddHours(-40).ToBinary();
         income.CalcIncome();
@@ -404,10 +424,12 @@ public class ProgressTests : GameTest
     {
         Play();
         PastPlanetFive();
-        Give(250, 100);
+        Give(10000, 100);
         Game.ship.engines[0].Upgrade();
         Game.buildingSys.buildings[0].Upgrade();
         Game.researchSys.GetResearchByID(1).Upgrade();
+        int tapLevel = Game.skillSys.SkillTap().level;
+        Assert.True(Game.skillSys.SkillTap().Upgrade());
         double human = Game.ship.AmountOfPrestigeHuman();
         Assert.True(human > 0);
 
@@ -431,11 +453,12 @@ public class ProgressTests : GameTest
         Assert.Equal(Ship.State.Stopped, Game.ship.status);
         Assert.All(Game.ship.engines, e => Assert.Equal(0, e.level));
         Assert.All(Game.buildingSys.buildings, b => Assert.Equal(0, b.level));
+        Assert.Equal(tapLevel, Game.skillSys.SkillTap().level);
         Assert.Equal(1, Game.researchSys.GetResearchByID(1).level);
         Assert.Equal(3 * 100, Game.ship.CurrentSpeed, 6);
 
         // The reloaded scene's Awake shows the returning dialog; its animation ends in the event.
-        Watch();
+        AddCanvas();
         var returning = Held<DlgReturningEarth>();
         returning.prefabHumanTransfered = Held<DlgHumanTransfered>().gameObject;
         var scene = Held<PlayScene>();
@@ -463,7 +486,7 @@ public class ProgressTests : GameTest
         Frames(1);
         var dlg = Object.FindObjectOfType<DlgReturnEarth>();
         Assert.Equal("CanNot(Clone)", dlg.name);
-        Assert.Equal("<color=#5e7ea0ff>+" + Util.FormatAmount(0) + "%</color>", dlg.textCurMultiplier.text);
+        Assert.Equal("<color=#5e7ea0ff>+" + Util.FormatAmount(50) + "%</color>", dlg.textCurMultiplier.text);
         Assert.Equal(string.Format(L10N.T("PRESTIGE_TOO_EARLY"), 4), dlg.textPrestigeCondition.text);
 
         Game.ship.currentTarget = Game.targetDataManager.GetObjectByID(5);

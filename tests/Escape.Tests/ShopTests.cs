@@ -17,8 +17,8 @@ public class ShopTests : GameTest
 
     public override void Dispose()
     {
-        // The game's static systems outlive a test: take the ad boost off the ship.
-        Game.ship.RemoveSkillModifier(AdBoostController.KeyModiferShopAdBoost);
+        // The game's static systems outlive a test: leave the ship at Earth, without the ad boost.
+        Game.ship.ReturnEarth();
         base.Dispose();
     }
 
@@ -33,6 +33,7 @@ public class ShopTests : GameTest
     void Play()
     {
         Start();
+        if (Game.player.isNewGame) Game.ship.ReturnEarth(); // the ship of an earlier test is still in the statics
         // The host leaves the Game object's music source unset (a scene field); videos pause it.
         if (Game.audioManager.musicSource == null) Game.audioManager.musicSource = Game.audioManager.gameObject.AddComponent<AudioSource>();
         SceneManager.LoadScene("PlayScene");
@@ -237,11 +238,14 @@ public class ShopTests : GameTest
         Assert.Equal(GOSkill.State.Ready, skill.state);
         Assert.Equal(skill.Cost() - 1, Game.player.HC);
 
-        Game.player.AddCurrency(Player.Currency.HC, 1);
+        FakeStore.ApproveNextPurchase = true;
+        dlg.OnBtnBuy();
+        double hc = skill.Cost() - 1 + Game.shopDataManager.GetShopNearlyItemByHC(1).count;
+        Assert.Equal(hc, Game.player.HC);
         cell.OnBtnBuy();
         Frames(10);
         Assert.Equal(GOSkill.State.Casting, skill.state);
-        Assert.Equal(0, Game.player.HC);
+        Assert.Equal(hc - skill.Cost(), Game.player.HC);
         Assert.False(cell.btnBuy.interactable);
         Assert.True(cell.textCD.gameObject.activeSelf);
         Assert.Empty(exceptions);
@@ -286,7 +290,7 @@ public class ShopTests : GameTest
         {
             VideoReady(() => cell.btnWatch.interactable && Game.adManager.CanShowVideo());
             cell.OnBtnWatch();
-            Assert.True(RunUntil(() => boost.RemaindTime.TotalHours > i * AdBoostController.AddHoursPerAd - 0.1), i + " " + boost.RemaindTime);
+            Assert.True(RunUntil(() => boost.RemaindTime.TotalHours > i * AdBoostController.AddHoursPerAd - 0.1));
         }
         Assert.Equal(AdBoostController.AdBoostValue * money, Game.ship.CalcMoney(1));
         Frames(30);
@@ -368,5 +372,151 @@ public class ShopTests : GameTest
         Assert.False(ads.ShowInterstitial());
         Assert.True(RunUntil(() => ads.ShowInterstitial()));
         Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void StoreAnswersAnErrorWhenNotInitialisedOrTheProductIsUnknown()
+    {
+        Play();
+        string error = null;
+        bool? restored = null;
+        var store = new GameObject("store").AddComponent<ShopSystem>();
+        store.BuyProduct(Game.shopSys.shopListItems[0], (item, e) => error = e);
+        Assert.Equal("Store not initialized", error);
+        store.RestoreTransactions(r => restored = r);
+        Assert.False(restored);
+        Game.shopSys.BuyProduct(new SDShopItem { iapID = "escape.unknown" }, (item, e) => error = e);
+        Assert.Equal("Product not available: escape.unknown", error);
+    }
+
+    [Fact]
+    public void BeginnerPackOfASavePastItsPlanetStartsWithoutTheDialogAndEndsAfterItsHours()
+    {
+        Play();
+        while (Game.ship.currentTarget.id <= Global.BEGINNER_PACK_PLANET + 1) Game.ship.AheadToNextTarget();
+        var pack = Build<BeginnerPackController>();
+        pack.prefabBeginnerPack = Prefab<DlgBeginnerPack>().gameObject;
+        Frames(100);
+        Assert.True(pack.IsPackShowing);
+        Assert.Empty(Open<DlgBeginnerPack>());
+        Assert.False(pack.HaveShowedPack);
+
+        UI.ShowDialog(pack.prefabBeginnerPack);
+        Frames(1);
+        pack.PackStartTime = DateTime.UtcNow.AddHours(-Global.BEGINNER_PACK_TIME);
+        Frames(50);
+        Assert.Empty(Open<DlgBeginnerPack>());
+        Assert.False(pack.IsPackShowing);
+        Assert.True(pack.HaveShowedPack);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void PowerupPackWaitsForTheBeginnerPackAndARecordedPurchaseGivesOnlyTheSkill()
+    {
+        Play();
+        var beginner = Build<BeginnerPackController>();
+        beginner.HaveStartShowPack = true;
+        beginner.PackStartTime = DateTime.UtcNow;
+        var pack = Build<PowerupPackController>();
+        pack.prefabPowerupPack = Prefab<DlgPowerupPack>().gameObject;
+        Frames(100);
+        Assert.False(pack.HaveStartShowPack);
+        beginner.PackStartTime = DateTime.UtcNow.AddHours(-Global.BEGINNER_PACK_TIME);
+        Frames(85, 1);
+        Assert.False(pack.HaveStartShowPack);
+        Frames(10, 1);
+        Assert.True(pack.IsPackShowing);
+
+        FakeStore.ApproveNextPurchase = true;
+        Game.shopSys.BuyProduct(Game.shopDataManager.PowerupPack(), null);
+        pack.ShowDlgPowerupPack();
+        Frames(1);
+        double hc = Game.player.HC;
+        Open<DlgPowerupPack>().Single().OnBtnBuy();
+        Frames(1);
+        Assert.True(Game.goSkillRunner.SkillGoldFinger.CanUsed);
+        Assert.Equal(hc, Game.player.HC);
+        Assert.True(Shown("TEXT_SHOP_IAP_BOUGHT"));
+        Assert.Empty(Open<DlgPowerupPack>());
+        pack.ShowDlgPowerupPack();
+        Frames(1);
+        Assert.Empty(Open<DlgPowerupPack>());
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void ShopTimeShiftIsOnlyCastInAStraightFlight()
+    {
+        Play();
+        var skill = Game.goSkillRunner.GetSkillByKey("SK_SHOP_TIMESHIFT");
+        var cell = Build<UIShopSkillCell>();
+        cell.BindData(skill);
+        Game.player.AddCurrency(Player.Currency.HC, skill.Cost());
+        double hc = Game.player.HC;
+        Game.ship.status = Ship.State.Stopped;
+        cell.OnBtnBuy();
+        Assert.Equal(GOSkill.State.Ready, skill.state);
+        Assert.Equal(hc, Game.player.HC);
+        Game.ship.status = Ship.State.Straight;
+        cell.OnBtnBuy();
+        Assert.Equal(GOSkill.State.Casting, skill.state);
+        Assert.Equal(hc - skill.Cost(), Game.player.HC);
+    }
+
+    [Fact]
+    public void AdBoostEndsWhenItsTimeRunsOutAndAVideoAddsToARunningBoost()
+    {
+        Play();
+        double money = Game.ship.CalcMoney(1);
+        ObscuredPrefs.SetLong(AdBoostController.KeyAdBoostFinishTime, DateTime.UtcNow.AddSeconds(2).ToBinary());
+        var boost = Build<AdBoostController>();
+        Frames(50);
+        Assert.Equal(AdBoostController.AdBoostValue * money, Game.ship.CalcMoney(1));
+        Assert.True(RunUntil(() => Game.ship.CalcMoney(1) == money, 5));
+
+        boost.WatchAdSuccess();
+        Assert.InRange(boost.RemaindTime.TotalHours, AdBoostController.AddHoursPerAd - 0.01, AdBoostController.AddHoursPerAd);
+        boost.WatchAdSuccess();
+        Assert.InRange(boost.RemaindTime.TotalHours, 2 * AdBoostController.AddHoursPerAd - 0.01, 2 * AdBoostController.AddHoursPerAd);
+        Assert.Equal(AdBoostController.AdBoostValue * money, Game.ship.CalcMoney(1));
+    }
+
+    [Fact]
+    public void OfferwallCreditWithoutAnAmountGivesTheRiseInTheTotalAndNothingWhenItHasNotRisen()
+    {
+        Play();
+        var controller = Build<IronSourceController>();
+        controller.prefabAlertAddCurrency = Prefab<AlertAddCurrency>().gameObject;
+        IronSourceEvents.RaiseOfferwallAdCredited(new Dictionary<string, object> { { "credits", 30 }, { "totalCredits", 30 } });
+        Assert.Equal(30, Collect());
+        Frames(1);
+        IronSourceEvents.RaiseOfferwallAdCredited(new Dictionary<string, object> { { "totalCredits", 50 } });
+        Assert.Equal(20, Collect());
+        Frames(1);
+        IronSourceEvents.RaiseOfferwallAdCredited(new Dictionary<string, object> { { "credits", 0 }, { "totalCredits", 50 } });
+        Frames(1);
+        Assert.Empty(Open<AlertAddCurrency>());
+    }
+
+    [Fact]
+    public void ShowVideoAnswersNoRewardAtOnceWithoutAUnitOrALoadedVideo()
+    {
+        Start();
+        bool? result = null;
+        new GameObject("ads").AddComponent<ADManager>().ShowVideo(r => result = r);
+        Assert.False(result);
+
+        var ads = Game.adManager;
+        VideoReady(() => ads.CanShowVideo());
+        result = null;
+        ads.ShowVideo(r => result = r);
+        Assert.True(RunUntil(() => result != null));
+        Frames(2);
+        Assert.False(ads.CanShowVideo());
+        result = null;
+        ads.ShowVideo(r => result = r);
+        Assert.False(result);
+        Assert.True(RunUntil(() => ads.CanShowVideo()));
     }
 }
