@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BrideRia;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,14 +14,9 @@ public class CollectionTests : GameTest
     readonly List<string> errors = new List<string>();
     GameObject shelf;
 
-    /// <summary>
-    /// An app start on the save in dataPath (a new game if none), then the play scene with its canvas. The game's
-    /// tables and systems are statics that outlive Engine.Reset, so they start new here as they do in a new process.
-    /// </summary>
+    /// <summary>An app start on the save in dataPath (a new game if none), then the play scene with its canvas.</summary>
     void Start()
     {
-        foreach (var f in typeof(Game).GetFields(BindingFlags.Public | BindingFlags.Static))
-            if (!f.IsLiteral && !typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(null, Activator.CreateInstance(f.FieldType));
         Boot();
         if (SceneManager.GetActiveScene().name != "PlayScene") { SceneManager.LoadScene("PlayScene"); Frames(1); }
         new GameObject("Canvas", typeof(Canvas));
@@ -182,7 +176,6 @@ public class CollectionTests : GameTest
         Assert.Equal(rate, Global.SHIP_SC_RATE);
 
         Game.ReturnEarth(0);
-        PlayScene.IsReturnEarth = false;
         Frames(1);
         Assert.Equal(1.21, Game.ship.modifySCMultiplier, 5);
         Assert.Equal(1.44, Game.ship.modifyOfflineSpeed, 5);

@@ -39,6 +39,7 @@ public class DebugToolTests : GameTest
         Game.UI.prefabAlert = Prefab<Dialog>().gameObject;
         Game.UI.prefabConfirm = Prefab<Dialog>().gameObject;
         Game.UI.prefabIndicator = Prefab<Indicator>().gameObject;
+        Game.tutCreater.prefabDlgTutorial = Prefab<DlgTutorial>().gameObject;  // a new player in the play scene gets the first tutorial tip
     }
 
     void NoExceptions() { lock (logs) Assert.Empty(exceptions); }
@@ -448,7 +449,6 @@ public class DebugToolTests : GameTest
     public void SwitchPlayerSceneCreatesAPlayerThenListsLoadsAndDeletesIt()
     {
         Play();
-        Game.tutCreater.prefabDlgTutorial = Prefab<DlgTutorial>().gameObject;  // a new player in the play scene gets the first tutorial tip
         SceneManager.LoadScene("SwitchPlayerScene");
         Frames(1);
         var scene = PlayerSwitcher();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BrideRia;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -18,12 +17,9 @@ public class FlightTests : GameTest
     GOPlanet planet;
     GameObject shelf;
 
-    /// <summary>An app start; the game's tables and systems are statics, so they start new, as in a new process.</summary>
+    /// <summary>An app start.</summary>
     void Start()
     {
-        foreach (var f in typeof(Game).GetFields(BindingFlags.Public | BindingFlags.Static))
-            if (!f.IsLiteral && !typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(null, Activator.CreateInstance(f.FieldType));
-        SpaceObjectManager.ModifySpeed.ClearModifiers();
         Boot();
         Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stack); };
     }

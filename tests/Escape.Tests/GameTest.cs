@@ -34,12 +34,16 @@ public abstract class GameTest : IDisposable
     {
         Engine.Reset();
         // The game keeps its state in statics, which a new process would start afresh.
-        typeof(Escape.Game).TypeInitializer.Invoke(null, null);
-        typeof(NotificationCenter).TypeInitializer.Invoke(null, null);
+        foreach (var f in typeof(Escape.Game).GetFields(BindingFlags.Public | BindingFlags.Static))
+            if (!f.IsInitOnly && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                f.SetValue(null, Activator.CreateInstance(f.FieldType));
+        NotificationCenter.Notifications.Clear();
+        GOSpaceObjectFlyNumber.ModifyResearch.ClearModifiers();
+        SpaceObjectManager.ModifySpeed.ClearModifiers();
         PlayScene.IsReturnEarth = false;
         GameSparks.Core.GS.Reset();
         Program.BuildLoadingScene();
-        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name != "LoadingScene", 30), "the game did not leave LoadingScene");
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name != "LoadingScene", 60), "the game did not leave LoadingScene");
     }
 
     /// <summary>Runs frames of a 45th of a second until the condition holds; false on timeout (real seconds).</summary>

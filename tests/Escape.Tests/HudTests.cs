@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using BrideRia;
@@ -46,6 +45,8 @@ public class HudTests : GameTest
         tut.prefabTutTapBlackHole = Prefab<TutTapBlackhole>().gameObject;
         tut.prefabTutArrow = Prefab<TutArrow>().gameObject;
         tut.prefabTutFinger = Prefab<Animator>().gameObject;
+        var prompts = Game.promptManager;
+        prompts.prefabNewTabBar = prompts.prefabNewCell = prompts.promptPrefab = Prefab<UIPrompt>().gameObject;
         display = Build<CurrencyDisplay>();
         display.prefabFlyingSC = Prefab<FlyingCurrency>().gameObject;
         display.prefabFlyingHC = Prefab<FlyingCurrency>().gameObject;
@@ -99,8 +100,7 @@ public class HudTests : GameTest
         Assert.Equal(TutStep.TUT_FINISH, DlgTutorial.Step);
         Frames(1);
 
-        LeanTouch.RaiseFingerDown(new LeanFinger());
-        scene.shipLaunch.OnAniAfterLaunchComplete();
+        Launch();
         Assert.Equal((int)TutStep.TUT_TAPTAP, Game.player.tutStep);
         Frames(2);
         dlg = Shown<DlgTutorial>();
@@ -116,6 +116,7 @@ public class HudTests : GameTest
         Assert.Null(scene.uiController.transform.Find("TutFinger"));
 
         Engine.Pause(true);
+        Fresh();
         Boot();
         Assert.Equal((int)TutStep.TUT_FIRST_UPGRADE, Game.player.tutStep);
         Assert.Equal(3, Game.player.tutTipsStep);
@@ -303,5 +304,154 @@ public class HudTests : GameTest
         Assert.Equal(UIMenuBar.State.None, bar.curState);
         Assert.True(Playing(nav, "MoveOut"));
         Assert.True(Playing(scene.uiController.shipProgress, "ShortToLong"));
+    }
+
+    [Fact]
+    public void HudShowsDistanceSpeedAndProgressAndMovesAsideForAPlanetVisit()
+    {
+        Play();
+        Menu();
+        var ui = scene.uiController;
+        var progress = ui.shipProgress;
+        var planet = Build<GOPlanet>();
+        Frames(1);
+        Launch();
+        Assert.True(Playing(ui, "MoveIn"));
+        Frames(45);
+        Assert.Equal("100m", ui.hud.textDistance.text);
+        Assert.Equal(Util.FormatSpeed(Game.ship.CurrentSpeed), ui.hud.textSpeed.text);
+        Assert.Equal(0.1f, progress.sbProgress.value, 3);
+        Assert.Equal(progress.sbProgress.value, progress.imgForeground.fillAmount);
+        Assert.Equal("1", progress.textTargetID.text);
+        Assert.Equal(string.Format("{0:P}", progress.sbProgress.value), progress.textProgress.text);
+        Assert.True(progress.gameObject.activeSelf && !ui.goTextNoMorePlanet.activeSelf);
+
+        Frames(10, 1f);
+        planet.OnEventAniEnterStart();
+        Assert.True(Playing(ui, "MoveOut") && ui.sysNav.enteringPlanet);
+        Assert.True(ui.planetInfo.gameObject.activeSelf && Playing(ui.planetInfo, "NormalHide"));
+        ui.sysNav.menuBar.menuTglEngine.isOn = true;
+        Assert.True(ui.sysNav.engineList.gameObject.activeSelf);
+        Assert.False(Playing(ui.sysNav, "MoveIn"));
+        ui.sysNav.menuBar.menuTglEngine.isOn = false;
+        planet.OnEventAniEnterFinish();
+        Assert.True(Playing(ui.planetInfo, "MoveIn"));
+        ui.planetInfo.OnBtnLeave();
+        Assert.True(Playing(ui.planetInfo, "MoveOut"));
+        planet.OnEventAniLeaveFinish();
+        Assert.True(Playing(ui, "MoveIn"));
+        Assert.False(ui.planetInfo.gameObject.activeSelf || ui.sysNav.enteringPlanet);
+        Frames(1);
+        Assert.Equal("2", progress.textTargetID.text);
+    }
+
+    [Fact]
+    public void UtilPicksTheUnitOfUnitsCsvAndTheDecimalsAndTimeFormatsByTheirSize()
+    {
+        Boot();
+        Assert.Equal(new[] { "999", "1.50K", "150.0K", "2.00M" }, new[] { 999, 1500, 150000, 2e6 }.Select(Util.FormatMoney));
+        Assert.Equal("2.50K", Util.FormatAmount(2500));
+        Assert.Equal(new[] { "20m", "2.50km", "5.00Gm" }, new[] { 20, 2500, 5e9 }.Select(Util.FormatDistance));
+        Assert.Equal(new[] { "20m/s", "2.50km/s" }, new[] { 20.0, 2500 }.Select(Util.FormatSpeed));
+        Assert.Equal(new[] { "59s", "02:05", "01:02:05", "01d01h" }, new[] { 59.0, 125, 3725, 90000 }.Select(Util.FormatTime));
+        Assert.Equal(new[] { "01:02:05", "1d 1h" }, new[] { 3725.0, 90061 }.Select(Util.FormatLBAwardTime));
+        Assert.Equal(new[] { "25%", "%" }, new[] { 0.25, 0 }.Select(Util.FormatToPercent));
+    }
+
+    static void CloseTips() { foreach (var d in Object.FindObjectsOfType<DlgTutorial>()) d.Close(); }
+
+    [Fact]
+    public void ATabThatCanUnlockGetsANewBadgeAndTheTutorialsArrowUntilItIsTappedOrCannot()
+    {
+        Play();
+        Menu();
+        var engine = scene.uiController.sysNav.menuBar.menuTglEngine.transform;
+        Frames(1);
+        Launch();
+        CloseTips();
+        Game.player.tutStep = Game.player.tutTipsStep = (int)TutStep.TUT_FIRST_ENGINE;
+        Frames(1);
+        Assert.Null(engine.Find("UIPrompt"));
+        Game.player.AddCurrency(Player.Currency.SC, 60);
+        Frames(1);
+        Assert.NotNull(engine.Find("UIPrompt"));
+        Assert.Equal(L10N.T("TUT_FIRST_ENGINE"), Shown<DlgTutorial>().textTips.text);
+        Assert.False(engine.gameObject.activeSelf);
+        Assert.Null(engine.Find("TutArrow"));
+
+        CloseTips();
+        Frames(2);
+        Assert.True(engine.gameObject.activeSelf);
+        Assert.True(Playing(engine.Find("TutArrow").GetComponent<TutArrow>(), "Down"));
+        Assert.Equal(1, engine.Cast<Transform>().Count(c => c.name == "UIPrompt"));
+        engine.GetComponent<UIMenuToggle>().isOn = true;
+        Frames(1);
+        Assert.Null(engine.Find("TutArrow"));
+        Game.player.Cost(Player.Currency.SC, Game.player.SC);
+        Frames(1);
+        Assert.Null(engine.Find("UIPrompt"));
+    }
+
+    [Fact]
+    public void PromptsGoOneAParentAtTheirCornerAndRemovingANeverMarkedParentDoesNothing()
+    {
+        Play();
+        var prompts = Game.promptManager;
+        var cell = new GameObject("cell").transform;
+        var button = new GameObject("button").transform;
+        prompts.AddNewOnCell(cell);
+        prompts.AddNewOnCell(cell);
+        prompts.AddPrompt(button, UIPromptManager.Position.RightTop);
+        Assert.Equal(1, cell.childCount);
+        Assert.Equal(new Vector2(0, 1), ((RectTransform)cell.Find("UIPrompt")).anchorMin);
+        Assert.Equal(new Vector2(0.9f, 0.9f), ((RectTransform)button.Find("UIPrompt")).anchorMax);
+        prompts.RemovePrompt(new GameObject("other").transform);
+        prompts.RemovePrompt(cell);
+        Frames(1);
+        Assert.Equal(0, cell.childCount);
+        prompts.AddPrompt(cell, UIPromptManager.Position.Center);
+        Assert.Equal(Vector2.zero, ((RectTransform)cell.Find("UIPrompt")).anchorMin);
+    }
+
+    [Fact]
+    public void ANotificationShowsNewestFirstAndRemovesItselfAndWithoutItsContentNothingShows()
+    {
+        Play();
+        var center = Game.uiNotificationCenter;
+        center.notificationPrefab = Prefab<UINotification>().gameObject;
+        center.ShowNotification("lost");
+        Assert.Empty(Object.FindObjectsOfType<UINotification>());
+
+        var content = new GameObject("Content") { tag = "UINotificationContent" }.transform;
+        center.ShowNotification("first", 1);
+        center.ShowNotification("second");
+        Assert.Equal(new[] { "second", "first" }, content.Cast<Transform>().Select(t => t.GetComponent<UINotification>().text.text));
+        Frames(50);
+        Assert.Equal("second", content.Cast<Transform>().Single().GetComponent<UINotification>().text.text);
+        Frames(180);
+        Assert.Equal(0, content.childCount);
+    }
+
+    [Fact]
+    public void RollingTextCountsUpInUnitsShowsNoOvershootAndFiresOnFinished()
+    {
+        Boot();
+        var go = new GameObject("Rolling", typeof(Text));
+        var rolling = go.AddComponent<RollingText>();
+        bool finished = false;
+        rolling.startNumber = 0;
+        rolling.endNumber = 2000;
+        rolling.OnFinished = () => finished = true;
+        Frames(1);
+        rolling.Run();
+        Frames(15);
+        var text = go.GetComponent<Text>();
+        Assert.Equal(Util.FormatAmount(2000 / 3.0), text.text);
+        Frames(1, 0.7f);
+        Assert.Equal("2.00K", text.text);
+        Assert.False(finished);
+        Frames(1);
+        Assert.True(finished);
+        Assert.Equal("2.00K", text.text);
     }
 }

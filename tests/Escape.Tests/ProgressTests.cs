@@ -14,29 +14,9 @@ public class ProgressTests : GameTest
 {
     readonly List<string> errors = new List<string>();
 
-    public ProgressTests() { FreshStatics(); }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        FreshStatics();
-    }
-
-    // A new process starts the game's statics afresh; TypeInitializer.Invoke (in Boot) does not re-run an
-    // initializer that has run on .NET 10, so the tables would append at each boot: set new ones here.
-    static void FreshStatics()
-    {
-        foreach (var f in typeof(Game).GetFields(BindingFlags.Public | BindingFlags.Static))
-            if (!f.IsInitOnly && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
-                f.SetValue(null, Activator.CreateInstance(f.FieldType));
-        NotificationCenter.Notifications.Clear();
-        GOSpaceObjectFlyNumber.ModifyResearch.ClearModifiers();
-    }
-
     // The app started again, as a new process.
     void Restart()
     {
-        FreshStatics();
         Boot();
         AddCanvas();
         Watch();

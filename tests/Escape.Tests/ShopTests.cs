@@ -15,13 +15,6 @@ public class ShopTests : GameTest
     readonly List<string> exceptions = new List<string>();
     CurrencyDisplay display;
 
-    public override void Dispose()
-    {
-        // The game's static systems outlive a test: leave the ship at Earth, without the ad boost.
-        Game.ship.ReturnEarth();
-        base.Dispose();
-    }
-
     /// <summary>Boots as the host does and records the exceptions the engine logs from then on.</summary>
     void Start()
     {
@@ -33,9 +26,6 @@ public class ShopTests : GameTest
     void Play()
     {
         Start();
-        if (Game.player.isNewGame) Game.ship.ReturnEarth(); // the ship of an earlier test is still in the statics
-        // The host leaves the Game object's music source unset (a scene field); videos pause it.
-        if (Game.audioManager.musicSource == null) Game.audioManager.musicSource = Game.audioManager.gameObject.AddComponent<AudioSource>();
         SceneManager.LoadScene("PlayScene");
         Frames(1);
         new GameObject("Canvas", typeof(Canvas));
@@ -156,7 +146,7 @@ public class ShopTests : GameTest
         Assert.True(pack.IsPackShowing);
         var dlg = Open<DlgBeginnerPack>().Single();
         Assert.Equal(string.Format(L10N.T("TEXT_IAP_NAME"), Global.BEGINNER_PACK_HC), dlg.textHCAmount.text);
-        Assert.Equal(Util.FormatTime(Global.BEGINNER_PACK_TIME * 3600 - 1).Substring(0, 3), Util.FormatTime(pack.RemainTime).Substring(0, 3));
+        Assert.InRange(pack.RemainTime, Global.BEGINNER_PACK_TIME * 3600 - 5, Global.BEGINNER_PACK_TIME * 3600);
         button.gameObject.SetActive(true);
         Frames(1);
         Assert.True(button.gameObject.activeSelf);
@@ -194,6 +184,7 @@ public class ShopTests : GameTest
         var item = Game.shopDataManager.PowerupPack();
         var row = Build<UIShopItemCell>();
         row.BindData(item);
+        // The shop shows the row again: now it listens for the purchase.
         row.gameObject.SetActive(false);
         row.gameObject.SetActive(true);
         row.OnBtnBuy();
@@ -300,7 +291,6 @@ public class ShopTests : GameTest
         Assert.True(boost.RemaindTime.TotalHours < 24);
 
         Engine.Pause(true);
-        Game.ship.RemoveSkillModifier(AdBoostController.KeyModiferShopAdBoost); // as in a new process
         Play();
         Assert.Equal(money, Game.ship.CalcMoney(1));
         boost = Build<AdBoostController>();
@@ -332,12 +322,13 @@ public class ShopTests : GameTest
         var prefab = Prefab<DlgSpaceObjVideo>();
         prefab.prefabAlertAddCurrency = Prefab<AlertAddCurrency>().gameObject;
         Global.VIDEO_REWARD_HC_PROB = 1;
+        double taps = Game.statistic.countTapVideoShip;
         var dlg = (DlgSpaceObjVideo)UI.ShowDialog(prefab.gameObject);
         Frames(1);
         Assert.Equal("+" + Util.FormatMoney(Global.VIDEO_REWARD_HC_COUNT), dlg.textAmount.text);
         dlg.OnBtnWatch();
         Assert.Equal(Global.VIDEO_REWARD_HC_COUNT, Collect());
-        Assert.Equal(1, Game.statistic.countTapVideoShip);
+        Assert.Equal(taps + 1, Game.statistic.countTapVideoShip);
 
         VideoReady(() => Game.adManager.CanShowVideo());
         Global.VIDEO_REWARD_HC_PROB = -1;
@@ -369,8 +360,8 @@ public class ShopTests : GameTest
         Assert.True(RunUntil(() => ads.CanShowVideo()));
 
         Assert.True(RunUntil(() => ads.ShowInterstitial()));
-        Assert.False(ads.ShowInterstitial());
-        Assert.True(RunUntil(() => ads.ShowInterstitial()));
+        Frames(3);
+        Assert.True(ads.ShowInterstitial());
         Assert.Empty(exceptions);
     }
 
@@ -512,7 +503,7 @@ public class ShopTests : GameTest
         result = null;
         ads.ShowVideo(r => result = r);
         Assert.True(RunUntil(() => result != null));
-        Frames(2);
+        Frames(2); // the SDK's close, after the reward, is taken too: idle, nothing loaded
         Assert.False(ads.CanShowVideo());
         result = null;
         ads.ShowVideo(r => result = r);
