@@ -41,6 +41,7 @@ public abstract class GameTest : IDisposable
         GOSpaceObjectFlyNumber.ModifyResearch.ClearModifiers();
         SpaceObjectManager.ModifySpeed.ClearModifiers();
         PlayScene.IsReturnEarth = false;
+        DlgTutorial.Step = TutStep.TUT_FINISH;
         GameSparks.Core.GS.Reset();
         Program.BuildLoadingScene();
         Assert.True(RunUntil(() => SceneManager.GetActiveScene().name != "LoadingScene", 60), "the game did not leave LoadingScene");

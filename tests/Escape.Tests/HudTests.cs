@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Reflection;
 using BrideRia;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,19 +12,6 @@ public class HudTests : GameTest
     PlayScene scene;
     CurrencyDisplay display;
 
-    public HudTests() { Fresh(); }
-
-    public override void Dispose() { base.Dispose(); Fresh(); }
-
-    /// <summary>The game's saved systems and the tutorial's statics as a new process has them, before and after each test.</summary>
-    static void Fresh()
-    {
-        foreach (var f in typeof(Game).GetFields(BindingFlags.Public | BindingFlags.Static))
-            if (typeof(IJsonPersistable).IsAssignableFrom(f.FieldType) && !typeof(Object).IsAssignableFrom(f.FieldType))
-                f.SetValue(null, Activator.CreateInstance(f.FieldType));
-        DlgTutorial.Step = TutStep.TUT_FINISH;
-        GOSpaceObjectFlyNumber.TriggerTut = GOSpaceObjectBlackHole.TriggerTut = false;
-    }
 
     /// <summary>A new game with a name, in the play scene, with the tutorial's dialog, arrow and finger prefabs and the HUD the scene holds.</summary>
     void Play(string name = "pilot")
@@ -116,7 +101,6 @@ public class HudTests : GameTest
         Assert.Null(scene.uiController.transform.Find("TutFinger"));
 
         Engine.Pause(true);
-        Fresh();
         Boot();
         Assert.Equal((int)TutStep.TUT_FIRST_UPGRADE, Game.player.tutStep);
         Assert.Equal(3, Game.player.tutTipsStep);
@@ -259,13 +243,14 @@ public class HudTests : GameTest
     SystemNavigation Menu()
     {
         var nav = scene.uiController.sysNav;
-        var bar = nav.menuBar;
-        foreach (var t in new[] { bar.menuTglSkill, bar.menuTglEngine, bar.menuTglResearch, bar.menuTglBuilding, bar.menuTglAlien, bar.menuTglShop })
+        foreach (var t in Tabs(nav.menuBar))
             t.toggle.onValueChanged.AddListener(v => { t.OnTglValueChanged(); nav.OnTglValueChanged(); });
         var progress = scene.uiController.shipProgress;
         progress.sbProgress.onValueChanged.AddListener(v => progress.OnScrollbarValueChanged());
         return nav;
     }
+
+    static UIMenuToggle[] Tabs(UIMenuBar bar) { return new[] { bar.menuTglSkill, bar.menuTglEngine, bar.menuTglResearch, bar.menuTglBuilding, bar.menuTglAlien, bar.menuTglShop }; }
 
     [Fact]
     public void TabsOpenAsTheTutorialGoesAndTappingOneShowsItsListAndShortensTheProgressBar()
@@ -273,7 +258,8 @@ public class HudTests : GameTest
         Play();
         var nav = Menu();
         var bar = nav.menuBar;
-        var tabs = new[] { bar.menuTglSkill, bar.menuTglEngine, bar.menuTglResearch, bar.menuTglBuilding, bar.menuTglAlien, bar.menuTglShop };
+        var tabs = Tabs(bar);
+        bar.menuTglEngine.matHighLight = new Material(null);
         Frames(1);
         Launch();
         Frames(1);
@@ -282,20 +268,21 @@ public class HudTests : GameTest
         Game.player.tutTipsStep = 5;
         Frames(1);
         Assert.Equal(new[] { true, true, false, false, false, false }, tabs.Select(t => t.gameObject.activeSelf));
-        Assert.Equal(bar.menuTglEngine.matHighLight, bar.menuTglEngine.imgIcon.material);
+        Assert.Same(bar.menuTglEngine.matHighLight, bar.menuTglEngine.imgIcon.material);
+        Assert.NotEqual(Color.white, bar.menuTglEngine.imgIcon.color);
         Frames(60);
         Assert.Null(bar.menuTglEngine.imgIcon.material);
         Assert.Equal(Color.white, bar.menuTglEngine.imgIcon.color);
 
-        bar.menuTglEngine.isOn = true;
+        bar.menuTglEngine.toggle.isOn = true;
         Assert.Equal(UIMenuBar.State.Engine, bar.curState);
         Assert.True(nav.engineList.gameObject.activeSelf && nav.upgradeAdjuster.gameObject.activeSelf);
         Assert.False(nav.skillList.gameObject.activeSelf);
         Assert.True(Playing(nav, "MoveIn"));
         Assert.True(Playing(scene.uiController.shipProgress, "LongToShort"));
 
-        bar.menuTglSkill.isOn = true;
-        bar.menuTglEngine.isOn = false;
+        bar.menuTglSkill.toggle.isOn = true;
+        bar.menuTglEngine.toggle.isOn = false;
         Assert.Equal(UIMenuBar.State.Skill, bar.curState);
         Assert.True(nav.skillList.gameObject.activeSelf);
         Assert.False(nav.engineList.gameObject.activeSelf);
@@ -330,10 +317,10 @@ public class HudTests : GameTest
         planet.OnEventAniEnterStart();
         Assert.True(Playing(ui, "MoveOut") && ui.sysNav.enteringPlanet);
         Assert.True(ui.planetInfo.gameObject.activeSelf && Playing(ui.planetInfo, "NormalHide"));
-        ui.sysNav.menuBar.menuTglEngine.isOn = true;
+        ui.sysNav.menuBar.menuTglEngine.toggle.isOn = true;
         Assert.True(ui.sysNav.engineList.gameObject.activeSelf);
         Assert.False(Playing(ui.sysNav, "MoveIn"));
-        ui.sysNav.menuBar.menuTglEngine.isOn = false;
+        ui.sysNav.menuBar.menuTglEngine.toggle.isOn = false;
         planet.OnEventAniEnterFinish();
         Assert.True(Playing(ui.planetInfo, "MoveIn"));
         ui.planetInfo.OnBtnLeave();
@@ -384,7 +371,7 @@ public class HudTests : GameTest
         Assert.True(engine.gameObject.activeSelf);
         Assert.True(Playing(engine.Find("TutArrow").GetComponent<TutArrow>(), "Down"));
         Assert.Equal(1, engine.Cast<Transform>().Count(c => c.name == "UIPrompt"));
-        engine.GetComponent<UIMenuToggle>().isOn = true;
+        engine.GetComponent<UIMenuToggle>().toggle.isOn = true;
         Frames(1);
         Assert.Null(engine.Find("TutArrow"));
         Game.player.Cost(Player.Currency.SC, Game.player.SC);

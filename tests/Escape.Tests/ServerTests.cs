@@ -58,7 +58,6 @@ public class ServerTests : GameTest
         SceneManager.LoadScene("PlayScene");
         Frames(1);
         new GameObject("Canvas", typeof(Canvas));
-        if (Game.audioManager.musicSource == null) Game.audioManager.musicSource = Game.audioManager.gameObject.AddComponent<AudioSource>();
         BrideRia.Game.UI.prefabAlert = Make<Dialog>(true).gameObject;
         BrideRia.Game.UI.prefabTips = Make<Dialog>(true).gameObject;
         Build<SpaceObjectManager>();
@@ -307,7 +306,7 @@ public class ServerTests : GameTest
         scene.ship.speedLabel.AddComponent<Text>();
         scene.ship.speedLabel.AddComponent<AutoFlyLabel>();
         Frames(1);
-        Game.player.tutTipsStep = 2;
+        Game.player.tutTipsStep = 2; // the first tip has been shown, so a touch on the pad launches
         LeanTouch.RaiseFingerDown(new LeanFinger());
         scene.shipLaunch.OnAniAfterLaunchComplete();
         for (int i = 0; i < 3; i++) LeanTouch.RaiseFingerDown(new LeanFinger());
