@@ -66,9 +66,10 @@ public class OperateLogManager
 	static OperateLogManager  _instance;
 
 	/// <summary>
-	/// Read from Application.persistentDataPath on each use, so on the main thread.
+	/// Computed when the object is first created, which must happen on the main thread because it
+	/// reads Application.persistentDataPath.
 	/// </summary>
-	private string FilePath { get { return Application.persistentDataPath + "/Escape_OperateLogs.json"; } }
+	private string FilePath = Application.persistentDataPath + "/Escape_OperateLogs.json";
 
 	public static OperateLogManager Instance
 	{

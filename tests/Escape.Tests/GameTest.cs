@@ -38,6 +38,7 @@ public abstract class GameTest : IDisposable
             if (!f.IsInitOnly && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
                 f.SetValue(null, Activator.CreateInstance(f.FieldType));
         NotificationCenter.Notifications.Clear();
+        typeof(OperateLogManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         GOSpaceObjectFlyNumber.ModifyResearch.ClearModifiers();
         SpaceObjectManager.ModifySpeed.ClearModifiers();
         PlayScene.IsReturnEarth = false;
