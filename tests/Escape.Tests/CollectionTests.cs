@@ -12,7 +12,6 @@ using Game = Escape.Game;
 public class CollectionTests : GameTest
 {
     readonly List<string> errors = new List<string>();
-    GameObject shelf;
 
     /// <summary>An app start on the save in dataPath (a new game if none), then the play scene with its canvas.</summary>
     void Start()
@@ -22,18 +21,6 @@ public class CollectionTests : GameTest
         new GameObject("Canvas", typeof(Canvas));
         Game.promptManager.promptPrefab = Game.promptManager.prefabNewCell = Prefab<RectTransform>().gameObject;
         Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message + stack); };
-    }
-
-    /// <summary>A prefab as the scene's fields hold it: built out of the scene, with a dialog's Content (and TextContent) and Mask.</summary>
-    T Prefab<T>() where T : Component
-    {
-        if (shelf == null) { shelf = new GameObject("Prefabs"); shelf.SetActive(false); }
-        var c = Build<T>(shelf);
-        var content = new GameObject("Content");
-        content.transform.SetParent(c.transform);
-        new GameObject("TextContent", typeof(Text)).transform.SetParent(content.transform);
-        new GameObject("Mask").transform.SetParent(c.transform);
-        return c;
     }
 
     UIAlienCell AlienCellPrefab()

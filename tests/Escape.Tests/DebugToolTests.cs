@@ -49,16 +49,6 @@ public class DebugToolTests : GameTest
 
     int Logged(string message) { lock (logs) return logs.Count(l => l.StartsWith(message)); }
 
-    /// <summary>A dialog prefab: the component with its fields, and the Content (with TextContent) and Mask children that Dialog needs; an asset, kept over scene loads.</summary>
-    static T Prefab<T>() where T : Component
-    {
-        var c = Build<T>(Engine.MakeAsset(new GameObject("prefab")));
-        var content = new GameObject("Content");
-        content.transform.SetParent(c.transform);
-        new GameObject("TextContent", typeof(Text)).transform.SetParent(content.transform);
-        new GameObject("Mask").transform.SetParent(c.transform);
-        return c;
-    }
 
     static T Show<T>() where T : Dialog { return (T)UI.ShowDialog(Prefab<T>().gameObject); }
 

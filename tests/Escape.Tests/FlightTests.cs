@@ -15,7 +15,6 @@ public class FlightTests : GameTest
     readonly List<string> exceptions = new List<string>();
     PlayScene scene;
     GOPlanet planet;
-    GameObject shelf;
 
     /// <summary>An app start.</summary>
     void Start()
@@ -65,17 +64,11 @@ public class FlightTests : GameTest
         Frames(1);
     }
 
-    /// <summary>A prefab as a scene's field holds it: built out of the scene, a space object with its collider, a dialog with its Content (TextContent) and Mask.</summary>
-    T Prefab<T>() where T : Component
+    /// <summary>A prefab as a scene's field holds it; a space object also has its collider.</summary>
+    static new T Prefab<T>() where T : Component
     {
-        if (shelf == null) { shelf = new GameObject("Prefabs"); shelf.SetActive(false); }
-        var c = Build<T>(shelf);
+        var c = GameTest.Prefab<T>();
         if (c is GOSpaceObject) c.gameObject.AddComponent<Collider>();
-        if (!(c is Dialog)) return c;
-        var content = new GameObject("Content");
-        content.transform.SetParent(c.transform);
-        new GameObject("TextContent", typeof(Text)).transform.SetParent(content.transform);
-        new GameObject("Mask").transform.SetParent(c.transform);
         return c;
     }
 

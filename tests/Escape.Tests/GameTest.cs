@@ -78,6 +78,25 @@ public abstract class GameTest : IDisposable
         return (T)Build(typeof(T), parent, depth);
     }
 
+    /// <summary>
+    /// A prefab as the editor holds it: T built as by Build under an asset (kept over scene loads,
+    /// woken only in its instances); a dialog also gets the Content (with TextTitle and
+    /// TextContent) and Mask children that Dialog reads.
+    /// </summary>
+    protected static T Prefab<T>() where T : Component
+    {
+        var c = Build<T>(Engine.MakeAsset(new GameObject("prefab")));
+        if (c is BrideRia.Dialog)
+        {
+            var content = new GameObject("Content");
+            content.transform.SetParent(c.transform);
+            new GameObject("TextTitle", typeof(UnityEngine.UI.Text)).transform.SetParent(content.transform);
+            new GameObject("TextContent", typeof(UnityEngine.UI.Text)).transform.SetParent(content.transform);
+            new GameObject("Mask").transform.SetParent(c.transform);
+        }
+        return c;
+    }
+
     static Component Build(Type type, GameObject parent, int depth)
     {
         var go = new GameObject(type.Name);

@@ -41,17 +41,10 @@ public class HudTests : GameTest
     }
 
     /// <summary>A prefab asset: the component with its fields, inactive, and for a dialog the Content and Mask children it needs.</summary>
-    static T Prefab<T>() where T : Component
+    static new T Prefab<T>() where T : Component
     {
-        var holder = new GameObject("prefab");
-        holder.SetActive(false);
-        var c = Build<T>(holder);
-        if (c is Dialog)
-        {
-            ((Dialog)(object)c).touchOutsideClose = false;
-            new GameObject("Content").transform.SetParent(c.transform);
-            new GameObject("Mask").transform.SetParent(c.transform);
-        }
+        var c = GameTest.Prefab<T>();
+        if (c is Dialog) ((Dialog)(object)c).touchOutsideClose = false;
         return c;
     }
 

@@ -34,18 +34,11 @@ public class SettingsTests : GameTest
         BrideRia.Game.UI.prefabTips = Prefab<Dialog>().gameObject;
     }
 
-    /// <summary>A prefab: the component with its fields, and the Content (TextTitle, TextContent) and Mask children a Dialog needs; inactive, as an asset.</summary>
-    static T Prefab<T>(Action<T> set = null) where T : Component
+    /// <summary>A prefab, as GameTest.Prefab builds it, with its fields then set.</summary>
+    static T Prefab<T>(Action<T> set) where T : Component
     {
-        var holder = new GameObject("prefab");
-        holder.SetActive(false);
-        var c = Build<T>(holder);
-        var content = new GameObject("Content");
-        content.transform.SetParent(c.transform);
-        new GameObject("TextTitle", typeof(Text)).transform.SetParent(content.transform);
-        new GameObject("TextContent", typeof(Text)).transform.SetParent(content.transform);
-        new GameObject("Mask").transform.SetParent(c.transform);
-        if (set != null) set(c);
+        var c = Prefab<T>();
+        set(c);
         return c;
     }
 

@@ -39,18 +39,6 @@ public class ShopTests : GameTest
         Frames(1);
     }
 
-    /// <summary>A dialog prefab: the component with its fields, and the Content (TextContent) and Mask children that Dialog needs; inactive, as a prefab asset.</summary>
-    static T Prefab<T>() where T : Dialog
-    {
-        var holder = new GameObject("prefab");
-        holder.SetActive(false);
-        var c = Build<T>(holder);
-        var content = new GameObject("Content");
-        content.transform.SetParent(c.transform);
-        new GameObject("TextContent", typeof(Text)).transform.SetParent(content.transform);
-        new GameObject("Mask").transform.SetParent(c.transform);
-        return c;
-    }
 
     static T[] Open<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
 
