@@ -69,6 +69,21 @@ public class ProgressTests : GameTest
     // ---- engines ----
 
     [Fact]
+    public void AModifierFoldsOneValuePerKeyReplacesByKeyAndDropsARemovedKey()
+    {
+        var speed = new Modifiable<double>(100, (a, b) => a * b);
+        speed.SetModifier("alien1", 2);
+        speed.SetModifier("research1", 1.5);
+        Assert.Equal(300, speed.ModifiedValue);
+        speed.SetModifier("alien1", 3);
+        Assert.Equal(450, speed.ModifiedValue);
+        speed.RemoveModifier("research1");
+        Assert.Equal(300, (double)speed);
+        speed.ClearModifiers();
+        Assert.Equal(100, speed.ModifiedValue);
+    }
+
+    [Fact]
     public void EngineCellUnlocksThenUpgradesByTheChosenStepWithItsBoostAndTheShipSpeedsUp()
     {
         Play();
