@@ -11,8 +11,6 @@ using Game = Escape.Game;
 /// <summary>Exploring planets, aliens, the alien market, achievements, the daily reward and tasks.</summary>
 public class CollectionTests : GameTest
 {
-    readonly List<string> errors = new List<string>();
-
     /// <summary>An app start on the save in dataPath (a new game if none), then the play scene with its canvas.</summary>
     void Start()
     {
@@ -20,7 +18,6 @@ public class CollectionTests : GameTest
         if (SceneManager.GetActiveScene().name != "PlayScene") { SceneManager.LoadScene("PlayScene"); Frames(1); }
         new GameObject("Canvas", typeof(Canvas));
         Game.promptManager.promptPrefab = Game.promptManager.prefabNewCell = Prefab<RectTransform>().gameObject;
-        Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message + stack); };
     }
 
     UIAlienCell AlienCellPrefab()
@@ -53,7 +50,6 @@ public class CollectionTests : GameTest
         display.prefabFlyingHC = display.prefabFlyingSC = Prefab<FlyingCurrency>().gameObject;
     }
 
-    void NoErrors() { Assert.True(errors.Count == 0, string.Join("\n", errors)); }
 
     static T Shown<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(); }
 

@@ -13,7 +13,6 @@ using Object = UnityEngine.Object;
 public class DebugToolTests : GameTest
 {
     readonly List<string> logs = new List<string>();
-    readonly List<string> exceptions = new List<string>();
 
     // The debug switches are statics that outlive a test, as they outlive a scene.
     public override void Dispose()
@@ -30,7 +29,7 @@ public class DebugToolTests : GameTest
         Boot();
         Application.logMessageReceived += (message, stackTrace, type) =>
         {
-            lock (logs) (type == LogType.Exception ? exceptions : logs).Add(message);
+            if (type != LogType.Exception) lock (logs) logs.Add(message);
         };
         SceneManager.LoadScene("PlayScene");
         Frames(1);
@@ -42,7 +41,6 @@ public class DebugToolTests : GameTest
         Game.tutCreater.prefabDlgTutorial = Prefab<DlgTutorial>().gameObject;  // a new player in the play scene gets the first tutorial tip
     }
 
-    void NoExceptions() { lock (logs) Assert.Empty(exceptions); }
 
     // The label a dropdown shows its choice in.
     static void Caption(Dropdown dropdown) { dropdown.captionText = new GameObject("Label", typeof(Text)).GetComponent<Text>(); }
@@ -84,7 +82,7 @@ public class DebugToolTests : GameTest
         Assert.Equal(0, p.SC);
         tool.OnBtnSubSC();
         Assert.Equal(1, p.SC);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -103,7 +101,7 @@ public class DebugToolTests : GameTest
         tool.OnBtnSubTimeScale();
         tool.OnBtnSubTimeScale();
         Assert.Equal(1f, Game.debugSystem.timeMultiplier);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -119,7 +117,7 @@ public class DebugToolTests : GameTest
         dlg.OnBtnResearch();
         Assert.StartsWith(">>>>>ResearchModifier:\n>>>Research" + Game.researchSys.researches[0].id + "\n>Cost:\n", dlg.text.text);
         Frames(1);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -139,7 +137,7 @@ public class DebugToolTests : GameTest
         tool.toggle.isOn = true;
         tool.OnEventToggleChanged();
         Assert.True(DebugPlanet.PassExploreAni);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -152,7 +150,7 @@ public class DebugToolTests : GameTest
         tool.toggle.isOn = true;
         tool.OnEventToggleChanged();
         Assert.True(AlienCell().imgStar.enabled);
-        NoExceptions();
+        NoErrors();
     }
 
     // A cell of the all-aliens list for an alien not yet found.
@@ -182,7 +180,7 @@ public class DebugToolTests : GameTest
         tool.OnBtnNext();
         Assert.Equal("Playing：A", tool.textCurPlay.text);
         Assert.Same(tool.BGMusics[0], music.clip);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -198,7 +196,7 @@ public class DebugToolTests : GameTest
         tool.OnBtnClear();
         Assert.False(File.Exists(Path.Combine(dataPath, "Escape_OperateLogs.json")));
         Assert.Equal(string.Empty, OperateLogManager.Instance.ReadJSonData());
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -217,7 +215,7 @@ public class DebugToolTests : GameTest
         Assert.Equal(string.Empty, ObscuredPrefs.GetString(Game.KeyGameData));
         Assert.Equal(string.Empty, Game.player.Name);
         Assert.True(Engine.QuitRequested);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -231,7 +229,7 @@ public class DebugToolTests : GameTest
         Assert.Equal(22, dlg.downloader.files.Count);
         Assert.All(dlg.downloader.files.Keys, f => Assert.Equal(string.Empty, File.ReadAllText(Path.Combine(dataPath, f))));
         Assert.Equal(1, Logged(">>> count:22  fileCount:22"));
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -264,7 +262,7 @@ public class DebugToolTests : GameTest
         panel.OnBtnResetBeginnerPack();
         Assert.False(pack.HaveStartShowPack || pack.HaveBoughtPack);
         Assert.False(ObscuredPrefs.GetBool(BeginnerPackController.KeyHaveBoughtBeginnerPack, true));
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -281,7 +279,7 @@ public class DebugToolTests : GameTest
         Show<DlgDebug>().OnBtnDebugPlanetScene();
         Frames(1);
         Assert.Equal("TestPlanets", SceneManager.GetActiveScene().name);
-        NoExceptions();
+        NoErrors();
     }
 
     GameObject DebugPanelOfSettings(bool tester)
@@ -319,7 +317,7 @@ public class DebugToolTests : GameTest
         Assert.NotNull(Object.FindObjectOfType<Indicator>());
         Frames(10);
         Assert.Null(Object.FindObjectOfType<Indicator>());
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -332,7 +330,7 @@ public class DebugToolTests : GameTest
         Build<HomeScene>().OnPlayButton();
         Frames(2);
         Assert.Equal("PlayScene", SceneManager.GetActiveScene().name);
-        NoExceptions();
+        NoErrors();
 
         Engine.Reset();
         Build<HomeScene>();
@@ -382,7 +380,7 @@ public class DebugToolTests : GameTest
         scene.OnButtonBack();
         Frames(1);
         Assert.Equal("PlayScene", SceneManager.GetActiveScene().name);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -416,7 +414,7 @@ public class DebugToolTests : GameTest
         Assert.Equal("Status: Leaved", scene.textStatus.text);
         Assert.False(scene.goPlanelInfo.activeSelf);
         Assert.True(Playing(scene.planet.animatorPlanet, "Leave"));
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -432,7 +430,7 @@ public class DebugToolTests : GameTest
             Frames(1);
         }
         Assert.True(RunUntil(() => Logged("[0||123]") == 2 && Logged("succ") == 2));
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -466,7 +464,7 @@ public class DebugToolTests : GameTest
         Assert.Equal(string.Empty, ObscuredPrefs.GetString("KeyPlayerList"));
         Frames(1);
         Assert.Equal("PlayScene", SceneManager.GetActiveScene().name);
-        NoExceptions();
+        NoErrors();
     }
 
     // The scene with two player slots, each a button and its label.
@@ -502,6 +500,6 @@ public class DebugToolTests : GameTest
         scene.OnBtnClearAllCell();
         Assert.Empty(scene.cells);
         Assert.Equal(0, scene.transContent.childCount);
-        NoExceptions();
+        NoErrors();
     }
 }

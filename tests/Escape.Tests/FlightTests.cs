@@ -12,21 +12,13 @@ using Object = UnityEngine.Object;
 /// <summary>Launch and flight, tapping, gold finger, timed skills and their upgrades, space objects.</summary>
 public class FlightTests : GameTest
 {
-    readonly List<string> exceptions = new List<string>();
     PlayScene scene;
     GOPlanet planet;
-
-    /// <summary>An app start.</summary>
-    void Start()
-    {
-        Boot();
-        Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stack); };
-    }
 
     /// <summary>The play scene on a new game with what it holds for these jobs: camera, canvas, coin display, ship, planet and space objects.</summary>
     void Play()
     {
-        Start();
+        Boot();
         Game.player.Name = "pilot";
         SceneManager.LoadScene("PlayScene");
         Frames(1);
@@ -85,7 +77,6 @@ public class FlightTests : GameTest
         scene.shipLaunch.OnAniAfterLaunchComplete();
     }
 
-    void NoExceptions() { Assert.True(exceptions.Count == 0, string.Join("\n", exceptions)); }
 
     static GOSkill Skill(string key) { return Game.goSkillRunner.GetSkillByKey(key); }
 
@@ -136,7 +127,7 @@ public class FlightTests : GameTest
         planet.OnEventAniAutoPassFinish();
         Assert.Equal(Ship.State.Straight, Game.ship.status);
         Assert.Equal(3, Game.ship.currentTarget.id);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -164,7 +155,7 @@ public class FlightTests : GameTest
 
         LeanTouch.RaiseFingerDown(new LeanFinger { IsOverGui = true });
         Assert.Equal(11, Game.statistic.countTapScreen);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -194,7 +185,7 @@ public class FlightTests : GameTest
         Assert.Equal(Ship.State.Looping, Game.ship.status);
         LeanTouch.RaiseFingerHeldSet(finger);
         Assert.False(gold.Using);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -239,7 +230,7 @@ public class FlightTests : GameTest
         planet.OnEventAniLeaveFinish();
         button.OnBtnClick();
         Assert.Equal(GOSkill.State.Casting, boost.state);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -302,7 +293,7 @@ public class FlightTests : GameTest
         Assert.Equal(sc + Game.ship.CalcMoneyWithoutSkill(600) * Global.PLANET_SC_RATE_MULTIPLIER + 25 * Game.ship.CalcMoney(1f / 45) * Global.PLANET_SC_RATE_MULTIPLIER, Game.player.SC, 3);
         Frames(45);
         Assert.Equal(1, SpaceObjectManager.ModifySpeed.ModifiedValue);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -331,7 +322,7 @@ public class FlightTests : GameTest
         Assert.Equal(2, Game.ship.modifySkillMultiplier.ModifiedValue);
         Assert.Equal(8, boost.RemaindDuration(), 1);
         Assert.Equal(4, Count(GOSkillAutoTap.Notify_SKillAutoTapOnce, () => Frames(45)));
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -345,7 +336,7 @@ public class FlightTests : GameTest
         Engine.Pause(true);
 
         // Casting ends with the app, a skill bought in the shop goes on.
-        Start();
+        Boot();
         Assert.Equal("PlayScene", SceneManager.GetActiveScene().name);
         var boost = Skill("SK_SPEEDBOOST");
         Assert.Equal(GOSkill.State.Cooling, boost.state);
@@ -361,14 +352,14 @@ public class FlightTests : GameTest
         double left = shop.RemaindDuration();
         Frames(45);
         Engine.Pause(true);
-        Start();
+        Boot();
         shop = Skill("SK_SHOP_TAPBOOST");
         Assert.Equal(GOSkill.State.Pausing, shop.state);
         Assert.Equal(left, shop.RemaindDuration(), 3);
         Game.goSkillRunner.ResumeAllSkill();
         Assert.Equal(GOSkill.State.Casting, shop.state);
         Assert.Equal(left, shop.RemaindDuration(), 3);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -394,7 +385,7 @@ public class FlightTests : GameTest
         Assert.Equal(2, autoTap.mdSkill.level);
         Assert.Equal(100, Game.player.SC, 3);
         Assert.Equal("Lv 2", cell.textLevel.text);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -414,7 +405,7 @@ public class FlightTests : GameTest
         Assert.Equal(11, tap.mdSkill.level);
         Assert.Equal(1, Game.player.SC, 3);
         Assert.Equal((int)TutStep.TUT_FIRST_UPGRADE + 1, Game.player.tutStep);
-        NoExceptions();
+        NoErrors();
     }
 
     [Fact]
@@ -465,6 +456,6 @@ public class FlightTests : GameTest
         Assert.Contains(Object.FindObjectOfType<DlgSpaceObjTips>().textTips.text, Game.tipsDataManager.objects.Select(t => t.Tips));
         Frames(6, 1f);
         Assert.True(stone == null);
-        NoExceptions();
+        NoErrors();
     }
 }

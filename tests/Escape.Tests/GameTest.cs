@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -16,6 +17,9 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string dataPath;
 
+    /// <summary>The exceptions and errors that the game logged since the first Boot.</summary>
+    protected readonly List<string> errors = new List<string>();
+
     protected GameTest()
     {
         dataPath = Path.Combine(Path.GetTempPath(), "escape-test-" + Guid.NewGuid().ToString("N"));
@@ -30,7 +34,7 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>Starts the game as a new process of the host does and runs frames until it leaves the loading scene.</summary>
-    protected static void Boot()
+    protected void Boot()
     {
         Engine.Reset();
         // The game keeps its state in statics, which a new process would start afresh.
@@ -46,7 +50,14 @@ public abstract class GameTest : IDisposable
         GameSparks.Core.GS.Reset();
         Program.BuildLoadingScene();
         Assert.True(RunUntil(() => SceneManager.GetActiveScene().name != "LoadingScene", 60), "the game did not leave LoadingScene");
+        // Engine.Reset drops the listeners; a callback may log from another thread.
+        Application.logMessageReceived += (message, stackTrace, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error) lock (errors) errors.Add(message + "\n" + stackTrace);
+        };
     }
+
+    protected void NoErrors() { lock (errors) Assert.True(errors.Count == 0, string.Join("\n", errors)); }
 
     /// <summary>Runs frames of a 45th of a second until the condition holds; false on timeout (real seconds).</summary>
     protected static bool RunUntil(Func<bool> condition, float seconds = 10)

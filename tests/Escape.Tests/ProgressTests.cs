@@ -12,24 +12,20 @@ using SceneManager = UnityEngine.SceneManagement.SceneManager;
 // Engines, buildings, research, offline income and the return to Earth.
 public class ProgressTests : GameTest
 {
-    readonly List<string> errors = new List<string>();
-
     // The app started again, as a new process.
     void Restart()
     {
         Boot();
         AddCanvas();
-        Watch();
     }
 
-    // A new game in the play scene, with the scene's canvas; exceptions that the engine logs are kept.
+    // A new game in the play scene, with the scene's canvas.
     void Play()
     {
         Boot();
         SceneManager.LoadScene("PlayScene");
         Frames(1);
         AddCanvas();
-        Watch();
     }
 
     // The Game object's serialized prefab of the "new" badge that a cell shows while it can be unlocked.
@@ -40,23 +36,6 @@ public class ProgressTests : GameTest
 
     static void AddCanvas() { new GameObject("Canvas", typeof(Canvas)); }
 
-    void Watch()
-    {
-        Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
-    }
-
-    // A component as a prefab holds it: built, out of the scene (no messages yet), a dialog with its Content and Mask.
-    static T Held<T>(string name = null) where T : Component
-    {
-        var c = Build<T>(Engine.MakeAsset(new GameObject("Prefabs")));
-        if (name != null) c.name = name;
-        if (c is Dialog)
-            foreach (var part in new[] { "Content", "Mask" })
-                new GameObject(part).transform.SetParent(c.transform);
-        return c;
-    }
-
-    void NoErrors() { Assert.True(errors.Count == 0, string.Join("\n", errors)); }
 
     static double SC { get { return Game.player.SC; } }
 
@@ -89,7 +68,7 @@ public class ProgressTests : GameTest
         Play();
         var engine = Game.ship.engines[0];
         var cell = Build<UIEngineCell>();
-        cell.prefabEngineInfo = Held<UIEngineInfo>().gameObject;
+        cell.prefabEngineInfo = Prefab<UIEngineInfo>().gameObject;
         cell.BindData(engine);
         Frames(1);
         Give(10000);
@@ -325,7 +304,7 @@ public class ProgressTests : GameTest
         Assert.Equal(income.science, Game.player.Science, 6);
         Assert.Equal(1000, Game.ship.distance);
 
-        var dlg = (UIOfflineIncome)UI.ShowDialog(Held<UIOfflineIncome>().gameObject);
+        var dlg = (UIOfflineIncome)UI.ShowDialog(Prefab<UIOfflineIncome>().gameObject);
         Frames(1);
         Assert.Equal(Util.FormatMoney(income.sc), dlg.textSC.text);
         Assert.Equal(Util.FormatDistance(income.distance), dlg.textDistance.text);
@@ -344,10 +323,10 @@ public class ProgressTests : GameTest
         Assert.True(income.showOfflineIncome);
 
         // The Game object's serialized indicator prefab.
-        Game.UI.prefabIndicator = Held<Indicator>().gameObject;
+        Game.UI.prefabIndicator = Prefab<Indicator>().gameObject;
         var ads = Build<AdVideoController>();
-        ads.prefabOfflineReward = Held<DlgOfflineADReward>().gameObject;
-        var dlg = (UIOfflineIncome)UI.ShowDialog(Held<UIOfflineIncome>().gameObject);
+        ads.prefabOfflineReward = Prefab<DlgOfflineADReward>().gameObject;
+        var dlg = (UIOfflineIncome)UI.ShowDialog(Prefab<UIOfflineIncome>().gameObject);
         Frames(1);
         dlg.OnBtnWatchAD();
         Assert.True(RunUntil(() => Object.FindObjectOfType<DlgOfflineADReward>() != null));
@@ -404,11 +383,14 @@ public class ProgressTests : GameTest
     UIReturnEarthCell ReturnEarthCell()
     {
         var cell = Build<UIReturnEarthCell>();
-        cell.prefabDlgReturnEarthNotFound = Held<Dialog>("NotFound").gameObject;
-        var can = Held<DlgReturnEarth>("Can");
-        can.prefabConnectEarth = Held<DlgConnectEarth>().gameObject;
+        cell.prefabDlgReturnEarthNotFound = Prefab<Dialog>().gameObject;
+        cell.prefabDlgReturnEarthNotFound.name = "NotFound";
+        var can = Prefab<DlgReturnEarth>();
+        can.name = "Can";
+        can.prefabConnectEarth = Prefab<DlgConnectEarth>().gameObject;
         cell.prefabDlgCanReturnEarth = can.gameObject;
-        var cannot = Held<DlgReturnEarth>("CanNot");
+        var cannot = Prefab<DlgReturnEarth>();
+        cannot.name = "CanNot";
         cannot.canReturnEarth = false;
         cell.prefabDlgCanNotReturnEarth = cannot.gameObject;
         return cell;
@@ -454,9 +436,9 @@ public class ProgressTests : GameTest
 
         // The reloaded scene's Awake shows the returning dialog; its animation ends in the event.
         AddCanvas();
-        var returning = Held<DlgReturningEarth>();
-        returning.prefabHumanTransfered = Held<DlgHumanTransfered>().gameObject;
-        var scene = Held<PlayScene>();
+        var returning = Prefab<DlgReturningEarth>();
+        returning.prefabHumanTransfered = Prefab<DlgHumanTransfered>().gameObject;
+        var scene = Prefab<PlayScene>();
         scene.prefabReturningEarth = returning.gameObject;
         scene.transform.SetParent(null);
         Object.FindObjectOfType<DlgReturningEarth>().OnAniEventFinished();

@@ -31,35 +31,18 @@ public class ServerTests : GameTest
         return output.ToString().Split('\n').Count(l => l.TrimEnd('\r') == line);
     }
 
-    // Builds T as Build does, under an inactive holder so that a dialog gets the Content (with TextContent) and Mask
-    // children Dialog.OnAwake looks up before it wakes; a prefab stays out of the scene for Instantiate to copy.
-    static T Make<T>(bool prefab = false) where T : Component
-    {
-        var holder = new GameObject("holder");
-        holder.SetActive(false);
-        var c = Build<T>(holder);
-        if (c is Dialog)
-        {
-            var content = new GameObject("Content");
-            content.transform.SetParent(c.transform);
-            new GameObject("TextContent", typeof(Text)).transform.SetParent(content.transform);
-            new GameObject("Mask").transform.SetParent(c.transform);
-        }
-        if (prefab) Engine.MakeAsset(c.gameObject);
-        c.transform.SetParent(null);
-        Object.Destroy(holder);
-        return c;
-    }
+    // T woken in the scene, as a copy of its prefab.
+    static T Make<T>() where T : Component { return Object.Instantiate(Prefab<T>()); }
 
     // The play scene on a new game, with its canvas and the UI's alert and tips prefabs.
-    static void Play()
+    void Play()
     {
         Boot();
         SceneManager.LoadScene("PlayScene");
         Frames(1);
         new GameObject("Canvas", typeof(Canvas));
-        BrideRia.Game.UI.prefabAlert = Make<Dialog>(true).gameObject;
-        BrideRia.Game.UI.prefabTips = Make<Dialog>(true).gameObject;
+        BrideRia.Game.UI.prefabAlert = Prefab<Dialog>().gameObject;
+        BrideRia.Game.UI.prefabTips = Prefab<Dialog>().gameObject;
         Build<SpaceObjectManager>();
     }
 
@@ -77,7 +60,7 @@ public class ServerTests : GameTest
     static DlgLeaderboard Leaderboard()
     {
         var dlg = Make<DlgLeaderboard>();
-        var cell = Make<LeaderboardCell>(true).gameObject;
+        var cell = Prefab<LeaderboardCell>().gameObject;
         dlg.currentLBList.leaderboardType = global::Leaderboard.THIS_WEEK;
         dlg.lastLBList.leaderboardType = global::Leaderboard.LAST_WEEK;
         dlg.totalLBList.leaderboardType = global::Leaderboard.TOTAL;
@@ -166,7 +149,7 @@ public class ServerTests : GameTest
     {
         Play();
         var scene = Build<PlayScene>();
-        scene.prefabChangeDisplayName = Make<ChangeDisplayNameDialog>(true).gameObject;
+        scene.prefabChangeDisplayName = Prefab<ChangeDisplayNameDialog>().gameObject;
         Assert.True(RunUntil(() => Object.FindObjectOfType<ChangeDisplayNameDialog>() != null));
         var dlg = Object.FindObjectOfType<ChangeDisplayNameDialog>();
         Frames(2);

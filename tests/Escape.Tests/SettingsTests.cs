@@ -15,7 +15,6 @@ public class SettingsTests : GameTest
 {
     const string RateLink = "https://apps.example/escape-ios";
     readonly List<string> log = new List<string>();
-    readonly List<string> errors = new List<string>();
 
     /// <summary>A booted game in the play scene, its canvas, the indicator and tips dialogs, and the log (OpenURL, share, requests) kept.</summary>
     void Start()
@@ -23,11 +22,7 @@ public class SettingsTests : GameTest
         Boot();
         SceneManager.LoadScene("PlayScene");
         Frames(1);
-        Application.logMessageReceived += (message, stack, type) =>
-        {
-            log.Add(message);
-            if (type == LogType.Exception) errors.Add(message + "\n" + stack);
-        };
+        Application.logMessageReceived += (message, stack, type) => log.Add(message);
         new GameObject("Canvas", typeof(Canvas));
         BrideRia.Game.UI.prefabIndicator = Prefab<Dialog>().gameObject;
         BrideRia.Game.UI.prefabIndicator.name = "Indicator";
@@ -114,7 +109,7 @@ public class SettingsTests : GameTest
         dlg.OnBtnMusic();
         Assert.True(BrideRia.Game.audioManager.musicSource.isPlaying);
         Assert.Same(dlg.sprMusicOn, dlg.imgBtnMusic.sprite);
-        Assert.Empty(errors);
+        NoErrors();
     }
 
     [Fact]
@@ -136,7 +131,7 @@ public class SettingsTests : GameTest
         Start();
         Assert.Equal(SystemLanguage.ChineseSimplified, L10N.Instance.CurLanguage);
         Assert.Equal("金币", Label("SC_NAME").text);
-        Assert.Empty(errors);
+        NoErrors();
     }
 
     [Fact]
@@ -159,7 +154,7 @@ public class SettingsTests : GameTest
         Frames(1);
         Assert.Empty(Open<DlgRateUs>());
         Assert.False(BrideRia.Game.rateManager.TryPromptRate());
-        Assert.Empty(errors);
+        NoErrors();
     }
 
     [Fact]
@@ -176,7 +171,7 @@ public class SettingsTests : GameTest
             Frames(140);
             Assert.Empty(Open<DlgRateUs>());
         }
-        Assert.Empty(errors);
+        NoErrors();
     }
 
     [Fact]
@@ -203,7 +198,7 @@ public class SettingsTests : GameTest
         Assert.False(restart());
         ObscuredPrefs.SetString(RateManager.KeyRatedVersion, "0.0.1");
         Assert.True(restart());
-        Assert.Empty(errors);
+        NoErrors();
     }
 
     [Fact]
@@ -228,7 +223,7 @@ public class SettingsTests : GameTest
         Assert.True(Opened(RateLink));
         Frames(1);
         Assert.Empty(Open<DlgEscapeRateUs>());
-        Assert.Empty(errors);
+        NoErrors();
     }
 
     [Fact]
@@ -243,7 +238,7 @@ public class SettingsTests : GameTest
         Assert.Equal("", RatedVersion);
         Show(prefab).OnBtnClose();
         Assert.Equal(Application.version, RatedVersion);
-        Assert.Empty(errors);
+        NoErrors();
     }
 
     [Fact]
@@ -259,7 +254,7 @@ public class SettingsTests : GameTest
         button.OnClick();
         Assert.True(Opened(RateLink));
         Assert.Equal(Application.version, RatedVersion);
-        Assert.Empty(errors);
+        NoErrors();
     }
 
     [Fact]
@@ -287,7 +282,7 @@ public class SettingsTests : GameTest
         Frames(1);
         button.GetComponent<Button>().onClick.Invoke();
         Assert.Contains(log, l => l.StartsWith("OpenURL: mailto:service@game-support.example?subject=Feedback&body=") && l.EndsWith("playerId%20" + API.UserId));
-        Assert.Empty(errors);
+        NoErrors();
     }
 
     [Fact]
@@ -329,7 +324,7 @@ public class SettingsTests : GameTest
         Assert.Equal(new[] { "Mars desc", "Venus desc" }, cells.Select(c => c.textDesc.text));
         cells[1].OnBtnClick();
         Assert.True(Opened("https://store.example/Venus"));
-        Assert.Empty(errors);
+        NoErrors();
     }
 
     [Fact]
@@ -374,6 +369,6 @@ public class SettingsTests : GameTest
         Assert.Equal(share.texture.EncodeToPNG(), File.ReadAllBytes(Path.Combine(dataPath, "ShareImage.png")));
         Assert.Contains(log, l => l.Contains("startActivity") && l.Contains("EXTRA_TEXT, Come and escape with me!") && l.Contains("ShareImage.png"));
         Assert.Equal(2, Game.statistic.countShare);
-        Assert.Empty(errors);
+        NoErrors();
     }
 }

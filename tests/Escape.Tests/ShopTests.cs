@@ -12,20 +12,12 @@ using Object = UnityEngine.Object;
 
 public class ShopTests : GameTest
 {
-    readonly List<string> exceptions = new List<string>();
     CurrencyDisplay display;
-
-    /// <summary>Boots as the host does and records the exceptions the engine logs from then on.</summary>
-    void Start()
-    {
-        Boot();
-        Application.logMessageReceived += (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + stackTrace); };
-    }
 
     /// <summary>A new game in the play scene, with a Canvas, the dialogs the UI helpers open and the HC counter coins fly to.</summary>
     void Play()
     {
-        Start();
+        Boot();
         SceneManager.LoadScene("PlayScene");
         Frames(1);
         new GameObject("Canvas", typeof(Canvas));
@@ -86,7 +78,7 @@ public class ShopTests : GameTest
         Frames(150);
         Assert.Equal(Util.FormatMoney(hc + item.count), HCCounter);
         Assert.Empty(Open<FlyingCurrency>());
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
@@ -111,7 +103,7 @@ public class ShopTests : GameTest
         Frames(1);
         Assert.True(Game.goSkillRunner.SkillGoldFinger.CanUsed);
         Assert.True(Shown("TEXT_SHOP_IAP_RECOVER"));
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
@@ -153,7 +145,7 @@ public class ShopTests : GameTest
         Assert.True(pack.HaveBoughtPack);
         Assert.Empty(Open<DlgBeginnerPack>());
         Assert.False(button.gameObject.activeSelf);
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
@@ -196,7 +188,7 @@ public class ShopTests : GameTest
         Assert.Equal(Util.FormatMoney(hc + item.count), HCCounter);
         Assert.True(row == null);
         Assert.Empty(Open<DlgPowerupPack>());
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
@@ -227,7 +219,7 @@ public class ShopTests : GameTest
         Assert.Equal(hc - skill.Cost(), Game.player.HC);
         Assert.False(cell.btnBuy.interactable);
         Assert.True(cell.textCD.gameObject.activeSelf);
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
@@ -254,7 +246,7 @@ public class ShopTests : GameTest
         cell.gameObject.SetActive(true);
         Assert.True(RunUntil(() => cell.btnWatch.interactable));
         Assert.Equal(L10N.T("TEXT_SHOP_VIDEO_DESC"), cell.textDesc.text);
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
@@ -284,7 +276,7 @@ public class ShopTests : GameTest
         boost = Build<AdBoostController>();
         Frames(60);
         Assert.Equal(AdBoostController.AdBoostValue * money, Game.ship.CalcMoney(1));
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
@@ -299,7 +291,7 @@ public class ShopTests : GameTest
         Frames(3);
         IronSourceEvents.RaiseOfferwallAdCredited(new Dictionary<string, object> { { "credits", "30" }, { "totalCredits", "30" } });
         Assert.Equal(30, Collect());
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
@@ -327,13 +319,13 @@ public class ShopTests : GameTest
         Assert.Equal("+" + Util.FormatMoney(sc), dlg.textAmount.text);
         dlg.OnBtnWatch();
         Assert.Equal(sc, Collect(Player.Currency.SC), 6);
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
     public void ADManagerLoadsTheConfiguredAdsShowsAndReloadsThem()
     {
-        Start();
+        Boot();
         var ads = Game.adManager;
         Assert.Equal("banner-test", ads.bannerUnitId);
         Assert.Equal("interstitial-test", ads.interstitialUnitId);
@@ -350,7 +342,7 @@ public class ShopTests : GameTest
         Assert.True(RunUntil(() => ads.ShowInterstitial()));
         Frames(3);
         Assert.True(ads.ShowInterstitial());
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
@@ -387,7 +379,7 @@ public class ShopTests : GameTest
         Assert.Empty(Open<DlgBeginnerPack>());
         Assert.False(pack.IsPackShowing);
         Assert.True(pack.HaveShowedPack);
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
@@ -421,7 +413,7 @@ public class ShopTests : GameTest
         pack.ShowDlgPowerupPack();
         Frames(1);
         Assert.Empty(Open<DlgPowerupPack>());
-        Assert.Empty(exceptions);
+        NoErrors();
     }
 
     [Fact]
@@ -481,7 +473,7 @@ public class ShopTests : GameTest
     [Fact]
     public void ShowVideoAnswersNoRewardAtOnceWithoutAUnitOrALoadedVideo()
     {
-        Start();
+        Boot();
         bool? result = null;
         new GameObject("ads").AddComponent<ADManager>().ShowVideo(r => result = r);
         Assert.False(result);
