@@ -90,6 +90,8 @@ public class SwitchPlayerScene : BaseScene
 	void LoadPlayer()
 	{
 		var playerName = _players [_selectedIndex];
+		// The outgoing player's game is kept under its name, where switching back reads it.
+		ObscuredPrefs.SetString (Escape.Game.player.Name, ((Escape.Game)Escape.Game.instance).dumpJson ().ToString ());
 
 		var loader = new DataLoader ();
 		loader.LoadDataOfPlayer (playerName,(JSONObject json) => {

@@ -8,6 +8,8 @@ using System.Collections.Generic;
 public class UIAlienMarketCell : BrideRia.MonoBehaviour
 {
     private SDAlienMarket alienMarket;
+    // The alien_market.csv row this cell sells; 4 is the loot pack.
+    public int marketID = 4;
     
     public LootManager lootManager;
     public Image imgIcon;
@@ -19,6 +21,7 @@ public class UIAlienMarketCell : BrideRia.MonoBehaviour
     public override void OnStart()
     {
         base.OnStart();
+        BindAlienMarket(Game.alienMarketManager.GetObjectByID(marketID));
     }
 
     public void BindAlienMarket(SDAlienMarket am)

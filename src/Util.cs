@@ -78,7 +78,8 @@ public class Util
     public static string FormatTime(double time)
 	{
 		// For 3725s: second 5, minute 2, hour 1, shown as 01:02:05; one day or more shows only
-		// days and hours.
+		// days and hours. Parts are whole seconds, so 59.7s shows 59s.
+		time = Math.Floor(time);
 		double second = time % 60;
 		double minute = ((time - second) / 60 % 60);
 		double hour = ((time - second - minute * 60) / 3600 % 24);
@@ -103,6 +104,7 @@ public class Util
 
 	public static string FormatLBAwardTime(double time)
 	{
+		time = Math.Floor(time);
 		double second = time % 60;
 		double minute = ((time - second) / 60 % 60);
 		double hour = ((time - second - minute * 60) / 3600 % 24);

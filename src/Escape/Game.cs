@@ -177,8 +177,8 @@ namespace Escape
         }
 
         /// <summary>
-        /// Stays false until SetupRelationship has run, so no frame ticks and no save overwrites
-        /// the stored data with unloaded defaults.
+        /// Stays false until SetupRelationship has run, and again after ClearDataAndRestart, so no
+        /// frame ticks and no save overwrites the stored data with unloaded or cleared values.
         /// </summary>
         private bool _ready = false;
         /// <summary>
@@ -281,6 +281,7 @@ namespace Escape
             var name = player.Name;
             ObscuredPrefs.SetString (KeyGameData, string.Empty);
             (BrideRia.Game.instance as Game).loadJson (new JSONObject ());
+            (BrideRia.Game.instance as Game)._ready = false;
             ObscuredPrefs.DeleteAll ();
             UnityEngine.Application.Quit();
         }

@@ -113,8 +113,9 @@ public class CollectionTests : GameTest
         Game.alienSys.FindNewAlien(1, LogSource.PL);
         Game.alienSys.FindNewAlien(3, LogSource.PL);
         Assert.Equal(3, Game.alienSys.AlienCount());
-        // alien 3: every engine's cost x0.95 per copy; alien 1: engine 1 speed x1.2
-        Assert.Equal(0.9025, Game.ship.GetEngineByID(2).modifyCost, 5);
+        // alien 3: engine 1's cost x0.9 and every skill's CD x0.95, per copy; alien 1: engine 1 speed x1.2
+        Assert.Equal(0.81, Game.ship.GetEngineByID(1).modifyCost, 5);
+        Assert.Equal(0.9025, Game.goSkillRunner.GetSkillsByGroup(GOSkill.GOSkillGroup.ATVIVE_GROUP)[0].modifierCD, 5);
         Assert.Equal(1.2, Game.ship.GetEngineByID(1).modifyAlien, 5);
         Assert.False(list.textNoAliens.gameObject.activeSelf);
         var cells = list.transContent.GetComponentsInChildren<UIAlienCell>();
@@ -242,7 +243,8 @@ public class CollectionTests : GameTest
         Assert.Equal("60 Diamonds", Shown<DlgNotEnoughDM>().textName.text);
 
         var pack = Build<UIAlienMarketCell>();
-        pack.BindAlienMarket(Game.alienMarketManager.GetObjectByID(4));
+        Frames(1);
+        Assert.Equal("60", pack.textCost.text);
         Game.UI.prefabTips = Prefab<Dialog>().gameObject;
         pack.OnBtnBuy();
         Assert.Equal(40, Game.player.HC);

@@ -215,6 +215,8 @@ public class DebugToolTests : GameTest
         Assert.Equal(string.Empty, ObscuredPrefs.GetString(Game.KeyGameData));
         Assert.Equal(string.Empty, Game.player.Name);
         Assert.True(Engine.QuitRequested);
+        Engine.Pause(true);
+        Assert.Equal(string.Empty, ObscuredPrefs.GetString(Game.KeyGameData));
         NoErrors();
     }
 
@@ -434,7 +436,7 @@ public class DebugToolTests : GameTest
     }
 
     [Fact]
-    public void SwitchPlayerSceneCreatesAPlayerThenListsLoadsAndDeletesIt()
+    public void SwitchPlayerSceneCreatesPlayersSwitchesBackToOnesGameAndDeletesIt()
     {
         Play();
         SceneManager.LoadScene("SwitchPlayerScene");
@@ -456,12 +458,17 @@ public class DebugToolTests : GameTest
         Assert.Equal("Player0", scene.textSelected.text);
         Assert.Equal(new[] { "Player0", "---" }, scene.textPlayers.Select(t => t.text));
         Assert.False(scene.btnPlayers[1].interactable);
-        Game.player.Name = "other";
+        var hc = Game.player.HC;
+        scene.OnCreatePlayerButton();
+        Assert.Equal("Player1", Game.player.Name);
+        Game.player.AddCurrency(Player.Currency.HC, 20);
+        scene.OnPlayerSelected(0);
         scene.OnLoadPlayerButton();
         Assert.Equal("Player0", Game.player.Name);
+        Assert.Equal(hc, Game.player.HC);
         scene.OnDeletePlayerButton();
         Assert.Equal("---", scene.textSelected.text);
-        Assert.Equal(string.Empty, ObscuredPrefs.GetString("KeyPlayerList"));
+        Assert.Equal("Player1", ObscuredPrefs.GetString("KeyPlayerList"));
         Frames(1);
         Assert.Equal("PlayScene", SceneManager.GetActiveScene().name);
         NoErrors();

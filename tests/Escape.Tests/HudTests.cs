@@ -333,8 +333,8 @@ public class HudTests : GameTest
         Assert.Equal("2.50K", Util.FormatAmount(2500));
         Assert.Equal(new[] { "20m", "2.50km", "5.00Gm" }, new[] { 20, 2500, 5e9 }.Select(Util.FormatDistance));
         Assert.Equal(new[] { "20m/s", "2.50km/s" }, new[] { 20.0, 2500 }.Select(Util.FormatSpeed));
-        Assert.Equal(new[] { "59s", "02:05", "01:02:05", "01d01h" }, new[] { 59.0, 125, 3725, 90000 }.Select(Util.FormatTime));
-        Assert.Equal(new[] { "01:02:05", "1d 1h" }, new[] { 3725.0, 90061 }.Select(Util.FormatLBAwardTime));
+        Assert.Equal(new[] { "59s", "02:05", "01:02:05", "19:59:59", "01d01h" }, new[] { 59.0, 125, 3725, 71999.7, 90000 }.Select(Util.FormatTime));
+        Assert.Equal(new[] { "01:02:05", "19:59:59", "1d 1h" }, new[] { 3725.0, 71999.7, 90061 }.Select(Util.FormatLBAwardTime));
         Assert.Equal(new[] { "25%", "%" }, new[] { 0.25, 0 }.Select(Util.FormatToPercent));
     }
 
