@@ -296,8 +296,8 @@ public class API
 				_country = loc.Country;
 
 				// The tester flag is read only when the server sends it, and defaults to false. An
-				// error response also reports false.
-				if (response.ScriptData.ContainsKey("tester"))
+				// error response, or one without script data, also reports false.
+				if (response.ScriptData != null && response.ScriptData.ContainsKey("tester"))
 					isTester = response.ScriptData.GetBoolean("tester") == true;
 			}
 

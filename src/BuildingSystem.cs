@@ -59,13 +59,14 @@ public class BuildingSystem : IJsonPersistable
 			return;
 		}
 		JSONObject jbuild = json.GetField("buildings");
-		// Saved ids must match a building created from static data. An unknown id gives a null
-		// entry, and loadJson is then called on it.
+		// Saved ids are matched to the buildings created from static data; an id that is no longer
+		// there is skipped.
 		foreach(JSONObject jobj in jbuild.list)
 		{
 			int id = (int)jobj.GetField("id").i;
 			MDBuilding md = buildings.Find(obj => obj.id == id);
-			md.loadJson(jobj);
+			if(md != null)
+				md.loadJson(jobj);
 		}
 	}
 	public JSONObject dumpJson()

@@ -64,9 +64,11 @@ public class CSVDownloader : BrideRia.MonoBehaviour {
 			yield return www;
 			
 			string filePath = Application.persistentDataPath + "/" + fileName;
-			// The response text is written whether or not the request succeeded, replacing any
-			// earlier file.
-			File.WriteAllText(filePath, www.text);
+			// Only a successful response replaces the earlier file; a failed one leaves it as it was.
+			if (string.IsNullOrEmpty(www.error)) {
+				File.WriteAllText(filePath, www.text);
+			}
+			www.Dispose();
 			
 			done++;
 			if (actionDownloadProgress != null) {

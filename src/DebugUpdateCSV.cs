@@ -17,6 +17,11 @@ public class DebugUpdateCSV : Dialog
 		textProgress.text = "--/--";
 	}
 
+	void OnDestroy()
+	{
+		downloader.actionDownloadProgress -= OnDownloadProgress;
+	}
+
 	void StartDownload()
 	{
 		downloader.actionDownloadProgress += OnDownloadProgress;
@@ -32,7 +37,8 @@ public class DebugUpdateCSV : Dialog
 		if(c == downloader.files.Count)
 		{
 			textProgress.text = "更新CSV成功，请重新启动游戏。";
-			// Unsubscribes once finished, so a reopened dialog does not handle events twice.
+			// Unsubscribes once finished (or in OnDestroy if closed earlier), so a reopened dialog
+			// does not handle events twice.
 			downloader.actionDownloadProgress -= OnDownloadProgress;
 		}
 		else

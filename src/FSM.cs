@@ -150,7 +150,7 @@ public class FSM
 		// The state must have been added first, or the dictionary lookup throws.
 		FSMStateHandler handler = handlers[state];
 
-		if (_currentHandler == handler) 
+		if (_currentHandler != null && _currentHandler.state.name == state) 
 		{
 			Debug.LogFormat("Won't change state _currentHandler == handler");
 			_changingState = false;

@@ -31,7 +31,7 @@ public class FlyingCurrency : MonoBehaviour {
 		}
 		Sequence move = DOTween.Sequence ();
 		move.Append (transform.DOPath (controlPoints, duration, PathType.CatmullRom, PathMode.Full3D, 10).SetEase (Ease.InSine));
-		move.Join (transform.DORotate (Vector3.back * UnityEngine.Random.Range (-1f, 1f) * 360 * 8, duration, RotateMode.Fast));
+		move.Join (transform.DORotate (Vector3.back * UnityEngine.Random.Range (-1f, 1f) * 360 * 8, duration, RotateMode.FastBeyond360));
 		move.OnComplete (() => {
 			if (ActionFlyingComplete != null) {
 				ActionFlyingComplete (this.currency, this.amount);

@@ -86,9 +86,9 @@ public class GOBackground : BrideRia.MonoBehaviour
             if (psSpeedLineNormal.isStopped) { psSpeedLineNormal.Play(); }
             var main = psSpeedLineNormal.main;
             main.simulationSpeed = _normalSpeed * _modifySpeed.ModifiedValue;
-            if (_modifySpeed.ModifiedValue > 1 && !psSpeedLineHigh.isPlaying)
+            if (_modifySpeed.ModifiedValue > 1)
             {
-                psSpeedLineHigh.Play();
+                if (!psSpeedLineHigh.isPlaying) { psSpeedLineHigh.Play(); }
                 var mainHigh = psSpeedLineHigh.main;
                 mainHigh.simulationSpeed = _normalSpeed * _modifySpeed.ModifiedValue;
             }

@@ -16,6 +16,8 @@ public class GOLootInfo : BrideRia.MonoBehaviour {
     public Sprite sprSC;
     public Sprite sprHCOne;
     public Sprite sprHCMore;
+
+    bool _shown;
     
 
     public void AniShowLoot()
@@ -25,6 +27,7 @@ public class GOLootInfo : BrideRia.MonoBehaviour {
 
     public void ResetState()
     {
+        _shown = false;
         animator.Play("Normal");
     }
 
@@ -60,7 +63,9 @@ public class GOLootInfo : BrideRia.MonoBehaviour {
     public void OnBtnClick()
     {
         AniShowLoot();
-        // Every click adds to the count, so a card clicked twice is counted twice.
-        ++GOPlanetLoot.HaveShowInfoCount;
+        // A card counts once, however often it is clicked, until ResetState hides it again.
+        if (!_shown)
+            ++GOPlanetLoot.HaveShowInfoCount;
+        _shown = true;
     }
 }

@@ -53,6 +53,7 @@ public class GOSkill : BrideRia.MonoBehaviour, IJsonPersistable
     /// UTC moment when cooldown ends, kept across sessions because Time.time restarts every launch.
     /// </summary>
     DateTime _readyDateTime = DateTime.UtcNow;
+    bool _restoring;    // true while SetupRelatedObjects restarts a saved cast, which is not a use
     /// <summary>
     /// Casting time left when saved while paused; zero means the skill was not paused.
     /// </summary>
@@ -148,8 +149,8 @@ public class GOSkill : BrideRia.MonoBehaviour, IJsonPersistable
         finishUnityTime = beginUnityTime + Duration;
         readyUnityTime = finishUnityTime + CD;
 
-        // Tap skills are not logged, since they are used many times.
-        if(sdSkill.key.Equals("SK_TAP")){
+        // Tap skills are not logged, since they are used many times; nor is a restored cast.
+        if(sdSkill.key.Equals("SK_TAP") || _restoring){
             return;
         }
 
@@ -209,7 +210,9 @@ public class GOSkill : BrideRia.MonoBehaviour, IJsonPersistable
             else if ((sdSkill.skillGroup & (int)SkillGroup.Crazy) != 0)
             {
                 state = State.Casting;
+                _restoring = true;
                 BeginSkill();
+                _restoring = false;
                 // With 50 s left and a CD of 30 s, 20 s of casting remain.
                 finishUnityTime = Time.time + (remaindTime - CD);
                 beginUnityTime = finishUnityTime - Duration;

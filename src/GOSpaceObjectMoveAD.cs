@@ -30,6 +30,7 @@ public class GOSpaceObjectMoveAD : BrideRia.MonoBehaviour
         base.OnStart();
         var spot = spots[_index];
         transform.position = spot.position;
+        _hoverTime = Time.time;
     }
 
     public void Update()

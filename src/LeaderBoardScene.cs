@@ -15,7 +15,7 @@ public class LeaderBoardScene : BaseScene {
         {
             LeaderBoard manager = GetComponent<LeaderBoard>();
 
-            manager.PostScore(123, null);
+            manager.PostScore(123, "Test Player");
         }
 
         if (GUI.Button(new Rect(50, 150, 200, 80), "Load"))

@@ -57,9 +57,9 @@ public class LeaderboardList : BrideRia.MonoBehaviour {
 					}
                 }
                 if (selfRank != null) {
-                    // Assumes both rank and score fields are present on the self entry.
-                    double.TryParse(selfRank.GetField("rank").str, out this.selfRank);
-                    double.TryParse(selfRank.GetField("score").str, out this.selfScore);
+                    // A missing rank or score field leaves the stored value unchanged.
+                    if (selfRank.HasField("rank")) { double.TryParse(selfRank.GetField("rank").str, out this.selfRank); }
+                    if (selfRank.HasField("score")) { double.TryParse(selfRank.GetField("score").str, out this.selfScore); }
                 }
 			} else {
 				UI.ShowAlert (L10N.T ("TEXT_GET_LEADERBOARD_FAILED"));

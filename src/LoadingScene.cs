@@ -39,7 +39,7 @@ public class LoadingScene : BaseScene
     public const string Key_LocalDataVersion = "Key_LocalDataVersion";
 
     // data url
-    public const string Format_URLData = "http://config.example/spacecolonizers/data/{0}.zip";
+    public const string Format_URLData = "https://config.example/spacecolonizers/data/{0}.zip";
     // local file name
     public const string ZipDataFileName = "Data.zip";
 

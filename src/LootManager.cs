@@ -98,6 +98,7 @@ public class LootManager : BrideRia.MonoBehaviour
 		}
 		if (parameter == null)
 		{
+			this._lootIsShowing = false;
 			return false;
 		}
 		DlgLootInfo.parameter = parameter;

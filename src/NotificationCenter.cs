@@ -27,9 +27,8 @@ public class NotificationCenter
     public static void AddEventListener(string name, object listener, Action<object> action)
     {
         Notification _notify = new Notification(name, listener, action);
-        // Notification has no equality override, so this check never finds a new instance and
-        // duplicates can be added.
-        if (!Notifications.Contains(_notify))
+        // A listener already registered for this name is not added again.
+        if (!Notifications.Exists((Notification n) => n.name.Equals(name) && n.listener.Equals(listener)))
         {
             Notifications.Add(_notify);
         }

@@ -189,7 +189,7 @@ public class OperateLogManager
 
 	public void LogOpenDialog(int id, LogSource source)
 	{
-		OperateLog log = new OperateLog(LogAction.OPN, Enum.GetName(typeof(LogSource), source));
+		OperateLog log = new OperateLog(LogAction.OPN, id.ToString(), Enum.GetName(typeof(LogSource), source));
 		SaveAndUploadLog(log);
 	}
 

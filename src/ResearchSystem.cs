@@ -174,12 +174,13 @@ public class ResearchSystem : IJsonPersistable
 			return;
 		}
 		JSONObject researchs = json.GetField ("researches");
-		// Each saved id must match a research built from static data; Find returns null otherwise
-		// and the next line dereferences it.
+		// Each saved id is matched to a research built from static data; an id that is no longer
+		// there is skipped.
 		foreach (JSONObject jsonResearch in researchs.list) {
 			int researchId = (int)jsonResearch.GetField ("id").i;
 			MDResearch research = researches.Find (md => md.id == researchId);
-			research.loadJson (jsonResearch);
+			if (research != null)
+				research.loadJson (jsonResearch);
 		}
 	}
 

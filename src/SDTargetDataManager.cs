@@ -70,12 +70,11 @@ public class SDTargetDataManager : CSVDataManager<SDTarget>
 	public	double	DistanceBetweenNext(SDTarget target)
 	{
 		SDTarget	next	= GetNextTarget(target);
-		if (next == null)
+		// Past the last row the next target is endless, with no distance to measure to.
+		if (next == null || next.IsEndless)
 		{
 			return 0;
 		}
-		// For the last row the next target is endless with distance 0, so this returns a negative
-		// number.
 		return next.distance - target.distance;
 	}
 

@@ -442,8 +442,9 @@ public class Statistic : IJsonPersistable
         if (dateLast.Date < dateLogin.Date) //累积登录天数
             _daysHaveLogin++;
             
-        // Play time grows by the gap from the last recorded time to now.
-        realPlayTime += (DateTime.UtcNow.Subtract(DateTime.FromBinary(dateLastGame).ToUniversalTime()).TotalSeconds);
+        // Play time grows by the gap from the last recorded time to this login, so a second call
+        // in the same session adds nothing.
+        realPlayTime += dateLogin.Subtract(dateLast).TotalSeconds;
         // Moving the last game time to this login keeps the same day from being counted again.
         dateLastGame = _dateLogin;
     }

@@ -106,9 +106,13 @@ public class SwitchPlayerScene : BaseScene
 
 	void CreatePlayer()
 	{
-		// The key comes from the current count, so after a deletion it can match an existing key.
-		// For example, with "Player0" and "Player2" saved, the new key is "Player2" again.
-		var key = "Player" + _players.Count;
+		// The key comes from the current count, raised past any key still in the list, so after a
+		// deletion it matches none: with "Player0" and "Player2" saved, the new key is "Player3".
+		var index = _players.Count;
+		while (_players.Contains ("Player" + index)) {
+			index++;
+		}
+		var key = "Player" + index;
 
 		_players.Add (key);
 

@@ -56,15 +56,18 @@ public class UIHC : BrideRia.MonoBehaviour {
 	}
 
     /// <summary>
-    /// Animation events call these to record that the move has finished.
+    /// Animation events call these to record that the move has finished; the count-up runs only
+    /// while the counter is in.
     /// </summary>
     public void OnAniEventIn()
     {
 		_aniSate = AniUIHC.In;
+		_entered = true;
 	}
 
 	public void OnAniEventOut ()
 	{
 		_aniSate = AniUIHC.Out;
+		_entered = false;
 	}
 }

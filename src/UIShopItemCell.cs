@@ -64,6 +64,10 @@ public class UIShopItemCell : BrideRia.MonoBehaviour {
 	public void BindData(SDShopItem item){
 		this.shopItem = item;
 		this.RefreshUI ();
+		// OnEnable ran before the item was set, so an enabled pack row registers here.
+		if (isActiveAndEnabled) {
+			OnEnable ();
+		}
 	}
 	#endregion
 

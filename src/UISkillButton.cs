@@ -48,7 +48,10 @@ public class UISkillButton : BrideRia.MonoBehaviour {
     public override void OnStart() {
         base.OnStart();
 
-        SetupBaseInfo();
+        // The skill bar may start after this button; its skill setter then sets up the same info.
+        if (_skill != null) {
+            SetupBaseInfo();
+        }
     }
 	
 	public void Update() {

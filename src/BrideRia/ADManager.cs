@@ -147,18 +147,26 @@ namespace BrideRia
 
         /// <summary>
         /// The rewarded ad is the SDK's shared instance and can outlive this component, so handlers
-        /// are detached here.
+        /// are detached here; the banner and the interstitial are this component's own and are
+        /// destroyed with it.
         /// </summary>
         private void OnDestroy()
         {
+            if (this.bannerView != null)
+            {
+                this.bannerView.Destroy();
+            }
+
             if (this.interstitialAd != null)
             {
                 this.interstitialAd.OnAdClosed -= this.HandleInterstitialClosed;
+                this.interstitialAd.Destroy();
             }
 
             if (rewardBasedVideo != null)
             {
                 rewardBasedVideo.OnAdLoaded -= this.HandleRewardBasedVideoLoaded;
+                rewardBasedVideo.OnAdOpening -= this.HandleRewardBasedVideoOpening;
                 rewardBasedVideo.OnAdFailedToLoad -= this.HandleRewardBasedVideoFailedToLoad;
                 rewardBasedVideo.OnAdStarted -= this.HandleRewardBasedVideoStarted;
                 rewardBasedVideo.OnAdRewarded -= this.HandleRewardBasedVideoRewarded;

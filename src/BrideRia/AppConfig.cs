@@ -20,7 +20,7 @@ namespace BrideRia{
             _buildingCfg = LoadBuildingConfig();
             
             string baseUrl = "";
-            baseUrl = "http://config.example/";
+            baseUrl = "https://config.example/";
             HTTPClient http = new HTTPClient (obj, baseUrl);
 
             var platform = "unknown";

@@ -112,6 +112,9 @@ namespace BrideRia
         public override void OnAwake()
         {
             instance = this;
+            // The tables, the config and the saves write numbers with a dot whatever the device's
+            // locale, so the game reads and writes them in the invariant culture.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Debug.Log("Game.Awake");
             promoteManager = GetComponent<PromoteManager>();
             rateManager = GetComponent<RateManager>();

@@ -129,7 +129,7 @@ namespace BrideRia
 
         /// <summary>
         /// Uses the 60 s default timeout. The sprite covers the whole texture with its pivot at the
-        /// centre; null on timeout or missing texture.
+        /// centre; null on timeout, request error or missing texture.
         /// </summary>
         public void GETSprite(string path, System.Action<Sprite> callback = null)
         {
@@ -139,7 +139,7 @@ namespace BrideRia
                 {
                     return;
                 }
-                if (www == null || www.texture == null)
+                if (www == null || !string.IsNullOrEmpty(www.error) || www.texture == null)
                 {
                     callback(null);
                     return;

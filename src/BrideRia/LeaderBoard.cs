@@ -54,7 +54,7 @@ namespace BrideRia
         {
             AVObject avo = new AVObject(leaderBoard);
             avo["score"] = score;
-            avo["info"] = "Test Player";
+            avo["info"] = info;
             avo.SaveAsync().ContinueWith(t =>
             {
                 if (t.IsFaulted)

@@ -274,7 +274,8 @@ namespace Escape
         }
 
         /// <summary>
-        /// Erases all stored prefs and quits; the player name is read before the reset.
+        /// Erases all stored prefs but the player name, which is read before the reset and written
+        /// back, and quits.
         /// </summary>
         public static void ClearDataAndRestart ()
         {
@@ -283,6 +284,7 @@ namespace Escape
             (BrideRia.Game.instance as Game).loadJson (new JSONObject ());
             (BrideRia.Game.instance as Game)._ready = false;
             ObscuredPrefs.DeleteAll ();
+            player.Name = name;
             UnityEngine.Application.Quit();
         }
 

@@ -12,7 +12,7 @@ namespace DG.Tweening
     public enum LoopType { Restart, Yoyo }
     public enum PathType { CatmullRom }
     public enum PathMode { Full3D }
-    public enum RotateMode { Fast }
+    public enum RotateMode { Fast, FastBeyond360 }
 
     public abstract class Tween
     {
@@ -208,7 +208,7 @@ namespace DG.Tweening
             {
                 var s = target.eulerAngles;
                 var delta = endValue - s;
-                delta = new Vector3(Wrap(delta.x), Wrap(delta.y), Wrap(delta.z));
+                if (mode == RotateMode.Fast) delta = new Vector3(Wrap(delta.x), Wrap(delta.y), Wrap(delta.z));
                 return f => target.eulerAngles = f >= 1f ? endValue : s + delta * f;
             });
         }

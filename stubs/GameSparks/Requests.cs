@@ -100,7 +100,6 @@ namespace GameSparks.Api.Requests
 		{
 			return new AccountDetailsResponse
 			{
-				ScriptData = new GSData(),
 				DisplayName = GS.DisplayName,
 				Location = new AccountDetailsResponse._Location { Country = GS.Country }
 			};

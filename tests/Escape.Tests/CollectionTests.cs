@@ -81,6 +81,7 @@ public class CollectionTests : GameTest
         panel.OnEvnetAniBeforeResultFinish();
         Assert.Equal(new[] { "+50", "+1", "+1" }, cards.Select(c => c.textCount.text));
         Assert.True(cards[2].goStars.activeSelf && !cards[2].goStar2.activeSelf);
+        cards[0].OnBtnClick();
         foreach (var card in cards)
         {
             Frames(1);
@@ -364,6 +365,7 @@ public class CollectionTests : GameTest
             Game.dailyRewardSys.dateLastCollectReward = DateTime.Now.AddHours(-Global.DAILY_AWARDS_INTERVAL - 1).ToBinary();
             Assert.Equal(i + 1, Game.dailyRewardSys.CollectTodayReward().day);
             Assert.Null(Game.dailyRewardSys.CollectTodayReward());
+            if (i == 0) Assert.True(Game.dailyRewardSys.IsToday(days[0]));
         }
         Assert.Equal(0, Game.dailyRewardSys.daysContinuous);
         Assert.Equal(1, Game.dailyRewardSys.NextDailyReward.day);

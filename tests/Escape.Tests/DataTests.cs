@@ -40,6 +40,7 @@ public class DataTests : GameTest
         Assert.NotNull(Game.alienDataManager.GetObjectByID(Global.BEGINNER_PACK_ALIEN));
         Assert.Contains(Game.shopDataManager.objects, i => i.iapID == Global.BEGINNER_PACK_IAP);
         Assert.InRange(Global.PRESTIGE_PLANET, 1, Game.planetDataManager.objects.Count);
+        Assert.Equal(0, Game.targetDataManager.DistanceBetweenNext(Game.targetDataManager.objects.Last()));
         Assert.All(Enum.GetNames(typeof(TutStep)).Where(n => n != "TUT_FINISH"), n => Assert.DoesNotContain("NOKey_", BrideRia.L10N.T(n)));
     }
 }

@@ -213,7 +213,7 @@ public class DebugToolTests : GameTest
 
         Build<DebugPlayerData>().OnBtnClear();
         Assert.Equal(string.Empty, ObscuredPrefs.GetString(Game.KeyGameData));
-        Assert.Equal(string.Empty, Game.player.Name);
+        Assert.Equal("tester", Game.player.Name);
         Assert.True(Engine.QuitRequested);
         Engine.Pause(true);
         Assert.Equal(string.Empty, ObscuredPrefs.GetString(Game.KeyGameData));
@@ -221,15 +221,17 @@ public class DebugToolTests : GameTest
     }
 
     [Fact]
-    public void DebugUpdateCsvOfflineWritesEachTableFromTheFailedResponseAndAsksForARestart()
+    public void DebugUpdateCsvOfflineKeepsEachTableAndAsksForARestart()
     {
         Play();
+        var tables = Directory.GetFiles(dataPath, "*.csv").ToDictionary(f => f, File.ReadAllText);
+        Assert.Contains(tables.Keys, f => f.EndsWith("globals.csv"));
         var dlg = Show<DebugUpdateCSV>();
         Frames(1);
         Assert.Equal("--/--", dlg.textProgress.text);
         Assert.True(RunUntil(() => dlg.textProgress.text == "更新CSV成功，请重新启动游戏。", 60));
         Assert.Equal(22, dlg.downloader.files.Count);
-        Assert.All(dlg.downloader.files.Keys, f => Assert.Equal(string.Empty, File.ReadAllText(Path.Combine(dataPath, f))));
+        Assert.Equal(tables, Directory.GetFiles(dataPath, "*.csv").ToDictionary(f => f, File.ReadAllText));
         Assert.Equal(1, Logged(">>> count:22  fileCount:22"));
         NoErrors();
     }
@@ -432,6 +434,13 @@ public class DebugToolTests : GameTest
             Frames(1);
         }
         Assert.True(RunUntil(() => Logged("[0||123]") == 2 && Logged("succ") == 2));
+        var board = scene.GetComponent<LeaderBoard>();
+        board.PostScore(7, "pilot");
+        Assert.True(RunUntil(() => Logged("succ") == 3));
+        List<LeaderBoard.Score> scores = null;
+        board.LoadTopRanks(s => scores = s);
+        Assert.True(RunUntil(() => scores != null));
+        Assert.Equal(new[] { "Test Player", "Test Player", "pilot" }, scores.Select(s => s.info));
         NoErrors();
     }
 
@@ -469,6 +478,8 @@ public class DebugToolTests : GameTest
         scene.OnDeletePlayerButton();
         Assert.Equal("---", scene.textSelected.text);
         Assert.Equal("Player1", ObscuredPrefs.GetString("KeyPlayerList"));
+        scene.OnCreatePlayerButton();
+        Assert.Equal("Player1,Player2", ObscuredPrefs.GetString("KeyPlayerList"));
         Frames(1);
         Assert.Equal("PlayScene", SceneManager.GetActiveScene().name);
         NoErrors();

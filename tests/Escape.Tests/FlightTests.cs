@@ -369,7 +369,9 @@ public class FlightTests : GameTest
         Launch();
         var autoTap = Skill("SK_AUTOTAP");
         var button = Build<UISkillButton>();
-        button.skill = autoTap;
+        Build<UISkillBar>().skillBtns.Add(button);  // the button starts first, the bar then gives it its skill
+        Frames(1);
+        Assert.Same(autoTap, button.skill);
         var cell = Build<UISkillCell>();
         cell.BindData(autoTap);
         Game.player.AddCurrency(Player.Currency.SC, 600 - Game.player.SC);
@@ -456,6 +458,12 @@ public class FlightTests : GameTest
         Assert.Contains(Object.FindObjectOfType<DlgSpaceObjTips>().textTips.text, Game.tipsDataManager.objects.Select(t => t.Tips));
         Frames(6, 1f);
         Assert.True(stone == null);
+
+        // A mover that comes this late still hovers at its first spot first.
+        var mover = Build<GOSpaceObjectMoveAD>();
+        mover.spots = new[] { new GOSpaceObjectMoveAD.MoveSpot { position = Vector3.one }, new GOSpaceObjectMoveAD.MoveSpot() };
+        Frames(2);
+        Assert.Equal(Vector3.one, mover.transform.position);
         NoErrors();
     }
 }

@@ -196,8 +196,12 @@ public class HudTests : GameTest
         Frames(120);
         Assert.Empty(Coins());
         Assert.Equal(Util.FormatMoney(hc + 50), counter.text);
+        display.uiHC.SetHCDelta(10);
+        Assert.Equal(Util.FormatMoney(hc + 40), display.uiHC.textHC.text);
         Frames(20);
         Assert.True(Playing(display.uiHC, "MoveOut"));
+        Frames(40);
+        Assert.Equal(Util.FormatMoney(hc + 50), display.uiHC.textHC.text);
     }
 
     [Fact]

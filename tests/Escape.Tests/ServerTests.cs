@@ -187,6 +187,7 @@ public class ServerTests : GameTest
     public void BootUploadsDeviceInfoAndSavesAndPlaySceneUploadsPlayerInfoEveryFiveMinutes()
     {
         Play();
+        Assert.Contains("GET https://config.example/?", output.ToString());
         Assert.Equal(1, Logged("[Success] Uploaded Device Info To GameSparks..."));
         foreach (var key in new[] { "statistic", "researchSys", "buildingSys" })
             Assert.Equal(1, Logged("Player Saved >>" + key + "<< To GameSparks..."));
@@ -309,6 +310,9 @@ public class ServerTests : GameTest
         Assert.Equal("PlayScene", SceneManager.GetActiveScene().name);
         stat = Game.statistic;
         Assert.Equal(new[] { 3, 1, distance, speed }, new[] { stat.countTapScreen, stat.countShare, stat.maxDistance, stat.maxSpeed });
+        double played = stat.realPlayTime;
+        stat.SetupRelationship();
+        Assert.Equal(played, stat.realPlayTime);
         var dlg = Make<DlgStatistic>();
         Frames(1);
         Assert.Equal("3", dlg.textTapTimes.text);

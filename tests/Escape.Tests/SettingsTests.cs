@@ -356,7 +356,7 @@ public class SettingsTests : GameTest
         Assert.Equal(CanvasScreenshot.texture.EncodeToPNG(), File.ReadAllBytes(path));
         Assert.True(Shown("Photo saved."));
         canvas.OnBtnShare();
-        Assert.Contains(log, l => l.Contains("startActivity") && l.Contains("EXTRA_TEXT, " + text) && l.Contains("file://" + dataPath + "/screenshort.png"));
+        Assert.Contains(log, l => l.Contains("startActivity") && l.Contains("EXTRA_TEXT, " + text + " https://apps.example/escape-android") && l.Contains("file://" + dataPath + "/screenshort.png"));
         Assert.Equal(1, Game.statistic.countShare);
         canvas.OnBtnClose();
         Frames(1);

@@ -285,6 +285,8 @@ public class ShopTests : GameTest
         Play();
         var controller = Build<IronSourceController>();
         controller.prefabAlertAddCurrency = Prefab<AlertAddCurrency>().gameObject;
+        controller.gameObject.SetActive(false);
+        controller.gameObject.SetActive(true);
         var cell = Build<UIShopOfferwallCell>();
         Assert.True(cell.btnOpen.interactable);
         cell.OnBtnOpen();
