@@ -86,7 +86,7 @@ public class DailyRewardSystem : IJsonPersistable
 
     public bool IsToday(SDDailyReward dailyReward)
     {
-        bool have = DateTime.FromBinary(dateLastCollectReward).AddHours(Global.DAILY_AWARDS_INTERVAL) >= DateTime.Now && daysContinuous == dailyReward.day;
+        bool have = !this.CanGetReward() && daysContinuous == dailyReward.day;
         return have || this.CanCollect(dailyReward);
     }
 
