@@ -15,13 +15,13 @@ namespace BrideRia{
 
         private const string Key_LocalConfig = "Key_LocalConfig";
         
-        public static  void LoadConfig(MonoBehaviour obj, System.Action<JSONObject> done)
+        public static  void LoadConfig(MonoBehaviour host, System.Action<JSONObject> done)
         {
             _buildingCfg = LoadBuildingConfig();
             
             string baseUrl = "";
             baseUrl = "https://config.example/";
-            HTTPClient http = new HTTPClient (obj, baseUrl);
+            HTTPClient http = new HTTPClient (host, baseUrl);
 
             var platform = "unknown";
 #if UNITY_ANDROID && !UNITY_EDITOR
@@ -82,8 +82,8 @@ namespace BrideRia{
         private static JSONObject LoadLocalConfig()
         {
             if( System.IO.File.Exists(_configFilePath) ) {
-                string _str = System.IO.File.ReadAllText(_configFilePath);
-                return new JSONObject(_str);
+                string text = System.IO.File.ReadAllText(_configFilePath);
+                return new JSONObject(text);
             }
             
             return _buildingCfg;

@@ -31,8 +31,8 @@ namespace BrideRia
         {
             if( System.IO.File.Exists(filePath) ) {
                 Debug.LogFormat("Load file: {0}", filePath);
-                string _str = System.IO.File.ReadAllText(filePath);
-                return parseString(_str);
+                string text = System.IO.File.ReadAllText(filePath);
+                return parseString(text);
             }
             
             Debug.LogFormat("Load Resource: {0}", filePath);

@@ -18,9 +18,9 @@ namespace BrideRia
         private string _baseURL = string.Empty;
         private float _progress = 0.0f;
 
-        public HTTPClient(MonoBehaviour obj, string baseURL = "")
+        public HTTPClient(MonoBehaviour host, string baseURL = "")
         {
-            _hostObj = obj;
+            _hostObj = host;
             _baseURL = baseURL;
         }
 

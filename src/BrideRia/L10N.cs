@@ -96,8 +96,8 @@ namespace BrideRia
         public void LoadWithPath(string file)
         {
             objects.Clear();
-            ArrayList parser = CSVParser.parseFile(file);
-            foreach (NameValueCollection dict in parser)
+            ArrayList rows = CSVParser.parseFile(file);
+            foreach (NameValueCollection dict in rows)
             {
                 if (string.IsNullOrEmpty(dict["key"]))
                 {

@@ -33,7 +33,7 @@ namespace BrideRia
             /// Calls back at once with the cached icon, or else downloads it. A failed download
             /// passes null and leaves the cache empty, so a later call tries again.
             /// </summary>
-            public void GetIconSprite(MonoBehaviour obj, Action<Sprite> done)
+            public void GetIconSprite(MonoBehaviour host, Action<Sprite> done)
             {
                 if (_sprIcon != null)
                 {
@@ -41,7 +41,7 @@ namespace BrideRia
                     return;
                 }
 
-                HTTPClient client = new HTTPClient(obj, string.Empty);
+                HTTPClient client = new HTTPClient(host, string.Empty);
                 client.GETSprite(icon_url, (sp) => {
                     if (sp != null)
                     {
@@ -111,8 +111,8 @@ namespace BrideRia
 
         public void PopoutApp(AppInfo info)
         {
-            var goDialog = UI.ShowDialog(prefabDlgPopoutApp);
-            var dlg = goDialog as DlgPopoutApp;
+            var dialog = UI.ShowDialog(prefabDlgPopoutApp);
+            var dlg = dialog as DlgPopoutApp;
             dlg.SetApp(info);
             // Confirming the dialog opens the app's store link.
             dlg.actionConfirm = () => {

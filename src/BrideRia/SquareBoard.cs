@@ -36,12 +36,12 @@ namespace BrideRia {
         }
         public List<Cell<T>> emptyCells{
             get{
-                return _cells.FindAll (obj => obj.tile == null);
+                return _cells.FindAll (cell => cell.tile == null);
             }
         }
         public List<Cell<T>> nonEmptyCells{
             get{
-                return _cells.FindAll (obj => obj.tile != null);
+                return _cells.FindAll (cell => cell.tile != null);
             }
         }
 

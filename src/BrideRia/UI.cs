@@ -31,7 +31,7 @@ namespace BrideRia
 				parent = DefaultCanvas();
 			}
 
-			GameObject go = (GameObject)Object.Instantiate(prefab);
+			GameObject go = Object.Instantiate(prefab);
 			go.SetActive(true);
 			// The instance is stretched to fill its parent: insets of zero on all four edges and
 			// anchors from (0,0) to (1,1).
