@@ -427,14 +427,14 @@ public class API
 					.SetEventAttribute("Human", Escape.Game.ship.AmountOfPrestigeHuman().ToString())
 					.Send(response =>
 			      {
-				      double h = 0;
+				      double human = 0;
 					  if (!response.HasErrors)
 					  {
 						  if (response.ScriptData != null)
 						  {
 							  // This throws if ScriptData has no "human" value. When ScriptData is
 							  // null the callback gets 0.
-							  h = response.ScriptData.GetDouble("human").Value;
+							  human = response.ScriptData.GetDouble("human").Value;
 						  }
 
 						  Debug.Log("[Success] API.Prestige...");
@@ -444,7 +444,7 @@ public class API
 						  LogResponseFailed("[Failed] API.Prestige...", response.Errors.JSON);
 					  }
 
-					  done.Invoke(!response.HasErrors, h);
+					  done.Invoke(!response.HasErrors, human);
 				  });
 			}
 			else
@@ -549,19 +549,19 @@ public class API
 	{
 		JSONObject lb = new JSONObject(JSONObject.Type.OBJECT);
 						
-		string _userName = data.UserName;
+		string name = data.UserName;
 		// When the user name is empty, the last six characters of the user id are shown instead.
 		// An id shorter than six leaves the name empty.
-		if (string.IsNullOrEmpty(_userName))
+		if (string.IsNullOrEmpty(name))
 		{
 			if (data.UserId.Length >= 6)
-				_userName = data.UserId.Substring(data.UserId.Length - 6);
+				name = data.UserId.Substring(data.UserId.Length - 6);
 		}
 
 		lb.SetField("userId", data.UserId);
 		lb.SetField("rank", data.Rank.ToString());
 		lb.SetField("country", data.Country);
-		lb.SetField("name", _userName);
+		lb.SetField("name", name);
 		// The score comes from the "Human" field of the raw entry and is stored as its JSON text.
 		lb.SetField("score", data.JSONData["Human"].ToString());
 
@@ -575,27 +575,27 @@ public class API
 	static JSONObject ParseSelfRank(List<GSData> datas)
 	{
 		JSONObject selfRank = new JSONObject(JSONObject.Type.OBJECT);
-		string _rank = "--";
-		string _country = Country;
-		string _name = !string.IsNullOrEmpty(UserDisplayName)
+		string rankText = "--";
+		string country = Country;
+		string name = !string.IsNullOrEmpty(UserDisplayName)
 							? UserDisplayName
 							: UserShortId;
-		string _human = "0";
+		string score = "0";
 
 		if (datas != null && datas.Count > 0)
 		{
 			int? rank = datas[0].GetInt("rank");
 
-			_rank = rank.ToString();
-			_country = datas[0].GetString("country");
-			_name = datas[0].GetString("userName");
-			_human = datas[0].GetInt("Human").ToString();
+			rankText = rank.ToString();
+			country = datas[0].GetString("country");
+			name = datas[0].GetString("userName");
+			score = datas[0].GetInt("Human").ToString();
 		}
 
-		selfRank.SetField("rank", _rank);
-		selfRank.SetField("country", _country);
-		selfRank.SetField("name", _name);
-		selfRank.SetField("score", _human);
+		selfRank.SetField("rank", rankText);
+		selfRank.SetField("country", country);
+		selfRank.SetField("name", name);
+		selfRank.SetField("score", score);
 
 		return selfRank;
 	}

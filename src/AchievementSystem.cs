@@ -14,15 +14,15 @@ public class AchievementSystem : IJsonPersistable
 	/// </summary>
 	public double CollectAward(MDAchievement achievement)
 	{
-		double num = achievement.CurAward();
-		Escape.Game.player.AddCurrency(Player.Currency.HC, num, LogSource.ACH, achievement.model.id);
+		double award = achievement.CurAward();
+		Escape.Game.player.AddCurrency(Player.Currency.HC, award, LogSource.ACH, achievement.model.id);
 		achievement.CollectAward();
-		NotificationCenter.PostEvent("Notify_CollectAward", achievement);
+		NotificationCenter.PostEvent(Notify_CollectAward, achievement);
 		OperateLogManager.Instance.LogCompleteAchievement(achievement.model.id, achievement.collectCount);
 		// The whole achievement list is saved after each collection; the result of the save is not
 		// used.
 		API.SaveAchievementData(this.dumpJson(), delegate (bool result) { });
-		return num;
+		return award;
 	}
 
 	public bool HaveNewAward()
@@ -54,32 +54,32 @@ public class AchievementSystem : IJsonPersistable
 		if (json != null)
 		{
 			JSONObject field = json.GetField("achievements");
-			foreach (JSONObject current in field.list)
+			foreach (JSONObject entry in field.list)
 			{
-				int achievementID = (int)current.GetField("id").i;
-				MDAchievement mDAchievement = this.achievements.Find((MDAchievement mdObj) => {
+				int achievementID = (int)entry.GetField("id").i;
+				MDAchievement achievement = this.achievements.Find((MDAchievement mdObj) => {
 				    return mdObj.model.id == achievementID;
 				    });
 				// Saved entries for achievements that are no longer in static data are skipped.
-				if (mDAchievement == null)
+				if (achievement == null)
 				{
 					continue;
 				}
-				mDAchievement.loadJson(current);
+				achievement.loadJson(entry);
 			}
 		}
 	}
 
 	public JSONObject dumpJson()
 	{
-		JSONObject jSONObject = new JSONObject(JSONObject.Type.OBJECT);
-		JSONObject jSONObject2 = new JSONObject(JSONObject.Type.ARRAY);
-		foreach (MDAchievement current in this.achievements)
+		JSONObject json = new JSONObject(JSONObject.Type.OBJECT);
+		JSONObject list = new JSONObject(JSONObject.Type.ARRAY);
+		foreach (MDAchievement achievement in this.achievements)
 		{
-			jSONObject2.Add(current.dumpJson());
+			list.Add(achievement.dumpJson());
 		}
-		jSONObject.AddField("achievements", jSONObject2);
-		return jSONObject;
+		json.AddField("achievements", list);
+		return json;
 	}
 
 	/// <summary>
@@ -87,11 +87,11 @@ public class AchievementSystem : IJsonPersistable
 	/// </summary>
 	public int CountHaveComplete()
 	{
-		int num = 0;
-		foreach (MDAchievement mDAchievement in this.achievements)
+		int count = 0;
+		foreach (MDAchievement achievement in this.achievements)
 		{
-			num += mDAchievement.collectCount;
+			count += achievement.collectCount;
 		}
-		return num;
+		return count;
 	}
 }

@@ -47,13 +47,13 @@ public class AlienMarketSystem : IJsonPersistable
 	public void AutoRefreshMarket()
 	{
 		// The time is stored as DateTime binary so that it fits one long field in the JSON.
-		DateTime d2 = System.DateTime.FromBinary(this.nextAutoRefreshTime);
-		DateTime dateTime = System.DateTime.Now;
+		DateTime deadline = System.DateTime.FromBinary(this.nextAutoRefreshTime);
+		DateTime now = System.DateTime.Now;
         // The time past the last deadline, taken modulo the period, keeps refreshes on a fixed
         // grid; with a 4 hour period and 9 hours late, the remainder is 1 hour and the next
         // refresh is 3 hours away.
-        double num = dateTime.Subtract(d2).TotalSeconds % ((double)Global.ALIENS_MARKET_REFRESH_TIME * 3600.0);
-		this.nextAutoRefreshTime = System.DateTime.Now.AddSeconds((double)Global.ALIENS_MARKET_REFRESH_TIME * 3600.0 - num).ToBinary();
+        double overdue = now.Subtract(deadline).TotalSeconds % (Global.ALIENS_MARKET_REFRESH_TIME * 3600.0);
+		this.nextAutoRefreshTime = System.DateTime.Now.AddSeconds(Global.ALIENS_MARKET_REFRESH_TIME * 3600.0 - overdue).ToBinary();
 		this.RefreshMarketAliens();
 	}
 
@@ -74,7 +74,7 @@ public class AlienMarketSystem : IJsonPersistable
 			break;
 		}
 		// Posted for each slot, so a full refresh raises three events.
-		NotificationCenter.PostEvent("Notify_AlienMarketRefreshed", index);
+		NotificationCenter.PostEvent(Notify_AlienMarketRefreshed, index);
 	}
 
 	public void loadJson(JSONObject json)
@@ -90,12 +90,12 @@ public class AlienMarketSystem : IJsonPersistable
 
 	public JSONObject dumpJson()
 	{
-		JSONObject jSONObject = new JSONObject(JSONObject.Type.OBJECT);
-		jSONObject.AddField("nextAutoRefreshTime", this.nextAutoRefreshTime);
-		jSONObject.AddField("alienID1", this.alienID1);
-		jSONObject.AddField("alienID2", this.alienID2);
-		jSONObject.AddField("alienID3", this.alienID3);
-		return jSONObject;
+		JSONObject json = new JSONObject(JSONObject.Type.OBJECT);
+		json.AddField("nextAutoRefreshTime", this.nextAutoRefreshTime);
+		json.AddField("alienID1", this.alienID1);
+		json.AddField("alienID2", this.alienID2);
+		json.AddField("alienID3", this.alienID3);
+		return json;
 	}
 
 	public void SetupRelationship()

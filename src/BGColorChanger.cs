@@ -10,12 +10,12 @@ public class BGColorChanger : MonoBehaviour
 	public float Interval = 2f;
     public Color[] Colors=new Color[8];
 	private float mTime;
-	private Camera ThisCarm;
+	private Camera mainCamera;
 
     // Use this for initialization
     void Start()
     {
-        ThisCarm = Camera.main;
+        mainCamera = Camera.main;
     }
 
     // Update is called once per frame
@@ -38,12 +38,12 @@ public class BGColorChanger : MonoBehaviour
         Debug.LogFormat(">>>per: {0:.00}", c / Interval);
         // c / Interval runs from 0 to just under 1, blending the current colour into the next one.
         // An Interval of 0 would make this divide by zero.
-        ThisCarm.backgroundColor = Color.Lerp(Colors[_index], Colors[(_index + 1) % Colors.Length], c / Interval);
+        mainCamera.backgroundColor = Color.Lerp(Colors[_index], Colors[(_index + 1) % Colors.Length], c / Interval);
     }
 
     // 改变背景色
     private void ChangeBGColor()
     {
-        ThisCarm.backgroundColor = Colors[Random.Range(0, Colors.Length - 1)];
+        mainCamera.backgroundColor = Colors[Random.Range(0, Colors.Length - 1)];
     }
 }

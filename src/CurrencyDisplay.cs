@@ -98,23 +98,23 @@ public class CurrencyDisplay : MonoSingleton<CurrencyDisplay> {
 		}
 		// At most maxNum coins; smaller totals spawn about one coin per unit. Example: 100 over 20
 		// coins gives 5 each; 3.5 gives ceil(3.5) = 4 coins.
-		double num = maxNum;
-		double tempNum = totalAmount <= num ? totalAmount : num;
-		double oneNum = totalAmount / tempNum;
+		double max = maxNum;
+		double coinCount = totalAmount <= max ? totalAmount : max;
+		double perCoin = totalAmount / coinCount;
 		float duration = -1;
 		if (speed > 0) {
 			duration = Vector2.Distance (spawnPosition, targetPos) / speed;
 		}
 		Vector3 objPos = spawnPosition;
 		objPos.z = HCTargetPos.z;
-		for (int i = 0; i < tempNum; i++) {
+		for (int i = 0; i < coinCount; i++) {
 			// The last coin takes whatever is left, so rounding or a fractional count still sums
 			// to the full total.
-			double amount = i < tempNum - 1 ? oneNum : totalAmount;
+			double amount = i < coinCount - 1 ? perCoin : totalAmount;
 			totalAmount -= amount;
-			var obj = Instantiate (prefab, objPos, Quaternion.identity, instance.transform);
-			var flyingHC = obj.GetComponent<FlyingCurrency> ();
-			flyingHC.Init (currency, amount, targetPos, duration);
+			var coin = Instantiate (prefab, objPos, Quaternion.identity, instance.transform);
+			var flying = coin.GetComponent<FlyingCurrency> ();
+			flying.Init (currency, amount, targetPos, duration);
 		}
 		// Keeps the HC counter visible for 3 seconds while coins arrive.
 		Show (currency, 3);

@@ -17,11 +17,11 @@ public class DailyRewardCell : BrideRia.MonoBehaviour {
     public override void OnAwake() {
         base.OnAwake();
 
-        NotificationCenter.AddEventListener("Notify_CollectDailyReward", this, OnNotifyCollectDailyReward);
+        NotificationCenter.AddEventListener(DailyRewardSystem.Notify_CollectDailyReward, this, OnNotifyCollectDailyReward);
     }
 
     void OnDestroy() {
-        NotificationCenter.RemoveEventListener("Notify_CollectDailyReward", this);
+        NotificationCenter.RemoveEventListener(DailyRewardSystem.Notify_CollectDailyReward, this);
     }
 
     public override void OnStart() {

@@ -28,8 +28,7 @@ public class DailyRewardSystem : IJsonPersistable
             // Moves to the next day, but stays on the same day when the counter is at the table
             // size.
             int newDays = this.daysContinuous < Escape.Game.dailyRewardDataManager.objects.Count ? this.daysContinuous + 1 : this.daysContinuous;
-            SDDailyReward nextDailyReward = Escape.Game.dailyRewardDataManager.GetDailyRewardByDay(newDays);
-            return nextDailyReward;
+            return Escape.Game.dailyRewardDataManager.GetDailyRewardByDay(newDays);
         }
     }
 

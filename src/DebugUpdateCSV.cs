@@ -29,12 +29,12 @@ public class DebugUpdateCSV : Dialog
 	}
 
 	/// <summary>
-	/// c is the number of downloaded files; progress is done when it equals the file count.
+	/// count is the number of downloaded files; progress is done when it equals the file count.
 	/// </summary>
-	void OnDownloadProgress(int c)
+	void OnDownloadProgress(int count)
 	{
-		Debug.LogFormat(">>> count:{0}  fileCount:{1}", c, downloader.files.Count);
-		if(c == downloader.files.Count)
+		Debug.LogFormat(">>> count:{0}  fileCount:{1}", count, downloader.files.Count);
+		if(count == downloader.files.Count)
 		{
 			textProgress.text = "更新CSV成功，请重新启动游戏。";
 			// Unsubscribes once finished (or in OnDestroy if closed earlier), so a reopened dialog
@@ -43,7 +43,7 @@ public class DebugUpdateCSV : Dialog
 		}
 		else
 		{
-			textProgress.text = String.Format("Downloading csv {0}/{1}", c, downloader.files.Count);
+			textProgress.text = String.Format("Downloading csv {0}/{1}", count, downloader.files.Count);
 		}
 	}
 }

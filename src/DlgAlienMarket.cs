@@ -29,14 +29,14 @@ public class DlgAlienMarket : Dialog {
     public override void OnAwake() {
         base.OnAwake();
 
-        NotificationCenter.AddEventListener("Notify_AlienMarketRefreshed", this, OnNotifyAlienMarketRefreshed);
+        NotificationCenter.AddEventListener(AlienMarketSystem.Notify_AlienMarketRefreshed, this, OnNotifyAlienMarketRefreshed);
         // The next refresh time is stored as DateTime binary form and is read once here, then
         // reread after each refresh.
         this._dateAutoRefresh = DateTime.FromBinary(Escape.Game.alienMarketSys.nextAutoRefreshTime);
     }
 
     void OnDestroy() {
-        NotificationCenter.RemoveEventListener("Notify_AlienMarketRefreshed", this);
+        NotificationCenter.RemoveEventListener(AlienMarketSystem.Notify_AlienMarketRefreshed, this);
     }
 
     public override void OnStart() {
@@ -164,9 +164,7 @@ public class DlgAlienMarket : Dialog {
     }
 
     private void ShowHCNotEnough(double needAmount) {
-        DlgNotEnoughDM tipsView;
-        double needMoreAmount = needAmount;
-        tipsView = (DlgNotEnoughDM)UI.ShowDialog(prefabHCNotEnough);
-        tipsView.BindData(Escape.Game.shopDataManager.GetShopNearlyItemByHC(needMoreAmount));
+        DlgNotEnoughDM tipsView = (DlgNotEnoughDM)UI.ShowDialog(prefabHCNotEnough);
+        tipsView.BindData(Escape.Game.shopDataManager.GetShopNearlyItemByHC(needAmount));
     }
 }

@@ -24,11 +24,11 @@ public class DlgTaskProgress : Dialog {
 
     public override void OnAwake() {
         base.OnAwake();
-        NotificationCenter.AddEventListener("Notify_TaskSystemCollectAward", this, OnNotifyTaskChanged);
+        NotificationCenter.AddEventListener(TaskSystem.Notify_TaskSystemCollectAward, this, OnNotifyTaskChanged);
     }
     
     void OnDestroy() {
-        NotificationCenter.RemoveEventListener("Notify_TaskSystemCollectAward", this);
+        NotificationCenter.RemoveEventListener(TaskSystem.Notify_TaskSystemCollectAward, this);
     }
     
     public override void OnStart() {

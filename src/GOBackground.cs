@@ -26,27 +26,27 @@ public class GOBackground : BrideRia.MonoBehaviour
         base.OnAwake();
 
         NotificationCenter.AddEventListener(GOShipLaunch.Notify_ShipLaunchBGStartOut, this, OnNotifyShipLaunchBGStartOut);
-        NotificationCenter.AddEventListener("Notify_ShipEnterPlanet", this, OnNotifyShipEnterPlanet);
-        NotificationCenter.AddEventListener("Notify_ShipLeavePlanet", this, OnNotifyShipLeavePlanet);
+        NotificationCenter.AddEventListener(Ship.Notify_ShipEnterPlanet, this, OnNotifyShipEnterPlanet);
+        NotificationCenter.AddEventListener(Ship.Notify_ShipLeavePlanet, this, OnNotifyShipLeavePlanet);
 		NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniAutoPassMiddle, this, OnNotifyPlanetAniAutoPassMiddle);
 
-        NotificationCenter.AddEventListener("Notify_BeginSpeedBoost", this, OnNotifySkillSpeedBoostBegin);
-        NotificationCenter.AddEventListener("Notify_FinishSpeedBoost", this, OnNotifySkillSpeedBoostFinish);
-        NotificationCenter.AddEventListener("Notify_SkillTimeShiftBegin", this, OnNotifySkillTimeShiftBegin);
-        NotificationCenter.AddEventListener("Notify_SkillTimeShiftFinish", this, OnNotifySkillTimeShiftFinish);
+        NotificationCenter.AddEventListener(GOSkillSpeedBoost.Notify_BeginSpeedBoost, this, OnNotifySkillSpeedBoostBegin);
+        NotificationCenter.AddEventListener(GOSkillSpeedBoost.Notify_FinishSpeedBoost, this, OnNotifySkillSpeedBoostFinish);
+        NotificationCenter.AddEventListener(GOSkillTimeShift.Notify_SkillTimeShiftBegin, this, OnNotifySkillTimeShiftBegin);
+        NotificationCenter.AddEventListener(GOSkillTimeShift.Notify_SkillTimeShiftFinish, this, OnNotifySkillTimeShiftFinish);
     }
 
     void OnDestroy()
     {
         NotificationCenter.RemoveEventListener(GOShipLaunch.Notify_ShipLaunchBGStartOut, this);
-        NotificationCenter.RemoveEventListener("Notify_ShipEnterPlanet", this);
-        NotificationCenter.RemoveEventListener("Notify_ShipLeavePlanet", this);
+        NotificationCenter.RemoveEventListener(Ship.Notify_ShipEnterPlanet, this);
+        NotificationCenter.RemoveEventListener(Ship.Notify_ShipLeavePlanet, this);
         NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniAutoPassMiddle, this);
 
-        NotificationCenter.RemoveEventListener("Notify_BeginSpeedBoost", this);
-        NotificationCenter.RemoveEventListener("Notify_FinishSpeedBoost", this);
-        NotificationCenter.RemoveEventListener("Notify_SkillTimeShiftBegin", this);
-        NotificationCenter.RemoveEventListener("Notify_SkillTimeShiftFinish", this);
+        NotificationCenter.RemoveEventListener(GOSkillSpeedBoost.Notify_BeginSpeedBoost, this);
+        NotificationCenter.RemoveEventListener(GOSkillSpeedBoost.Notify_FinishSpeedBoost, this);
+        NotificationCenter.RemoveEventListener(GOSkillTimeShift.Notify_SkillTimeShiftBegin, this);
+        NotificationCenter.RemoveEventListener(GOSkillTimeShift.Notify_SkillTimeShiftFinish, this);
     }
 
     public override void OnStart()
@@ -176,14 +176,12 @@ public class GOBackground : BrideRia.MonoBehaviour
     public void OnNotifySkillSpeedBoostBegin(object obj)
     {
         GOSkillSpeedBoost go = obj as GOSkillSpeedBoost;
-        int speedBoost = go.sdSkill.skillGroup;
+        int group = go.sdSkill.skillGroup;
         // Only skills whose skillGroup has bit 1 set change the background speed; the finish
         // handler tests the same bit so set and remove stay paired.
-        if ((speedBoost & 1) != 0)
+        if ((group & 1) != 0)
         {
-            int multi;
-            multi = 4;
-            _modifySpeed.SetModifier("SpeedBoost", multi);
+            _modifySpeed.SetModifier("SpeedBoost", 4);
             SpeedModifyChanged();
         }
     }
@@ -191,8 +189,8 @@ public class GOBackground : BrideRia.MonoBehaviour
     public void OnNotifySkillSpeedBoostFinish(object obj)
     {
         GOSkillSpeedBoost go = obj as GOSkillSpeedBoost;
-        int speedBoost = go.sdSkill.skillGroup;
-        if ((speedBoost & 1) != 0)
+        int group = go.sdSkill.skillGroup;
+        if ((group & 1) != 0)
         {
             _modifySpeed.RemoveModifier("SpeedBoost");
             SpeedModifyChanged();

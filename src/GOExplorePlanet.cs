@@ -21,12 +21,12 @@ public class GOExplorePlanet : BrideRia.MonoBehaviour {
     public override void OnAwake()
     {
         base.OnAwake();
-        NotificationCenter.AddEventListener("Notify_ExplorePlanetBegin", this, OnNotifyExplorePlanetBegin);
+        NotificationCenter.AddEventListener(UIPlanetInfo.Notify_ExplorePlanetBegin, this, OnNotifyExplorePlanetBegin);
     }
 
     void OnDestroy()
     {
-        NotificationCenter.RemoveEventListener("Notify_ExplorePlanetBegin", this);
+        NotificationCenter.RemoveEventListener(UIPlanetInfo.Notify_ExplorePlanetBegin, this);
     }
 
     public override void OnStart()

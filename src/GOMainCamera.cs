@@ -14,14 +14,14 @@ public class GOMainCamera : BrideRia.MonoBehaviour
     public override void OnAwake()
     {
         base.OnAwake();
-        NotificationCenter.AddEventListener("Notify_MenuBarStateChanged", this, OnNotifyMenuListStateChanged);
+        NotificationCenter.AddEventListener(UIMenuBar.Notify_MenuListStateChanged, this, OnNotifyMenuListStateChanged);
         NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniEnterStart, this, OnNotifyPlanetAniEnterStart);
         NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniLeaveFinish, this, OnNotifyPlanetAniLeaveFinish);
     }
 
     void OnDestroy()
     {
-        NotificationCenter.RemoveEventListener("Notify_MenuBarStateChanged", this);
+        NotificationCenter.RemoveEventListener(UIMenuBar.Notify_MenuListStateChanged, this);
         NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniEnterStart, this);
         NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniLeaveFinish, this);
     }

@@ -35,12 +35,12 @@ public class GOPlanet : BrideRia.MonoBehaviour {
         base.OnAwake();
         // Every planet starts in the Init clip before any visit begins.
         ChangeState(PlanetAniState.Init);
-        NotificationCenter.AddEventListener("Notify_ShipLeavePlanet", this, OnNotifyShipLeavePlane);
+        NotificationCenter.AddEventListener(Ship.Notify_ShipLeavePlanet, this, OnNotifyShipLeavePlane);
     }
 
     void OnDestroy()
     {
-        NotificationCenter.RemoveEventListener("Notify_ShipLeavePlanet", this);
+        NotificationCenter.RemoveEventListener(Ship.Notify_ShipLeavePlanet, this);
     }
 
     public void ChangeState(PlanetAniState state)

@@ -15,11 +15,11 @@ public class GOPlanetCreater : BrideRia.MonoBehaviour
         base.OnAwake();
         // Must be paired with the removal in OnDestroy, or a destroyed creator would still receive
         // the notification.
-        NotificationCenter.AddEventListener ("Notify_ShipEnterPlanet", this, OnNotifyShipEnterPlanet);
+        NotificationCenter.AddEventListener (Ship.Notify_ShipEnterPlanet, this, OnNotifyShipEnterPlanet);
     }
     void OnDestroy()
     {
-        NotificationCenter.RemoveEventListener ("Notify_ShipEnterPlanet", this);
+        NotificationCenter.RemoveEventListener (Ship.Notify_ShipEnterPlanet, this);
     }
     public override void OnStart()
     {

@@ -14,10 +14,10 @@ public class GOShip : MonoSingleton<GOShip> {
     {
         base.OnAwake();
 
-        NotificationCenter.AddEventListener("Notify_SkillTap", this, OnGOSkillTapBegin);
-        NotificationCenter.AddEventListener("Notify_BeginSpeedBoost", this, OnNotifySkillSpeedBoostBegin);
-        NotificationCenter.AddEventListener("Notify_FinishSpeedBoost", this, OnNotifySkillSpeedBoostFinish);
-        NotificationCenter.AddEventListener("Notify_SkillTimeShiftBegin", this, OnNotifySkillTimeShiftBegin);
+        NotificationCenter.AddEventListener(GOSkillTap.NOTIFY_SKILLTAP, this, OnGOSkillTapBegin);
+        NotificationCenter.AddEventListener(GOSkillSpeedBoost.Notify_BeginSpeedBoost, this, OnNotifySkillSpeedBoostBegin);
+        NotificationCenter.AddEventListener(GOSkillSpeedBoost.Notify_FinishSpeedBoost, this, OnNotifySkillSpeedBoostFinish);
+        NotificationCenter.AddEventListener(GOSkillTimeShift.Notify_SkillTimeShiftBegin, this, OnNotifySkillTimeShiftBegin);
 
         NotificationCenter.AddEventListener(MDEngine.MDEngineEventInstall, this, OnMDEngineEventInstall);
         NotificationCenter.AddEventListener(MDEngine.MDEngineEventUpgrade, this, OnMDEngineEventUpgrade);
@@ -30,10 +30,10 @@ public class GOShip : MonoSingleton<GOShip> {
 
     void OnDestroy()
     {
-        NotificationCenter.RemoveEventListener("Notify_SkillTap", this);
-        NotificationCenter.RemoveEventListener("Notify_BeginSpeedBoost", this);
-        NotificationCenter.RemoveEventListener("Notify_FinishSpeedBoost", this);
-        NotificationCenter.RemoveEventListener("Notify_SkillTimeShiftBegin", this);
+        NotificationCenter.RemoveEventListener(GOSkillTap.NOTIFY_SKILLTAP, this);
+        NotificationCenter.RemoveEventListener(GOSkillSpeedBoost.Notify_BeginSpeedBoost, this);
+        NotificationCenter.RemoveEventListener(GOSkillSpeedBoost.Notify_FinishSpeedBoost, this);
+        NotificationCenter.RemoveEventListener(GOSkillTimeShift.Notify_SkillTimeShiftBegin, this);
 
         NotificationCenter.RemoveEventListener(MDEngine.MDEngineEventInstall, this);
         NotificationCenter.RemoveEventListener(MDEngine.MDEngineEventUpgrade, this);
@@ -261,8 +261,8 @@ public class GOShip : MonoSingleton<GOShip> {
     public void OnGOSkillTapBegin(object o)
     {
         GOSkillTap goTap = o as GOSkillTap;
-        double f = goTap.SpeedPerTap;
-        AniTap(string.Format("+{0}", Util.FormatDistance(f)));
+        double speed = goTap.SpeedPerTap;
+        AniTap(string.Format("+{0}", Util.FormatDistance(speed)));
     }
 
     /// <summary>
@@ -271,9 +271,9 @@ public class GOShip : MonoSingleton<GOShip> {
     /// <param name="obj"></param>
     public void OnNotifySkillSpeedBoostBegin(object obj)
     {
-        GOSkillSpeedBoost go = obj as GOSkillSpeedBoost;
-        int speedBoost = go.sdSkill.skillGroup;
-        if ((speedBoost & 1) != 0)
+        GOSkillSpeedBoost skill = obj as GOSkillSpeedBoost;
+        int group = skill.sdSkill.skillGroup;
+        if ((group & 1) != 0)
         {
             AnimationHighSpeed();
         }
@@ -281,9 +281,9 @@ public class GOShip : MonoSingleton<GOShip> {
 
     public void OnNotifySkillSpeedBoostFinish(object obj)
     {
-        GOSkillSpeedBoost go = obj as GOSkillSpeedBoost;
-        int speedBoost = go.sdSkill.skillGroup;
-        if ((speedBoost & 1) != 0)
+        GOSkillSpeedBoost skill = obj as GOSkillSpeedBoost;
+        int group = skill.sdSkill.skillGroup;
+        if ((group & 1) != 0)
         {
             AnimationNormalSpeed();
         }

@@ -150,7 +150,7 @@ public class GOSkill : BrideRia.MonoBehaviour, IJsonPersistable
         readyUnityTime = finishUnityTime + CD;
 
         // Tap skills are not logged, since they are used many times; nor is a restored cast.
-        if(sdSkill.key.Equals("SK_TAP") || _restoring){
+        if(sdSkill.key.Equals(GOSkillTap.SkillKey) || _restoring){
             return;
         }
 
@@ -321,11 +321,11 @@ public class GOSkill : BrideRia.MonoBehaviour, IJsonPersistable
             _remaindDuration = 0;
         }
 
-        JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
-        obj.AddField("id", sdSkill.id);
-        obj.AddField("dateReady", _readyDateTime.ToBinary());
-        obj.AddField("remaindDuration", _remaindDuration.ToString());
-        return obj;
+        JSONObject json = new JSONObject(JSONObject.Type.OBJECT);
+        json.AddField("id", sdSkill.id);
+        json.AddField("dateReady", _readyDateTime.ToBinary());
+        json.AddField("remaindDuration", _remaindDuration.ToString());
+        return json;
     }
 
     void OnApplicationPause(bool paused)

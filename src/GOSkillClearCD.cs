@@ -27,10 +27,10 @@ public class GOSkillClearCD : GOSkill
             return 0;
         }
 
-        double val = Escape.Game.goSkillRunner.CalcRemaindCD() / 60;
+        double minutes = Escape.Game.goSkillRunner.CalcRemaindCD() / 60;
         // Cost is the base cost per minute of remaining cooldown, truncated, and at least 1; 90 s
         // with base 10 costs 15.
-        int cost = (int)(mdSkill.model.baseCost * val);
+        int cost = (int)(mdSkill.model.baseCost * minutes);
         return cost <= 0 ? 1 : cost;
     }
 }

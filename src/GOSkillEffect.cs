@@ -14,19 +14,19 @@ public class GOSkillEffect : BrideRia.MonoBehaviour
     public override void OnAwake ()
     {
         base.OnAwake ();
-        NotificationCenter.AddEventListener ("Notify_SkillGoldStormBegin", this, OnNotifySkillGoldStormBegin);
-        NotificationCenter.AddEventListener ("Notify_SkillGoldStormFinish", this, OnNotifySkillGoldStormFinish);
-        NotificationCenter.AddEventListener ("Notify_GOSkillHC2SCBegin", this, OnNotifySkillHC2SCBegin);
-        NotificationCenter.AddEventListener ("Notify_SkillTimeShiftBegin", this, OnNotifySkillTimeShiftBegin);
-        NotificationCenter.AddEventListener ("Notify_SkillTimeShiftFinish", this, OnNotifySkillTimeShiftFinish);
+        NotificationCenter.AddEventListener (GOSkillGoldStorm.Notify_SkillGoldStormBegin, this, OnNotifySkillGoldStormBegin);
+        NotificationCenter.AddEventListener (GOSkillGoldStorm.Notify_SkillGoldStormFinish, this, OnNotifySkillGoldStormFinish);
+        NotificationCenter.AddEventListener (GOSkillHC2SC.Notify_GOSkillHC2SCBegin, this, OnNotifySkillHC2SCBegin);
+        NotificationCenter.AddEventListener (GOSkillTimeShift.Notify_SkillTimeShiftBegin, this, OnNotifySkillTimeShiftBegin);
+        NotificationCenter.AddEventListener (GOSkillTimeShift.Notify_SkillTimeShiftFinish, this, OnNotifySkillTimeShiftFinish);
     }
 
     void OnDestroy () {
-        NotificationCenter.RemoveEventListener ("Notify_SkillGoldStormBegin", this);
-        NotificationCenter.RemoveEventListener ("Notify_SkillGoldStormFinish", this);
-        NotificationCenter.RemoveEventListener ("Notify_GOSkillHC2SCBegin", this);
-        NotificationCenter.RemoveEventListener ("Notify_SkillTimeShiftBegin", this);
-        NotificationCenter.RemoveEventListener ("Notify_SkillTimeShiftFinish", this);
+        NotificationCenter.RemoveEventListener (GOSkillGoldStorm.Notify_SkillGoldStormBegin, this);
+        NotificationCenter.RemoveEventListener (GOSkillGoldStorm.Notify_SkillGoldStormFinish, this);
+        NotificationCenter.RemoveEventListener (GOSkillHC2SC.Notify_GOSkillHC2SCBegin, this);
+        NotificationCenter.RemoveEventListener (GOSkillTimeShift.Notify_SkillTimeShiftBegin, this);
+        NotificationCenter.RemoveEventListener (GOSkillTimeShift.Notify_SkillTimeShiftFinish, this);
     }
 
     public override void OnStart ()
@@ -57,7 +57,7 @@ public class GOSkillEffect : BrideRia.MonoBehaviour
         GOSkillGoldStorm gos = obj as GOSkillGoldStorm;
         // Spawns immediately, then Rate times per second; a rate of 4 gives one effect every 0.25
         // s. A rate of zero makes the interval infinite.
-        InvokeRepeating ("AddSkillGoldStormEffect", 0, (float)1 / (float)(gos.Rate));
+        InvokeRepeating ("AddSkillGoldStormEffect", 0, 1f / (float)gos.Rate);
     }
 
     public void OnNotifySkillGoldStormFinish (object obj) {

@@ -21,7 +21,7 @@ public class GOSkillRunner : BrideRia.MonoBehaviour, IJsonPersistable
         get {
             if (_skillGoldFinger == null)
             {
-                _skillGoldFinger = _goSkills.Find(obj => obj.sdSkill.key.Equals("SK_GOLDFINGER")) as GOSkillGoldFinger;
+                _skillGoldFinger = _goSkills.Find(obj => obj.sdSkill.key.Equals(GOSkillGoldFinger.SkillKey)) as GOSkillGoldFinger;
             }
             return _skillGoldFinger;
         }
@@ -75,9 +75,9 @@ public class GOSkillRunner : BrideRia.MonoBehaviour, IJsonPersistable
     public void CalcOfflineBuff()
     {
         List<GOSkill> skills = null;
-        foreach (GOSkill obj in skills)
+        foreach (GOSkill skill in skills)
         {
-            obj.BeginSkill();
+            skill.BeginSkill();
         }
     }
 
@@ -97,7 +97,7 @@ public class GOSkillRunner : BrideRia.MonoBehaviour, IJsonPersistable
 
     public GOSkillTap SkillTap()
     {
-        return _goSkills.Find(obj => obj.sdSkill.key.Equals("SK_TAP")) as GOSkillTap;
+        return _goSkills.Find(obj => obj.sdSkill.key.Equals(GOSkillTap.SkillKey)) as GOSkillTap;
     }
 
     public bool CanUnlock()
@@ -224,16 +224,16 @@ public class GOSkillRunner : BrideRia.MonoBehaviour, IJsonPersistable
     /// </summary>
     void OnEnable()
     {
-        NotificationCenter.AddEventListener("Notify_PlanetAniEnterStart", this, OnNotifyShipEnterPlanet);
-        NotificationCenter.AddEventListener("Notify_PlanetAniLeaveFinish", this, OnNotifyPlanetAniLeaveFinish);
-        NotificationCenter.AddEventListener("Notify_PlanetAniAutoPassFinish", this, OnNotifyPlanetAniAutoPassFinish);
+        NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniEnterStart, this, OnNotifyShipEnterPlanet);
+        NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniLeaveFinish, this, OnNotifyPlanetAniLeaveFinish);
+        NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniAutoPassFinish, this, OnNotifyPlanetAniAutoPassFinish);
     }
 
     void OnDisable()
     {
-        NotificationCenter.RemoveEventListener("Notify_PlanetAniEnterStart", this);
-        NotificationCenter.RemoveEventListener("Notify_PlanetAniLeaveFinish", this);
-        NotificationCenter.RemoveEventListener("Notify_PlanetAniAutoPassFinish", this);
+        NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniEnterStart, this);
+        NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniLeaveFinish, this);
+        NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniAutoPassFinish, this);
     }
 
     public void OnNotifyShipEnterPlanet(object obj)

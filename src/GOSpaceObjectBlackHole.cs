@@ -17,13 +17,13 @@ public class GOSpaceObjectBlackHole : GOSpaceObject
         base.OnAwake();
         // Registered in OnAwake and removed in OnDestroy so the listener lasts as long as the
         // object.
-        NotificationCenter.AddEventListener("Notify_PlanetAniEnterStart", this, OnNotifyPlanetAniEnterStart);
+        NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniEnterStart, this, OnNotifyPlanetAniEnterStart);
     }
 
     void OnDestroy()
     {
         TriggerTut = false;
-        NotificationCenter.RemoveEventListener("Notify_PlanetAniEnterStart", this);
+        NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniEnterStart, this);
     }
 
     public override void OnStart()

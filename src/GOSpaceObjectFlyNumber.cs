@@ -49,8 +49,8 @@ public class GOSpaceObjectFlyNumber : GOSpaceObject
 
         if (soInfo.type == SpaceObjectManager.SpaceObjectInfo.Type.SC)
         {
-            double score = Escape.Game.ship.SpeedWithoutSkill;
-            value = score * soInfo.model.value * Global.SHIP_SC_RATE * (double)ModifyResearch;
+            double speed = Escape.Game.ship.SpeedWithoutSkill;
+            value = speed * soInfo.model.value * Global.SHIP_SC_RATE * (double)ModifyResearch;
 
             Escape.Game.player.AddCurrency(Player.Currency.SC, value, LogSource.DEBUG);
             CurrencyDisplay.ShowFlyingCurrency(Player.Currency.SC, value, Camera.main.WorldToScreenPoint(transform.position), 5);

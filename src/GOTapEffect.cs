@@ -16,16 +16,16 @@ public class GOTapEffect : BrideRia.MonoBehaviour
 	public override void OnAwake()
 	{
 		base.OnAwake();
-		NotificationCenter.AddEventListener("Notify_SKillAutoTapOnce", this, new System.Action<object>(this.OnNotifySkillAutoTapOnce));
-		NotificationCenter.AddEventListener("Notify_SkillTapBoostBegin", this, new System.Action<object>(this.OnNotifySkillTapBoostBegin));
-		NotificationCenter.AddEventListener("Notify_SkillTapBoostFinish", this, new System.Action<object>(this.OnNotifySkillTapBoostFinish));
+		NotificationCenter.AddEventListener(GOSkillAutoTap.Notify_SKillAutoTapOnce, this, new System.Action<object>(this.OnNotifySkillAutoTapOnce));
+		NotificationCenter.AddEventListener(GOSkillTapBoost.Notify_SkillTapBoostBegin, this, new System.Action<object>(this.OnNotifySkillTapBoostBegin));
+		NotificationCenter.AddEventListener(GOSkillTapBoost.Notify_SkillTapBoostFinish, this, new System.Action<object>(this.OnNotifySkillTapBoostFinish));
 	}
 
 	private void OnDestroy()
 	{
-		NotificationCenter.RemoveEventListener("Notify_SKillAutoTapOnce", this);
-		NotificationCenter.RemoveEventListener("Notify_SkillTapBoostBegin", this);
-		NotificationCenter.RemoveEventListener("Notify_SkillTapBoostFinish", this);
+		NotificationCenter.RemoveEventListener(GOSkillAutoTap.Notify_SKillAutoTapOnce, this);
+		NotificationCenter.RemoveEventListener(GOSkillTapBoost.Notify_SkillTapBoostBegin, this);
+		NotificationCenter.RemoveEventListener(GOSkillTapBoost.Notify_SkillTapBoostFinish, this);
 	}
 
 	public override void OnStart()
@@ -46,19 +46,19 @@ public class GOTapEffect : BrideRia.MonoBehaviour
 
 	public void AddParticleEffect(Vector3 pos)
 	{
-		GameObject gameObject;
+		GameObject effect;
 		// The boost prefab is chosen when the effect is created, so effects already showing keep
 		// their look when the boost ends.
 		if (this._isBoostTime)
 		{
-			gameObject = UnityEngine.Object.Instantiate<GameObject>(this.prefabTapWithBoost);
+			effect = UnityEngine.Object.Instantiate<GameObject>(this.prefabTapWithBoost);
 		}
 		else
 		{
-			gameObject = UnityEngine.Object.Instantiate<GameObject>(this.prefabTap);
+			effect = UnityEngine.Object.Instantiate<GameObject>(this.prefabTap);
 		}
-		gameObject.transform.position = pos;
-		gameObject.transform.SetParent(base.transform);
+		effect.transform.position = pos;
+		effect.transform.SetParent(base.transform);
 	}
 
 	public void HeldScreen(Vector2 screenPos)

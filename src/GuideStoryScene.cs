@@ -9,12 +9,12 @@ public class GuideStoryScene : BaseScene {
 		base.OnAwake();
 		// Must match the event name posted when the story animation ends; OnDestroy removes the
 		// listener.
-		NotificationCenter.AddEventListener("Notify_AniGuideStoryFinish",this,OnNotifyAniGuideStoryFinish);
+		NotificationCenter.AddEventListener(UIGuidStory.Notify_AniGuideStoryFinish,this,OnNotifyAniGuideStoryFinish);
 	}
 
     void OnDestroy()
     {
-        NotificationCenter.RemoveEventListener("Notify_AniGuideStoryFinish", this);	
+        NotificationCenter.RemoveEventListener(UIGuidStory.Notify_AniGuideStoryFinish, this);	
     }
 
 

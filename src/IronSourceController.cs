@@ -33,7 +33,7 @@ public class IronSourceController : UnityEngine.MonoBehaviour
 		IronSourceConfig.Instance.setClientSideCallbacks(true);
 		IronSource.Agent.setUserId(BrideRia.Device.Idfa());
 		IronSource.Agent.init(this.appkey);
-		this._totalCredits = ObscuredPrefs.GetDouble("KeyOWTotalCredits", 0.0);
+		this._totalCredits = ObscuredPrefs.GetDouble(KeyOWTotalCredits, 0.0);
 	}
 
 	private void OnEnable()
@@ -74,33 +74,33 @@ public class IronSourceController : UnityEngine.MonoBehaviour
 
 	private void OnEventOfferwallAdCredited(Dictionary<string, object> adCredit)
 	{
-		double num = 0.0;
-		double num2 = 0.0;
-		object obj;
-		if (adCredit.TryGetValue("credits", out obj))
+		double credits = 0.0;
+		double newTotal = 0.0;
+		object creditsValue;
+		if (adCredit.TryGetValue("credits", out creditsValue))
 		{
-			double.TryParse(obj.ToString(), out num);
+			double.TryParse(creditsValue.ToString(), out credits);
 		}
-		object obj2;
-		if (adCredit.TryGetValue("totalCredits", out obj2))
+		object newTotalValue;
+		if (adCredit.TryGetValue("totalCredits", out newTotalValue))
 		{
-			double.TryParse(obj2.ToString(), out num2);
+			double.TryParse(newTotalValue.ToString(), out newTotal);
 		}
 		// The reported per-event credits are preferred; when they are zero or missing, the amount
 		// is the rise in the total, for example a total of 150 against a saved 120 gives 30.
-		double num3 = num;
-		if (num <= 0.0)
+		double award = credits;
+		if (credits <= 0.0)
 		{
-			num3 = num2 - this.TotalCredits;
+			award = newTotal - this.TotalCredits;
 		}
 		// When the total has not risen, nothing is granted and the saved total stays the same, so
 		// one total is never paid twice.
-		if (num3 > 0.0)
+		if (award > 0.0)
 		{
-			AlertAddCurrency.SetParameter(Player.Currency.HC, num3, LogSource.OW);
+			AlertAddCurrency.SetParameter(Player.Currency.HC, award, LogSource.OW);
 			BrideRia.UI.ShowDialog(this.prefabAlertAddCurrency, null);
-			this.TotalCredits = num2;
-			OperateLogManager.Instance.LogOWReward(num, num2);
+			this.TotalCredits = newTotal;
+			OperateLogManager.Instance.LogOWReward(credits, newTotal);
 		}
 	}
 

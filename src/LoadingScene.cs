@@ -84,7 +84,7 @@ public class LoadingScene : BaseScene
 
 		Game.LoadStaticData ();
 
-		var playerJsonStr = ObscuredPrefs.GetString ("Key_GameData", "{}");
+		var playerJsonStr = ObscuredPrefs.GetString (Game.KeyGameData, "{}");
 		var playerJson = new JSONObject (playerJsonStr);
 		((Game)Game.instance).loadJson (playerJson);
 

@@ -77,7 +77,7 @@ public class LootManager : BrideRia.MonoBehaviour
 	{
         this._lootIsShowing = true;
         DlgLootInfo.Parameter parameter = null;
-		SDAlien sDAlien;
+		SDAlien alien;
 		if (LootManager.parameter.sc > 0.0)
 		{
 			parameter = new DlgLootInfo.Parameter(Resources.Load<Sprite>("Sprites/UI/icon_coin"), L10N.T("SC_NAME"), L10N.T("SC_NAME"), L10N.T("SC_NAME"), Util.FormatMoney(LootManager.parameter.sc), 1);
@@ -90,10 +90,10 @@ public class LootManager : BrideRia.MonoBehaviour
 		}
 		else
 		{
-			sDAlien = LootManager.parameter.NextAlien();
-			if (sDAlien != null)
+			alien = LootManager.parameter.NextAlien();
+			if (alien != null)
 			{
-				parameter = new DlgLootInfo.Parameter(sDAlien.SprIcon, sDAlien.Name, sDAlien.Desc, sDAlien.DescFunc, "1", sDAlien.star);
+				parameter = new DlgLootInfo.Parameter(alien.SprIcon, alien.Name, alien.Desc, alien.DescFunc, "1", alien.star);
 			}
 		}
 		if (parameter == null)

@@ -29,14 +29,14 @@ public class MDAchievement : IJsonPersistable
 	{
 		get
 		{
-			string text = this.TextProgerss();
-			if (string.IsNullOrEmpty(text))
+			string progress = this.TextProgerss();
+			if (string.IsNullOrEmpty(progress))
 			{
 				return this.model.Desc;
 			}
 			// The progress is appended in color; achievements that are done show only their
 			// description.
-			return string.Format("{0}(<color=#C28B54FF>{1}</color>)", this.model.Desc, text);
+			return string.Format("{0}(<color=#C28B54FF>{1}</color>)", this.model.Desc, progress);
 		}
 	}
 
@@ -47,7 +47,7 @@ public class MDAchievement : IJsonPersistable
 			// When all steps are done, -1 stands for no target.
 			return -1.0;
 		}
-		return (double)this.model.TargetByCollectIndex(this.collectCount);
+		return this.model.TargetByCollectIndex(this.collectCount);
 	}
 
 	public double CurAward()
@@ -70,41 +70,41 @@ public class MDAchievement : IJsonPersistable
 		{
 			return false;
 		}
-		double num = this.CurTarget();
+		double target = this.CurTarget();
 		switch (this.model.type)
 		{
 		case SDAchievement.Type.TapCount:
 			// Counters are compared with the target for the current step, so each step unlocks
 			// only once the counter reaches its own target.
-			return (double)Escape.Game.statistic.countTapScreen >= num;
+			return Escape.Game.statistic.countTapScreen >= target;
 		case SDAchievement.Type.EngineUpgradeCount:
-			return (double)Escape.Game.statistic.countEnginesUpgrade >= num;
+			return Escape.Game.statistic.countEnginesUpgrade >= target;
 		case SDAchievement.Type.AlienCount:
-			return Escape.Game.alienSys.AlienCount() >= num;
+			return Escape.Game.alienSys.AlienCount() >= target;
 		case SDAchievement.Type.PlanetCount:
-			return Escape.Game.planetSys.PlanetCount() >= num;
+			return Escape.Game.planetSys.PlanetCount() >= target;
 		case SDAchievement.Type.PersonCount:
-			return (double)Escape.Game.statistic.TotalPrestigeHuman >= num;
+			return Escape.Game.statistic.TotalPrestigeHuman >= target;
 		case SDAchievement.Type.StoneTapCount:
-			return (double)Escape.Game.statistic.countTapFallingStone >= num;
+			return Escape.Game.statistic.countTapFallingStone >= target;
 		case SDAchievement.Type.WatchADCount:
-			return (double)Escape.Game.statistic.countTapVideoShip >= num;
+			return Escape.Game.statistic.countTapVideoShip >= target;
 		case SDAchievement.Type.UseSkillCount:
-			return (double)Escape.Game.statistic.CountSkillUsed >= num;
+			return Escape.Game.statistic.CountSkillUsed >= target;
 		case SDAchievement.Type.BlackHoleCount:
-			return (double)Escape.Game.statistic.countTapBlackHole >= num;
+			return Escape.Game.statistic.countTapBlackHole >= target;
 		case SDAchievement.Type.ReturnEarthCount:
-			return (double)Escape.Game.statistic.countReturnEarth >= num;
+			return Escape.Game.statistic.countReturnEarth >= target;
 		case SDAchievement.Type.Speed:
-			return Escape.Game.statistic.maxSpeed >= num;
+			return Escape.Game.statistic.maxSpeed >= target;
 		case SDAchievement.Type.ShareCount:
-			return (double)Escape.Game.statistic.countShare >= num;
+			return Escape.Game.statistic.countShare >= target;
 		case SDAchievement.Type.ResearchCount:
-			return (double)Escape.Game.statistic.countResearchUpgrade >= num;
+			return Escape.Game.statistic.countResearchUpgrade >= target;
 		case SDAchievement.Type.LoginDays:
-			return (double)Escape.Game.statistic.DaysHaveLogin >= num;
+			return Escape.Game.statistic.DaysHaveLogin >= target;
 		case SDAchievement.Type.SCCount:
-			return Escape.Game.statistic.maxCoin >= num;
+			return Escape.Game.statistic.maxCoin >= target;
 		default:
 			return false;
 		}
@@ -118,54 +118,54 @@ public class MDAchievement : IJsonPersistable
 		}
 		string format = "{0}/{1}";
 		string result = string.Empty;
-		double num = this.CurTarget();
+		double target = this.CurTarget();
 		switch (this.model.type)
 		{
 		case SDAchievement.Type.TapCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.statistic.countTapScreen), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount(Escape.Game.statistic.countTapScreen), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.EngineUpgradeCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.statistic.countEnginesUpgrade), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount(Escape.Game.statistic.countEnginesUpgrade), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.AlienCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.alienSys.AlienCount()), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount((double)Escape.Game.alienSys.AlienCount()), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.PlanetCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.planetSys.PlanetCount()), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount((double)Escape.Game.planetSys.PlanetCount()), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.PersonCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.statistic.TotalPrestigeHuman), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount(Escape.Game.statistic.TotalPrestigeHuman), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.StoneTapCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.statistic.countTapFallingStone), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount(Escape.Game.statistic.countTapFallingStone), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.WatchADCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.statistic.countTapVideoShip), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount(Escape.Game.statistic.countTapVideoShip), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.UseSkillCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.statistic.CountSkillUsed), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount(Escape.Game.statistic.CountSkillUsed), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.BlackHoleCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.statistic.countTapBlackHole), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount(Escape.Game.statistic.countTapBlackHole), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.ReturnEarthCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.statistic.countReturnEarth), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount(Escape.Game.statistic.countReturnEarth), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.Speed:
 			// Speed and coin achievements use their own formatters; all others show plain amounts.
-			result = string.Format(format, Util.FormatSpeed(Escape.Game.statistic.maxSpeed), Util.FormatSpeed(num));
+			result = string.Format(format, Util.FormatSpeed(Escape.Game.statistic.maxSpeed), Util.FormatSpeed(target));
 			break;
 		case SDAchievement.Type.ShareCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.statistic.countShare), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount(Escape.Game.statistic.countShare), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.ResearchCount:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.statistic.countResearchUpgrade), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount(Escape.Game.statistic.countResearchUpgrade), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.LoginDays:
-			result = string.Format(format, Util.FormatAmount((double)Escape.Game.statistic.DaysHaveLogin), Util.FormatAmount(num));
+			result = string.Format(format, Util.FormatAmount(Escape.Game.statistic.DaysHaveLogin), Util.FormatAmount(target));
 			break;
 		case SDAchievement.Type.SCCount:
-			result = string.Format(format, Util.FormatMoney(Escape.Game.statistic.maxCoin), Util.FormatMoney(num));
+			result = string.Format(format, Util.FormatMoney(Escape.Game.statistic.maxCoin), Util.FormatMoney(target));
 			break;
 		default:
 			// Types with no case show this fixed text as their progress.
@@ -187,9 +187,9 @@ public class MDAchievement : IJsonPersistable
 
 	public JSONObject dumpJson()
 	{
-		JSONObject jSONObject = new JSONObject(JSONObject.Type.OBJECT);
-		jSONObject.AddField("id", this.model.id);
-		jSONObject.AddField("collectCount", this.collectCount);
-		return jSONObject;
+		JSONObject json = new JSONObject(JSONObject.Type.OBJECT);
+		json.AddField("id", this.model.id);
+		json.AddField("collectCount", this.collectCount);
+		return json;
 	}
 }

@@ -32,12 +32,12 @@ public class MDEngine : Upgradable, IJsonPersistable
             get {
                 // A missing single boost counts as 1, so a boost with only the all-engine part
                 // still yields a valid multiplier, e.g. single -1 and all 3 gives 3.
-                double Boost = HaveSingleBoost ? _singleBoost : 1;
+                double boost = HaveSingleBoost ? _singleBoost : 1;
 
                 if (HaveAllBoost) {
-                    Boost *= _allBoost;
+                    boost *= _allBoost;
                 }
-                return Boost;
+                return boost;
             }
         }
 

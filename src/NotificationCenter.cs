@@ -14,34 +14,34 @@ public class NotificationCenter
     {
         // Matches are copied first so handlers may add or remove listeners while the event is
         // dispatched.
-        List<Notification> _eventMethd = Notifications.FindAll(delegate (Notification notify)
+        List<Notification> matches = Notifications.FindAll(delegate (Notification notify)
         {
             return notify.name == name;
         });
-        foreach (Notification notifyinfo in _eventMethd)
+        foreach (Notification notification in matches)
         {
-            notifyinfo.Notify(obj);
+            notification.Notify(obj);
         }
     }
 
     public static void AddEventListener(string name, object listener, Action<object> action)
     {
-        Notification _notify = new Notification(name, listener, action);
+        Notification notification = new Notification(name, listener, action);
         // A listener already registered for this name is not added again.
         if (!Notifications.Exists((Notification n) => n.name.Equals(name) && n.listener.Equals(listener)))
         {
-            Notifications.Add(_notify);
+            Notifications.Add(notification);
         }
     }
 
     public static void RemoveEventListener(string name, object listener)
     {
         // Removes only the first match for this name and listener.
-        Notification _notify = Notifications.Find((Notification notification) =>
+        Notification match = Notifications.Find((Notification notification) =>
         {
             return notification.name.Equals(name) && notification.listener.Equals(listener);
         });
-        Notifications.Remove(_notify);
+        Notifications.Remove(match);
     }
 
 }

@@ -251,14 +251,14 @@ public class OperateLogManager
 	{
 		if(!File.Exists(FilePath)) return string.Empty;
 			
-		string append = File.ReadAllText(FilePath);
+		string content = File.ReadAllText(FilePath);
 		// Removes the trailing comma and closes the array; a file holding only "[" gives "[\n]".
-		if(append.EndsWith(","))
+		if(content.EndsWith(","))
 		{
-			append = append.Substring(0, append.Length - 1);
+			content = content.Substring(0, content.Length - 1);
 		}
 
-		return string.Format("{0}\n{1}", append, "]");
+		return string.Format("{0}\n{1}", content, "]");
 	}
 
 	public void ClearLocalJSon()

@@ -28,7 +28,7 @@ public class PlayScene : BaseScene
         _spaceObjectManager = FindObjectOfType<SpaceObjectManager>();
 
         // notify
-        NotificationCenter.AddEventListener("Notify_ShipLaunchComplete", this, OnNotifyShipLaunchComplete);
+        NotificationCenter.AddEventListener(Ship.Notify_ShipLaunchComplete, this, OnNotifyShipLaunchComplete);
 
         if (IsReturnEarth)
         {
@@ -38,7 +38,7 @@ public class PlayScene : BaseScene
 
     void OnDestroy()
     {
-        NotificationCenter.RemoveEventListener("Notify_ShipLaunchComplete", this);
+        NotificationCenter.RemoveEventListener(Ship.Notify_ShipLaunchComplete, this);
     }
 
     public override void OnStart()

@@ -11,18 +11,18 @@ public class PlaySceneUIController : BrideRia.MonoBehaviour {
     public override void OnAwake()
     {
         base.OnAwake();
-        NotificationCenter.AddEventListener("Notify_ShipLeavePlanet", this, OnNotifyShipLeavePlanet);
-        NotificationCenter.AddEventListener("Notify_PlanetAniEnterStart", this, OnNotifyPlanetAniEnterStart);
-        NotificationCenter.AddEventListener("Notify_PlanetAniEnterFinish", this, OnNotifyPlanetAniEnterFinish);
-        NotificationCenter.AddEventListener("Notify_PlanetAniLeaveFinish", this, OnNotifyPlanetAniLeaveFinish);
+        NotificationCenter.AddEventListener(Ship.Notify_ShipLeavePlanet, this, OnNotifyShipLeavePlanet);
+        NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniEnterStart, this, OnNotifyPlanetAniEnterStart);
+        NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniEnterFinish, this, OnNotifyPlanetAniEnterFinish);
+        NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniLeaveFinish, this, OnNotifyPlanetAniLeaveFinish);
     }
 
     private void OnDestroy()
     {
-        NotificationCenter.RemoveEventListener("Notify_ShipLeavePlanet", this);
-        NotificationCenter.RemoveEventListener("Notify_PlanetAniEnterStart", this);
-        NotificationCenter.RemoveEventListener("Notify_PlanetAniEnterFinish", this);
-        NotificationCenter.RemoveEventListener("Notify_PlanetAniLeaveFinish", this);
+        NotificationCenter.RemoveEventListener(Ship.Notify_ShipLeavePlanet, this);
+        NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniEnterStart, this);
+        NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniEnterFinish, this);
+        NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniLeaveFinish, this);
     }
 
     public override void OnStart()

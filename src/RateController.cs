@@ -7,11 +7,11 @@ public class RateController : UnityEngine.MonoBehaviour {
 	private void OnEnable() {
 		// The listener is added on enable and removed on disable, so a disabled controller ignores
 		// ship departures.
-		NotificationCenter.AddEventListener("Notify_PlanetAniLeaveFinish", this, OnNotifyShipLeavePlanet);
+		NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniLeaveFinish, this, OnNotifyShipLeavePlanet);
 	}
 	
 	private void OnDisable() {
-		NotificationCenter.RemoveEventListener("Notify_PlanetAniLeaveFinish", this);
+		NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniLeaveFinish, this);
 	}
 	
 	public void OnNotifyShipLeavePlanet(object obj) {

@@ -43,14 +43,14 @@ public class ResearchSystem : IJsonPersistable
 			break;
 		case SDResearch.Class.RTapValue:
 			{
-				MDSkillTap info = Escape.Game.skillSys.SkillTap ();
-				info.modifyResearch.SetModifier ("research" + research.id, research.Value);
+				MDSkillTap skillTap = Escape.Game.skillSys.SkillTap ();
+				skillTap.modifyResearch.SetModifier ("research" + research.id, research.Value);
 			}
 			break;
 		case SDResearch.Class.RTapCost:
 			{
-				MDSkillTap info = Escape.Game.skillSys.SkillTap ();
-				info.modifyCost.SetModifier ("research" + research.id, research.Value);
+				MDSkillTap skillTap = Escape.Game.skillSys.SkillTap ();
+				skillTap.modifyCost.SetModifier ("research" + research.id, research.Value);
 			}
 			break;
 		case SDResearch.Class.RBuildingMana:
@@ -73,13 +73,13 @@ public class ResearchSystem : IJsonPersistable
 			break;
 		case SDResearch.Class.RBlcakHoleValue:
 			{
-				GOSkill skill = Escape.Game.goSkillRunner.GetSkillByKey ("SK_BLACKHOLE");
+				GOSkill skill = Escape.Game.goSkillRunner.GetSkillByKey (GOSkillBlackHole.SkillKey);
 				skill.modifierValueReserch.SetModifier ("research" + research.id, research.Value);
 			}
 			break;
 		case SDResearch.Class.RBlackHoleDuration:
 			{
-				GOSkill skill = Escape.Game.goSkillRunner.GetSkillByKey ("SK_BLACKHOLE");
+				GOSkill skill = Escape.Game.goSkillRunner.GetSkillByKey (GOSkillBlackHole.SkillKey);
 				// The duration cases pass 1 + Value while the other cases pass Value alone; a
 				// Value of 0.25 is written as 1.25.
 				skill.modifierDuration.SetModifier ("research" + research.id, 1 + research.Value);

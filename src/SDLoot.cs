@@ -75,17 +75,17 @@ public class SDLoot : CSVDataObject
 
 		// Must-have aliens always come first, followed by the draws from pools 1, 2 and 3 in that
 		// order.
-		List<SDAlien>	m	= listMust.GetRange(0, listMust.Count);
-		list.AddRange(m.GetRange(0, m.Count));
+		List<SDAlien>	must	= listMust.GetRange(0, listMust.Count);
+		list.AddRange(must.GetRange(0, must.Count));
 
-		List<SDAlien>	a = BrideRia.Random.randomeElementsFrom<SDAlien>(listPool1, lootAmountPool1);
-		list.AddRange(a.GetRange(0, a.Count));
+		List<SDAlien>	pool1 = BrideRia.Random.randomeElementsFrom<SDAlien>(listPool1, lootAmountPool1);
+		list.AddRange(pool1.GetRange(0, pool1.Count));
 
-		List<SDAlien>	b = BrideRia.Random.randomeElementsFrom<SDAlien>(listPool2, lootAmountPool2);
-		list.AddRange(b.GetRange(0, b.Count));
+		List<SDAlien>	pool2 = BrideRia.Random.randomeElementsFrom<SDAlien>(listPool2, lootAmountPool2);
+		list.AddRange(pool2.GetRange(0, pool2.Count));
 		
-		List<SDAlien>	c = BrideRia.Random.randomeElementsFrom<SDAlien>(listPool3, lootAmountPool3);
-		list.AddRange(c.GetRange(0, c.Count));
+		List<SDAlien>	pool3 = BrideRia.Random.randomeElementsFrom<SDAlien>(listPool3, lootAmountPool3);
+		list.AddRange(pool3.GetRange(0, pool3.Count));
 		
 		return list;
 	}

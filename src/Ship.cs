@@ -69,9 +69,8 @@ public class Ship : IJsonPersistable
 		}
 	}
 
-	public void OnUpdate (float delta)
+	public void OnUpdate (float deltaTime)
 	{
-		float deltaTime = delta;
 		switch (status) {
 		case State.Stopped:
 		case State.Launching:
@@ -248,11 +247,11 @@ public class Ship : IJsonPersistable
 
 		// Launching and AutoPassing are saved as Straight, so a reload never resumes in either of
 		// them.
-		State getDumpState = status;
+		State dumpState = status;
 		if (status == State.AutoPassing || status == State.Launching) {
-			getDumpState = State.Straight;
+			dumpState = State.Straight;
 		}
-		root.AddField ("status", System.Enum.GetName (typeof(State), getDumpState));
+		root.AddField ("status", System.Enum.GetName (typeof(State), dumpState));
 
 
 		return root;
@@ -275,8 +274,8 @@ public class Ship : IJsonPersistable
 		// Restores the human multiplier from livable planets up to lastCanLiveTarget; the
 		// multiplier itself is not saved.
 		if (lastCanLiveTarget != null) {
-			List<SDPlanet> helpPlanets = Escape.Game.planetDataManager.GetCanLivePlanetsBeforeTarget (lastCanLiveTarget);
-			foreach (SDPlanet planet in helpPlanets) {
+			List<SDPlanet> livePlanets = Escape.Game.planetDataManager.GetCanLivePlanetsBeforeTarget (lastCanLiveTarget);
+			foreach (SDPlanet planet in livePlanets) {
 				modifyHumanMultiplier.SetModifier ("Planet" + planet.id, planet.live);
 			}
 		}
@@ -286,9 +285,8 @@ public class Ship : IJsonPersistable
 	public double CalcSkillTapSpeed ()
 	{
 		double val = 0;
-		foreach (double dObj in _tapSpeed) {
-			double d = (double)dObj;
-			val += d;
+		foreach (double speed in _tapSpeed) {
+			val += speed;
 		}
 		return val;
 	}

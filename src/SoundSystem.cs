@@ -12,24 +12,24 @@ public class SoundSystem : BrideRia.MonoBehaviour
     {
         base.OnAwake();
 
-        NotificationCenter.AddEventListener("Notify_BeginSpeedBoost", this, OnNotifySkillSpeedBoostBegin);
-        NotificationCenter.AddEventListener("Notify_FinishSpeedBoost", this, OnNotifySkillSpeedBoostFinish);
+        NotificationCenter.AddEventListener(GOSkillSpeedBoost.Notify_BeginSpeedBoost, this, OnNotifySkillSpeedBoostBegin);
+        NotificationCenter.AddEventListener(GOSkillSpeedBoost.Notify_FinishSpeedBoost, this, OnNotifySkillSpeedBoostFinish);
 
-        NotificationCenter.AddEventListener("Notify_SkillTap", this, OnNotifySkillTapBegin);
-        NotificationCenter.AddEventListener("Notify_SkillTimeShiftBegin", this, OnNotifySkillTimeShiftBegin);
+        NotificationCenter.AddEventListener(GOSkillTap.NOTIFY_SKILLTAP, this, OnNotifySkillTapBegin);
+        NotificationCenter.AddEventListener(GOSkillTimeShift.Notify_SkillTimeShiftBegin, this, OnNotifySkillTimeShiftBegin);
 
-        NotificationCenter.AddEventListener("Notify_EngineUpgradeBoost", this, OnNotifyEngineUpgradeBoost);
+        NotificationCenter.AddEventListener(MDEngine.Notify_EngineUpgradeBoost, this, OnNotifyEngineUpgradeBoost);
     }
 
     void OnDestroy()
     {
-        NotificationCenter.RemoveEventListener("Notify_BeginSpeedBoost", this);
-        NotificationCenter.RemoveEventListener("Notify_FinishSpeedBoost", this);
+        NotificationCenter.RemoveEventListener(GOSkillSpeedBoost.Notify_BeginSpeedBoost, this);
+        NotificationCenter.RemoveEventListener(GOSkillSpeedBoost.Notify_FinishSpeedBoost, this);
 
-        NotificationCenter.RemoveEventListener("Notify_SkillTap", this);
-        NotificationCenter.RemoveEventListener("Notify_SkillTimeShiftBegin", this);
+        NotificationCenter.RemoveEventListener(GOSkillTap.NOTIFY_SKILLTAP, this);
+        NotificationCenter.RemoveEventListener(GOSkillTimeShift.Notify_SkillTimeShiftBegin, this);
 
-        NotificationCenter.RemoveEventListener("Notify_EngineUpgradeBoost", this);
+        NotificationCenter.RemoveEventListener(MDEngine.Notify_EngineUpgradeBoost, this);
     }
 
     public void OnNotifySkillSpeedBoostBegin(object obj)

@@ -88,28 +88,28 @@ public class SpaceObjectManager : BrideRia.MonoBehaviour
 	public override void OnAwake()
 	{
 		base.OnAwake();
-		NotificationCenter.AddEventListener("Notify_PlanetAniEnterStart", this, new Action<object>(this.OnNotifyPlanetAniEnterStart));
-		NotificationCenter.AddEventListener("Notify_PlanetAniLeaveFinish", this, new Action<object>(this.OnNotifyPlanetAniLeaveFinish));
-		NotificationCenter.AddEventListener("Notify_PlanetAniAutoPassFinish", this, new Action<object>(this.OnNotifyPlanetAniAutoPassFinish));
-		NotificationCenter.AddEventListener("Notify_BeginSpeedBoost", this, new Action<object>(this.OnNotifySkillSpeedBoostBegin));
-		NotificationCenter.AddEventListener("Notify_FinishSpeedBoost", this, new Action<object>(this.OnNotifySkillSpeedBoostFinish));
-		NotificationCenter.AddEventListener("Notify_SkillTimeShiftBegin", this, new Action<object>(this.OnNotifySkillTimeShiftBegin));
-		NotificationCenter.AddEventListener("Notify_SkillTimeShiftFinish", this, new Action<object>(this.OnNotifySkillTimeShiftFinish));
-		NotificationCenter.AddEventListener("Notify_SkillBlackHoleBegin", this, new Action<object>(this.OnNotifySkillBlackHoleBegin));
-		NotificationCenter.AddEventListener("Notify_SkillBlackHoleFinish", this, new Action<object>(this.OnNotifySkillBlackHoleFinish));
+		NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniEnterStart, this, new Action<object>(this.OnNotifyPlanetAniEnterStart));
+		NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniLeaveFinish, this, new Action<object>(this.OnNotifyPlanetAniLeaveFinish));
+		NotificationCenter.AddEventListener(GOPlanet.Notify_PlanetAniAutoPassFinish, this, new Action<object>(this.OnNotifyPlanetAniAutoPassFinish));
+		NotificationCenter.AddEventListener(GOSkillSpeedBoost.Notify_BeginSpeedBoost, this, new Action<object>(this.OnNotifySkillSpeedBoostBegin));
+		NotificationCenter.AddEventListener(GOSkillSpeedBoost.Notify_FinishSpeedBoost, this, new Action<object>(this.OnNotifySkillSpeedBoostFinish));
+		NotificationCenter.AddEventListener(GOSkillTimeShift.Notify_SkillTimeShiftBegin, this, new Action<object>(this.OnNotifySkillTimeShiftBegin));
+		NotificationCenter.AddEventListener(GOSkillTimeShift.Notify_SkillTimeShiftFinish, this, new Action<object>(this.OnNotifySkillTimeShiftFinish));
+		NotificationCenter.AddEventListener(GOSkillBlackHole.Notify_SkillBlackHoleBegin, this, new Action<object>(this.OnNotifySkillBlackHoleBegin));
+		NotificationCenter.AddEventListener(GOSkillBlackHole.Notify_SkillBlackHoleFinish, this, new Action<object>(this.OnNotifySkillBlackHoleFinish));
 	}
 
 	private void OnDestroy()
 	{
-		NotificationCenter.RemoveEventListener("Notify_PlanetAniEnterStart", this);
-		NotificationCenter.RemoveEventListener("Notify_PlanetAniLeaveFinish", this);
-		NotificationCenter.RemoveEventListener("Notify_PlanetAniAutoPassFinish", this);
-		NotificationCenter.RemoveEventListener("Notify_BeginSpeedBoost", this);
-		NotificationCenter.RemoveEventListener("Notify_FinishSpeedBoost", this);
-		NotificationCenter.RemoveEventListener("Notify_SkillTimeShiftBegin", this);
-		NotificationCenter.RemoveEventListener("Notify_SkillTimeShiftFinish", this);
-		NotificationCenter.RemoveEventListener("Notify_SkillBlackHoleBegin", this);
-		NotificationCenter.RemoveEventListener("Notify_SkillBlackHoleFinish", this);
+		NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniEnterStart, this);
+		NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniLeaveFinish, this);
+		NotificationCenter.RemoveEventListener(GOPlanet.Notify_PlanetAniAutoPassFinish, this);
+		NotificationCenter.RemoveEventListener(GOSkillSpeedBoost.Notify_BeginSpeedBoost, this);
+		NotificationCenter.RemoveEventListener(GOSkillSpeedBoost.Notify_FinishSpeedBoost, this);
+		NotificationCenter.RemoveEventListener(GOSkillTimeShift.Notify_SkillTimeShiftBegin, this);
+		NotificationCenter.RemoveEventListener(GOSkillTimeShift.Notify_SkillTimeShiftFinish, this);
+		NotificationCenter.RemoveEventListener(GOSkillBlackHole.Notify_SkillBlackHoleBegin, this);
+		NotificationCenter.RemoveEventListener(GOSkillBlackHole.Notify_SkillBlackHoleFinish, this);
 	}
 
 	public override void OnStart()
@@ -132,13 +132,13 @@ public class SpaceObjectManager : BrideRia.MonoBehaviour
 		spaceObjectInfo = new SpaceObjectManager.SpaceObjectInfo(SpaceObjectManager.SpaceObjectInfo.Type.TIPS);
 		spaceObjectInfo.prefab = this.tips;
 		this._infos.Add(spaceObjectInfo);
-		foreach (SpaceObjectManager.SpaceObjectInfo current in this._infos)
+		foreach (SpaceObjectManager.SpaceObjectInfo info in this._infos)
 		{
 			// The prefabs act only as templates; they are hidden here and only clones are shown.
-			current.prefab.SetActive(false);
+			info.prefab.SetActive(false);
 			// The first spawn has a random jitter of plus or minus 10 percent; with an interval of
 			// 20 it lands between 18 and 22 seconds.
-			current.nextTime = Time.time + current.interval * UnityEngine.Random.Range(0.9f, 1.1f);
+			info.nextTime = Time.time + info.interval * UnityEngine.Random.Range(0.9f, 1.1f);
 		}
 		this._showObjects = (Escape.Game.ship.status == Ship.State.Straight);
 		this._canHandleTap = true;
@@ -150,14 +150,14 @@ public class SpaceObjectManager : BrideRia.MonoBehaviour
 		{
 			return;
 		}
-		foreach (SpaceObjectManager.SpaceObjectInfo current in this._infos)
+		foreach (SpaceObjectManager.SpaceObjectInfo info in this._infos)
 		{
-			if (Time.time > current.nextTime)
+			if (Time.time > info.nextTime)
 			{
 				// Dividing by the multiplier shortens the gap: interval 20, jitter 1.0, TimeShift
 				// 30 gives about 0.67 seconds.
-				current.nextTime = Time.time + current.interval * UnityEngine.Random.Range(0.9f, 1.1f) / (float)SpaceObjectManager.ModifySpeed.ModifiedValue;
-				this.createSpaceObject(current);
+				info.nextTime = Time.time + info.interval * UnityEngine.Random.Range(0.9f, 1.1f) / (float)SpaceObjectManager.ModifySpeed.ModifiedValue;
+				this.createSpaceObject(info);
 			}
 		}
 	}
@@ -168,13 +168,13 @@ public class SpaceObjectManager : BrideRia.MonoBehaviour
 		{
 			return false;
 		}
-		RaycastHit raycastHit;
-		if (Physics.Raycast(finger.GetRay(null), out raycastHit))
+		RaycastHit hit;
+		if (Physics.Raycast(finger.GetRay(null), out hit))
 		{
-			GOSpaceObject component = raycastHit.transform.GetComponent<GOSpaceObject>();
-			if (component)
+			GOSpaceObject spaceObject = hit.transform.GetComponent<GOSpaceObject>();
+			if (spaceObject)
 			{
-				component.OnTap();
+				spaceObject.OnTap();
 				return true;
 			}
 		}
@@ -189,12 +189,12 @@ public class SpaceObjectManager : BrideRia.MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(info.prefab);
+		GameObject clone = UnityEngine.Object.Instantiate<GameObject>(info.prefab);
 		// The clone is parented under the manager.
-		gameObject.transform.SetParent(base.transform);
-		GOSpaceObject component = gameObject.GetComponent<GOSpaceObject>();
-		component.soInfo = info;
-		gameObject.SetActive(true);
+		clone.transform.SetParent(base.transform);
+		GOSpaceObject spaceObject = clone.GetComponent<GOSpaceObject>();
+		spaceObject.soInfo = info;
+		clone.SetActive(true);
 	}
 
 	public void OnNotifyPlanetAniEnterStart(object obj)
@@ -207,11 +207,11 @@ public class SpaceObjectManager : BrideRia.MonoBehaviour
 		this._showObjects = true;
 		// Timers that ran out during the animation restart at the model offset, so several types
 		// do not all appear at once.
-		foreach (SpaceObjectManager.SpaceObjectInfo current in this._infos)
+		foreach (SpaceObjectManager.SpaceObjectInfo info in this._infos)
 		{
-			if (Time.time > current.nextTime)
+			if (Time.time > info.nextTime)
 			{
-				current.nextTime = Time.time + (float)current.model.offset;
+				info.nextTime = Time.time + (float)info.model.offset;
 			}
 		}
 	}
@@ -223,10 +223,10 @@ public class SpaceObjectManager : BrideRia.MonoBehaviour
 
 	public void OnNotifySkillSpeedBoostBegin(object obj)
 	{
-		GOSkillSpeedBoost gOSkillSpeedBoost = obj as GOSkillSpeedBoost;
+		GOSkillSpeedBoost skill = obj as GOSkillSpeedBoost;
 		// Only speed boosts whose skill group has bit 1 set speed up spawning; the finish handler
 		// checks the same bit, so the modifier is always removed.
-		if ((gOSkillSpeedBoost.sdSkill.skillGroup & 1) != 0)
+		if ((skill.sdSkill.skillGroup & 1) != 0)
 		{
 			SpaceObjectManager.ModifySpeed.SetModifier("SpeedBoost", 3);
 		}
@@ -234,8 +234,8 @@ public class SpaceObjectManager : BrideRia.MonoBehaviour
 
 	public void OnNotifySkillSpeedBoostFinish(object obj)
 	{
-		GOSkillSpeedBoost gOSkillSpeedBoost = obj as GOSkillSpeedBoost;
-		if ((gOSkillSpeedBoost.sdSkill.skillGroup & 1) != 0)
+		GOSkillSpeedBoost skill = obj as GOSkillSpeedBoost;
+		if ((skill.sdSkill.skillGroup & 1) != 0)
 		{
 			SpaceObjectManager.ModifySpeed.RemoveModifier("SpeedBoost");
 		}

@@ -253,9 +253,9 @@ public class Statistic : IJsonPersistable
         // The lower bound is PRESTIGE_PLANET per return plus the current target minus 1. For
         // example 10 per return, 2 returns and target 5 gives 24. The count is only ever raised,
         // never lowered.
-        double wd = Global.PRESTIGE_PLANET * countReturnEarth + curTargetID - 1;
-        if (_countPassPlanet < wd)
-            _countPassPlanet = wd;
+        double minPassed = Global.PRESTIGE_PLANET * countReturnEarth + curTargetID - 1;
+        if (_countPassPlanet < minPassed)
+            _countPassPlanet = minPassed;
     }
 
     /// <summary>
@@ -572,8 +572,8 @@ public class Statistic : IJsonPersistable
         json.AddField("dictEngineMaxLevel",jsonEngine);
 
         var jsonSkills = new JSONObject(JSONObject.Type.ARRAY);
-        foreach (var Skill in dictSkillUsedCount.Values)
-            jsonSkills.Add(Skill.dumpJson());
+        foreach (var item in dictSkillUsedCount.Values)
+            jsonSkills.Add(item.dumpJson());
         json.AddField("dictSkillUsedCount",jsonSkills);
 
         return json;

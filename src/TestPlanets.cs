@@ -42,34 +42,34 @@ public class TestPlanets : MonoBehaviour
 
     void InitListFromData()
     {
-        List<string> l = new List<string>();
+        List<string> options = new List<string>();
 
         for (int i = 0; i < Escape.Game.planetDataManager.objects.Count; i++)
         {
             // The caption format is "id name". CreatePlanet and OnBtnAutoPass parse the id back
             // from the text before the first space.
-            l.Add(string.Format("{0} {1}", Escape.Game.planetDataManager.objects[i].id, Escape.Game.planetDataManager.objects[i].Name));
+            options.Add(string.Format("{0} {1}", Escape.Game.planetDataManager.objects[i].id, Escape.Game.planetDataManager.objects[i].Name));
         }
 
         dropDown.ClearOptions();
-        dropDown.AddOptions(l);
+        dropDown.AddOptions(options);
     }
 
     void InitListFromFiles()
     {
-        List<string> l = new List<string>();
+        List<string> options = new List<string>();
 
         foreach (var item in Escape.Game.planetDataManager.objects)
         {
             // Entries without a prefab name are skipped, because they cannot form a resource path.
             if (!string.IsNullOrEmpty(item.PrefabName))
             {
-                l.Add(item.PrefabName);
+                options.Add(item.PrefabName);
             }
         }
 
         dropDown.ClearOptions();
-        dropDown.AddOptions(l);
+        dropDown.AddOptions(options);
     }
 
     // Update is called once per frame
@@ -126,11 +126,11 @@ public class TestPlanets : MonoBehaviour
             if (!int.TryParse(idText, out id))
                 id = 1;
 
-            SDPlanet p = Escape.Game.planetDataManager.GetObjectByID(id);
+            SDPlanet planetData = Escape.Game.planetDataManager.GetObjectByID(id);
 
             // This assumes GetObjectByID returns a record for the id. A missing record would fail
             // here, before the null-prefab check.
-            go = p.Prefab;
+            go = planetData.Prefab;
         }
         else
         {
@@ -179,11 +179,11 @@ public class TestPlanets : MonoBehaviour
     private void ShowPlanetInfo()
     {
         goPlanelInfo.SetActive(true);
-        SDPlanet p = Escape.Game.planetDataManager.GetObjectByID(_currentPlanetID);
+        SDPlanet planetData = Escape.Game.planetDataManager.GetObjectByID(_currentPlanetID);
 
-        textID.text = string.Format("ID: {0}", p.id);
-        textName.text = string.Format("Name: {0}", p.Name);
-        textDesc.text = string.Format("Desc: {0}", p.Desc);
+        textID.text = string.Format("ID: {0}", planetData.id);
+        textName.text = string.Format("Name: {0}", planetData.Name);
+        textDesc.text = string.Format("Desc: {0}", planetData.Desc);
     }
 
     private void HidePlanetInfo()
@@ -209,9 +209,9 @@ public class TestPlanets : MonoBehaviour
             if (!int.TryParse(idText, out _currentPlanetID))
                 _currentPlanetID = 1;
 
-            SDPlanet p = Escape.Game.planetDataManager.GetObjectByID(_currentPlanetID);
+            SDPlanet planetData = Escape.Game.planetDataManager.GetObjectByID(_currentPlanetID);
 
-            go = p.Prefab;
+            go = planetData.Prefab;
 
             ShowPlanetInfo();
         }

@@ -218,26 +218,26 @@ public class TutorialCreater : BrideRia.MonoBehaviour
 
     private Vector2 AnchorsByDirection(TutArrowDirection dir)
     {
-        Vector2 pivot;
+        Vector2 anchor;
         switch (dir)
         {
             case TutArrowDirection.Up:
-                pivot = new Vector2(0.5f, 0f);
+                anchor = new Vector2(0.5f, 0f);
                 break;
             case TutArrowDirection.Down:
-                pivot = new Vector2(0.5f, 1f);
+                anchor = new Vector2(0.5f, 1f);
                 break;
             case TutArrowDirection.Left:
-                pivot = new Vector2(1f, 0.5f);
+                anchor = new Vector2(1f, 0.5f);
                 break;
             case TutArrowDirection.Right:
-                pivot = new Vector2(0f, 0.5f);
+                anchor = new Vector2(0f, 0.5f);
                 break;
             default:
-                pivot = new Vector2(0.5f, 1f);
+                anchor = new Vector2(0.5f, 1f);
                 break;
         }
-        return pivot;
+        return anchor;
     }
 
     /// <summary>

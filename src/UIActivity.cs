@@ -13,13 +13,13 @@ public class UIActivity : BrideRia.MonoBehaviour {
     /// Listeners live only while enabled; Update would reset the pack buttons anyway.
     /// </summary>
     private void OnEnable() {
-        NotificationCenter.AddEventListener("Notify_ShowBeginnerPackButton", this, OnNotifyShowBeginnerPack);
-        NotificationCenter.AddEventListener("Notify_ShowPowerupPackButton", this, OnNotifyShowPowerupPack);
+        NotificationCenter.AddEventListener(BeginnerPackController.Notify_ShowBeginnerPackButton, this, OnNotifyShowBeginnerPack);
+        NotificationCenter.AddEventListener(PowerupPackController.Notify_ShowPowerupPackButton, this, OnNotifyShowPowerupPack);
     }
 
     private void OnDisable() {
-        NotificationCenter.RemoveEventListener("Notify_ShowBeginnerPackButton", this);
-        NotificationCenter.RemoveEventListener("Notify_ShowPowerupPackButton", this);
+        NotificationCenter.RemoveEventListener(BeginnerPackController.Notify_ShowBeginnerPackButton, this);
+        NotificationCenter.RemoveEventListener(PowerupPackController.Notify_ShowPowerupPackButton, this);
     }
 
     public override void OnStart() {

@@ -83,7 +83,7 @@ public class UIAlienList : BrideRia.MonoBehaviour
         rtCell.localScale = Vector3.one;
 
         //Insert ui cell
-        int insertIndex = allCells.FindLastIndex(obj => obj.AlienID < alien.model.id);
+        int insertIndex = allCells.FindLastIndex(c => c.AlienID < alien.model.id);
         // Goes after the last cell with a smaller id, keeping the list sorted by id. With ids
         // 2,5,9 and a new 6, the last smaller is at index 1, so it goes in at 2.
         insertIndex++;

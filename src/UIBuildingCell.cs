@@ -26,14 +26,14 @@ public class UIBuildingCell : BrideRia.MonoBehaviour {
         // Listeners subscribed here are removed in OnDestroy; a destroyed cell left subscribed
         // would be called on a dead object.
         L10N.Instance.ActionOnLanguageChanged += OnLanguageChanged;
-        NotificationCenter.AddEventListener("Notify_FindNewAlien", this, OnNotifyBuildingModifyChanged);
-        NotificationCenter.AddEventListener("Notify_ResearchUpgrade", this, OnNotifyBuildingModifyChanged);
+        NotificationCenter.AddEventListener(AlienSystem.Notify_FindNewAlien, this, OnNotifyBuildingModifyChanged);
+        NotificationCenter.AddEventListener(MDResearch.Notify_ResearchUpgrade, this, OnNotifyBuildingModifyChanged);
     }
 
     void OnDestroy() {
         L10N.Instance.ActionOnLanguageChanged -= OnLanguageChanged;
-        NotificationCenter.RemoveEventListener("Notify_FindNewAlien", this);
-        NotificationCenter.RemoveEventListener("Notify_ResearchUpgrade", this);
+        NotificationCenter.RemoveEventListener(AlienSystem.Notify_FindNewAlien, this);
+        NotificationCenter.RemoveEventListener(MDResearch.Notify_ResearchUpgrade, this);
     }
 
     public override void OnStart() {

@@ -41,10 +41,10 @@ public class UIEngineCell : BrideRia.MonoBehaviour
         L10N.Instance.ActionOnLanguageChanged += OnLanguageChanged;
         OnLanguageChanged();
 
-        NotificationCenter.AddEventListener("Notify_FindNewAlien", this, OnNotifyEngineModifyChanged);
-        NotificationCenter.AddEventListener("Notify_ResearchUpgrade", this, OnNotifyEngineModifyChanged);
+        NotificationCenter.AddEventListener(AlienSystem.Notify_FindNewAlien, this, OnNotifyEngineModifyChanged);
+        NotificationCenter.AddEventListener(MDResearch.Notify_ResearchUpgrade, this, OnNotifyEngineModifyChanged);
 
-        NotificationCenter.AddEventListener("Notify_EngineUpgradeBoost", this, OnNotifyEngineGetBoost);
+        NotificationCenter.AddEventListener(MDEngine.Notify_EngineUpgradeBoost, this, OnNotifyEngineGetBoost);
 
         if (mdEngine != null)
         {
@@ -56,10 +56,10 @@ public class UIEngineCell : BrideRia.MonoBehaviour
     {
         L10N.Instance.ActionOnLanguageChanged -= OnLanguageChanged;
 
-        NotificationCenter.RemoveEventListener("Notify_FindNewAlien", this);
-        NotificationCenter.RemoveEventListener("Notify_ResearchUpgrade", this);
+        NotificationCenter.RemoveEventListener(AlienSystem.Notify_FindNewAlien, this);
+        NotificationCenter.RemoveEventListener(MDResearch.Notify_ResearchUpgrade, this);
 
-        NotificationCenter.RemoveEventListener("Notify_EngineUpgradeBoost", this);
+        NotificationCenter.RemoveEventListener(MDEngine.Notify_EngineUpgradeBoost, this);
     }
 
     /// <summary>

@@ -106,7 +106,7 @@ public class UIEngineInfo : Dialog
 		{
 			// 仍可继续获得加成
 			int totalEngineCount = Escape.Game.ship.engines.Count;
-			List<MDEngine> finishedEngine = Escape.Game.ship.engines.FindAll(obj => obj.level >= nextBoost.level);
+			List<MDEngine> finishedEngine = Escape.Game.ship.engines.FindAll(engine => engine.level >= nextBoost.level);
 
 			var rtAllBoost = imgAllBoostProgress.GetComponent<RectTransform>();
 			// Shows the fraction of engines at the boost level. For example 3 of 8 engines gives

@@ -12,12 +12,12 @@ public class UIEngineList : BrideRia.MonoBehaviour {
 	public override void OnAwake ()
 	{
 		base.OnAwake ();
-		NotificationCenter.AddEventListener ("Notify_EnginesSkillBoostChanged",this,OnNotifyEnginesSkillBoostChanged);
+		NotificationCenter.AddEventListener (Ship.Notify_EnginesSkillBoostChanged,this,OnNotifyEnginesSkillBoostChanged);
 	}
 
 	void OnDestroy ()
 	{
-		NotificationCenter.RemoveEventListener ("Notify_EnginesSkillBoostChanged",this);
+		NotificationCenter.RemoveEventListener (Ship.Notify_EnginesSkillBoostChanged,this);
 	}
 
 	public override void OnStart ()

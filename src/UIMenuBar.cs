@@ -162,7 +162,7 @@ public class UIMenuBar : MonoBehaviour
 
 		// Tabs unlock by tutorial tip step: skill after 3, engine after 4, building after 7,
 		// research after 8.
-		bool activeOfSkillBtn = Game.player.tutTipsStep > 3 && DlgTutorial.Step != TutStep.TUT_FIRST_UPGRADE;
+		bool activeOfSkillBtn = Game.player.tutTipsStep > (int)TutStep.TUT_FIRST_UPGRADE && DlgTutorial.Step != TutStep.TUT_FIRST_UPGRADE;
 
 		// Compare before setting so the highlight plays once when a tab appears, not every frame.
 		if (menuTglSkill.gameObject.activeSelf != activeOfSkillBtn)
@@ -172,7 +172,7 @@ public class UIMenuBar : MonoBehaviour
 				menuTglSkill.ShowHighLight();
 		}
 
-		bool activeOfEngineBtn = Game.player.tutTipsStep > 4 && DlgTutorial.Step != TutStep.TUT_FIRST_ENGINE;
+		bool activeOfEngineBtn = Game.player.tutTipsStep > (int)TutStep.TUT_FIRST_ENGINE && DlgTutorial.Step != TutStep.TUT_FIRST_ENGINE;
 		if (menuTglEngine.gameObject.activeSelf != activeOfEngineBtn)
 		{
 			menuTglEngine.gameObject.SetActive(activeOfEngineBtn);
@@ -180,7 +180,7 @@ public class UIMenuBar : MonoBehaviour
 				menuTglEngine.ShowHighLight();
 		}
 
-		bool activeOfBuildingBtn = Game.player.tutTipsStep > 7 && DlgTutorial.Step != TutStep.TUT_FIRST_BUILDING;
+		bool activeOfBuildingBtn = Game.player.tutTipsStep > (int)TutStep.TUT_FIRST_BUILDING && DlgTutorial.Step != TutStep.TUT_FIRST_BUILDING;
 		if (menuTglBuilding.gameObject.activeSelf != activeOfBuildingBtn)
 		{
 			menuTglBuilding.gameObject.SetActive(activeOfBuildingBtn);
@@ -188,7 +188,7 @@ public class UIMenuBar : MonoBehaviour
 				menuTglBuilding.ShowHighLight();
 		}
 
-		bool activeOfResearchBtn = Game.player.tutTipsStep > 8 && DlgTutorial.Step != TutStep.TUT_FIRST_RESEARCH;
+		bool activeOfResearchBtn = Game.player.tutTipsStep > (int)TutStep.TUT_FIRST_RESEARCH && DlgTutorial.Step != TutStep.TUT_FIRST_RESEARCH;
 		if (menuTglResearch.gameObject.activeSelf != activeOfResearchBtn)
 		{
 			menuTglResearch.gameObject.SetActive(activeOfResearchBtn);
@@ -232,8 +232,8 @@ public class UIMenuBar : MonoBehaviour
 		bool result = false;
 
 		// Any single new alien is enough, so the loop stops at the first hit.
-		foreach (MDAlien var in Game.alienSys.dictAliens.Values) {
-			if (var.IsNew)
+		foreach (MDAlien alien in Game.alienSys.dictAliens.Values) {
+			if (alien.IsNew)
 			{
 				result = true;
 				break;

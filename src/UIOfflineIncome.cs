@@ -65,14 +65,14 @@ public class UIOfflineIncome : Dialog {
 
 	void OnEnable ()
 	{
-		NotificationCenter.AddEventListener ("Notify_OfflineADSuccess", this, OnWatchADSuccess);
-		NotificationCenter.AddEventListener ("Notify_OfflineADFailed", this, OnWatchADFailed);
+		NotificationCenter.AddEventListener (AdVideoController.Notify_OfflineADSuccess, this, OnWatchADSuccess);
+		NotificationCenter.AddEventListener (AdVideoController.Notify_OfflineADFailed, this, OnWatchADFailed);
 	}
 
 	void OnDisable ()
 	{
-		NotificationCenter.RemoveEventListener ("Notify_OfflineADSuccess", this);
-		NotificationCenter.RemoveEventListener ("Notify_OfflineADFailed", this);
+		NotificationCenter.RemoveEventListener (AdVideoController.Notify_OfflineADSuccess, this);
+		NotificationCenter.RemoveEventListener (AdVideoController.Notify_OfflineADFailed, this);
 	}
 
 	/// <summary>

@@ -46,12 +46,12 @@ public class UIPlanetInfo : BrideRia.MonoBehaviour
 
         // Paired with the removal in OnDestroy; the static listener list would otherwise keep this
         // object.
-        NotificationCenter.AddEventListener("Notify_ExplorePlanetFinish", this, OnNotifyExplorePlanetFinish);
+        NotificationCenter.AddEventListener(GOExplorePlanet.Notify_ExplorePlanetFinish, this, OnNotifyExplorePlanetFinish);
     }
 
     void OnDestroy()
     {
-        NotificationCenter.RemoveEventListener("Notify_ExplorePlanetFinish", this);
+        NotificationCenter.RemoveEventListener(GOExplorePlanet.Notify_ExplorePlanetFinish, this);
     }
 
     public override void OnStart()

@@ -31,12 +31,12 @@ public class UIPromptManager : BrideRia.MonoBehaviour {
     /// </summary>
     private GameObject PromptByPrefab(Transform parent, GameObject prefab)
     {
-        GameObject obj = Instantiate(prefab) as GameObject;
-        obj.name = NAME_PROMPT;
-        obj.SetActive(true);
-        obj.transform.SetParent(parent);
+        GameObject prompt = Instantiate(prefab) as GameObject;
+        prompt.name = NAME_PROMPT;
+        prompt.SetActive(true);
+        prompt.transform.SetParent(parent);
         _promptParents.Add(parent);
-        return obj;
+        return prompt;
     }
 
     public void AddNewOnTabBar(Transform parent){

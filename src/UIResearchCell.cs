@@ -47,12 +47,12 @@ public class UIResearchCell : BrideRia.MonoBehaviour {
 		// Subscribed in OnAwake and removed in OnDestroy, so a disabled cell keeps getting
 		// language changes and upgrade notices.
 		L10N.Instance.ActionOnLanguageChanged += OnLanguageChanged;
-		NotificationCenter.AddEventListener ("Notify_ResearchUpgrade", this, this.OnNotifyResearchModifierChanged);
+		NotificationCenter.AddEventListener (MDResearch.Notify_ResearchUpgrade, this, this.OnNotifyResearchModifierChanged);
 	}
 
 	void OnDestroy(){
 		L10N.Instance.ActionOnLanguageChanged -= OnLanguageChanged;
-		NotificationCenter.RemoveEventListener ("Notify_ResearchUpgrade", this);
+		NotificationCenter.RemoveEventListener (MDResearch.Notify_ResearchUpgrade, this);
 	}
 
 	public override void OnStart(){

@@ -19,11 +19,11 @@ public class UIResearchList : BrideRia.MonoBehaviour {
 
 	public override void OnAwake(){
 		base.OnAwake ();
-		NotificationCenter.AddEventListener ("Notify_BuildingUnlock", this, OnNotifyBuildingUnlock);
+		NotificationCenter.AddEventListener (MDBuilding.Notify_BuildingUnlock, this, OnNotifyBuildingUnlock);
 	}
 
 	void OnDestroy(){
-		NotificationCenter.RemoveEventListener ("Notify_BuildingUnlock", this);
+		NotificationCenter.RemoveEventListener (MDBuilding.Notify_BuildingUnlock, this);
 	}
 
 	public override void OnStart(){

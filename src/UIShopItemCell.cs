@@ -35,7 +35,7 @@ public class UIShopItemCell : BrideRia.MonoBehaviour {
 		// Only powerup pack rows listen. The immediate call removes the row if the pack is already
 		// active.
 		if(shopItem != null && shopItem.type == SDShopItem.ItemType.PowerupPack){
-			NotificationCenter.AddEventListener ("Notify_BuyPowerupPackSuccess", this, this.OnNotifyBuyPowerupPackSuccess);
+			NotificationCenter.AddEventListener (DlgPowerupPack.Notify_BuyPowerupPackSuccess, this, this.OnNotifyBuyPowerupPackSuccess);
 			// The check runs at once because the purchase could have happened while this row was
 			// disabled.
 			OnNotifyBuyPowerupPackSuccess (null);
@@ -44,7 +44,7 @@ public class UIShopItemCell : BrideRia.MonoBehaviour {
 
 	void OnDisable(){
 		if(shopItem != null && shopItem.type == SDShopItem.ItemType.PowerupPack){
-			NotificationCenter.RemoveEventListener ("Notify_BuyPowerupPackSuccess", this);
+			NotificationCenter.RemoveEventListener (DlgPowerupPack.Notify_BuyPowerupPackSuccess, this);
 		}
 	}
 	#endregion

@@ -38,7 +38,7 @@ public class UIShopList : BrideRia.MonoBehaviour {
 		AddAdBoostCell ();
 
 		// Shop skills are group 8. They are sorted by cost, cheapest first.
-		List <GOSkill> skills = Game.goSkillRunner.GetSkillsByGroup (8);
+		List <GOSkill> skills = Game.goSkillRunner.GetSkillsByGroup ((int)MDSkill.SkillGroup.Crazy);
 
 		skills.Sort ((a, b) => {
 			return a.Cost ().CompareTo (b.Cost () );});

@@ -38,11 +38,11 @@ public class UISkillButton : BrideRia.MonoBehaviour {
 		base.OnAwake();
         // Level changes are posted by UISkillCell after an upgrade; the listener is removed in
         // OnDestroy.
-        NotificationCenter.AddEventListener("Notify_SkillLevelChanged", this, OnNotifySkillLevelChanged);
+        NotificationCenter.AddEventListener(UISkillCell.Notify_SkillLevelChanged, this, OnNotifySkillLevelChanged);
 	}
 
     void OnDestroy() {
-        NotificationCenter.RemoveEventListener("Notify_SkillLevelChanged", this);
+        NotificationCenter.RemoveEventListener(UISkillCell.Notify_SkillLevelChanged, this);
     }
 
     public override void OnStart() {

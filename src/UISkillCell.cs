@@ -30,14 +30,14 @@ public class UISkillCell : BrideRia.MonoBehaviour {
         base.OnAwake();
 
         L10N.Instance.ActionOnLanguageChanged += OnLanguageChanged;
-        NotificationCenter.AddEventListener("Notify_FindNewAlien", this, OnNotifySkillModifyChanged);
-        NotificationCenter.AddEventListener("Notify_ResearchUpgrade", this, OnNotifySkillModifyChanged);
+        NotificationCenter.AddEventListener(AlienSystem.Notify_FindNewAlien, this, OnNotifySkillModifyChanged);
+        NotificationCenter.AddEventListener(MDResearch.Notify_ResearchUpgrade, this, OnNotifySkillModifyChanged);
     }
 
     void OnDestroy() {
         L10N.Instance.ActionOnLanguageChanged -= OnLanguageChanged;
-        NotificationCenter.RemoveEventListener("Notify_FindNewAlien", this);
-        NotificationCenter.RemoveEventListener("Notify_ResearchUpgrade", this);
+        NotificationCenter.RemoveEventListener(AlienSystem.Notify_FindNewAlien, this);
+        NotificationCenter.RemoveEventListener(MDResearch.Notify_ResearchUpgrade, this);
     }
 
     public override void OnStart() {

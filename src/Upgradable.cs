@@ -88,9 +88,9 @@ public class Upgradable
 		}
 		else
 		{
-			Level ul = Escape.Game.player.curUpgradeLevel;
+			Level upgradeLevel = Escape.Game.player.curUpgradeLevel;
 			int count = 0;
-			switch(ul)
+			switch(upgradeLevel)
 			{
 				case Level.X1:
 				{
@@ -144,8 +144,7 @@ public class Upgradable
         }
         // Inverts the geometric sum to find the most levels the current balance covers. It returns
         // 1 when even one level is unaffordable.
-        int result = (int)(Math.Log(1 + (cost_inc - 1) * currency / SingleCost) / Math.Log(cost_inc));
-        return result;
+        return (int)(Math.Log(1 + (cost_inc - 1) * currency / SingleCost) / Math.Log(cost_inc));
     }
 
     public virtual int LevelsToNext()
