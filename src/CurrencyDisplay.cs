@@ -98,8 +98,7 @@ public class CurrencyDisplay : MonoSingleton<CurrencyDisplay> {
 		}
 		// At most maxNum coins; smaller totals spawn about one coin per unit. Example: 100 over 20
 		// coins gives 5 each; 3.5 gives ceil(3.5) = 4 coins.
-		double max = maxNum;
-		double coinCount = totalAmount <= max ? totalAmount : max;
+		double coinCount = totalAmount <= maxNum ? totalAmount : maxNum;
 		double perCoin = totalAmount / coinCount;
 		float duration = -1;
 		if (speed > 0) {
