@@ -111,8 +111,7 @@ namespace BrideRia
 
         public void PopoutApp(AppInfo info)
         {
-            var dialog = UI.ShowDialog(prefabDlgPopoutApp);
-            var dlg = dialog as DlgPopoutApp;
+            var dlg = UI.ShowDialog(prefabDlgPopoutApp) as DlgPopoutApp;
             dlg.SetApp(info);
             // Confirming the dialog opens the app's store link.
             dlg.actionConfirm = () => {
